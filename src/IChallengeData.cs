@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder behaviour with no logic of its own.
+/// </summary>
+public class IChallengeData : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace MelriRia.Bonuses
+{
+    public class AbstractCard : MonoBehaviour, ICard
+    {
+        public EventHandler onCardTouch { get; set; }
+        public List<Sprite> sprites {get; set;}
+        public bool wasRevealed { get; protected set; }
+
+        public virtual void OnCardClick()
+        {
+        }
+
+        public virtual void displayReset(Action onAnimationEnd)
+        {
+        }
+
+        public virtual void Display(TreasureData treasureData, Sprite sprite, Action onAnimationEnd)
+        {
+        }
+
+        public virtual void Disable()
+        {
+        }
+
+        public virtual void Enable()
+        {
+        }
+
+        public virtual void Reset()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace MelriRia.Bonuses
+{
+    /// <summary>
+    /// Bonus box categories.
+    /// </summary>
+    public enum BONUS_BOX_TYPE
+    {
+        REGULAR,
+        QUICK,
+        THEMED,
+    }
+}

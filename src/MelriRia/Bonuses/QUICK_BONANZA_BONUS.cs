@@ -1,0 +1,11 @@
+namespace MelriRia.Bonuses
+{
+    /// <summary>
+    /// Quick bonus mini-games.
+    /// </summary>
+    public enum QUICK_BONANZA_BONUS
+    {
+        CUT_THE_ROPE,
+        MONEY_COUNT,
+    }
+}

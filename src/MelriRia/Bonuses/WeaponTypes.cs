@@ -1,0 +1,12 @@
+namespace MelriRia.Bonuses
+{
+    /// <summary>
+    /// The three hand choices of a rock, paper, scissors round.
+    /// </summary>
+    public enum WeaponTypes
+    {
+        ROCK,
+        PAPER,
+        SCISSORS,
+    }
+}

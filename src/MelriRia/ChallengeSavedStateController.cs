@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+namespace MelriRia {
+	/// <summary>
+	/// Reads and writes challenge progress; the request tag is the stage name or an empty string.
+	/// </summary>
+	public class ChallengeSavedStateController {
+		static readonly string STORAGE_SUFFIX = "_Challenge_";
+		private string m_RequestTag;
+
+		[System.Serializable]
+		public class ChallengeState {
+			public bool complete;
+			public int accumulated;
+		}
+
+		public ChallengeSavedStateController(string stage) {
+			m_RequestTag = string.IsNullOrEmpty(stage) ? String.Empty : stage;
+		}
+
+		public ChallengeState GetChallengeState(string id) {
+			// Always returns null, so callers keep their serialized values.
+			return null;
+		}
+
+		/// <summary>
+		/// Wraps the values in a state object and hands it to the other overload.
+		/// </summary>
+		public void SaveChallengeState(string id, bool complete, int accumulated) {
+			ChallengeState state = new ChallengeState();
+			state.accumulated = accumulated;
+			state.complete = complete;
+			SaveChallengeState(id, state);
+		}
+		
+		public void SaveChallengeState(string id, ChallengeState challenge_state) {
+		}
+	}
+}

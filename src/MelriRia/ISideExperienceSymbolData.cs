@@ -1,0 +1,13 @@
+using MelriRia;
+
+
+namespace MelriRia {
+    /// <summary>
+    /// Tags symbol data with its side experience type.
+    /// </summary>
+    public interface ISideExperienceSymbolData {
+        SideExperienceDataType type {
+            get;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MelriRia {
+    /// <summary>
+    /// Gives the side win type.
+    /// </summary>
+    public interface ISideExperienceWin {
+        SIDE_WIN_TYPE getSideWinType();
+    }
+}

@@ -1,0 +1,17 @@
+namespace MelriRia.Purchasing
+{
+    /// <summary>
+    /// Purchase failure reasons; Unknown covers anything not listed.
+    /// </summary>
+    public enum SNPurchaseFailureReason
+    {
+        DuplicateTransaction,
+        ExistingPurchasePending,
+        PaymentDeclined,
+        ProductUnavailable,
+        PurchasingUnavailable,
+        SignatureInvalid,
+        UserCancelled,
+        Unknown
+    }
+}

@@ -1,0 +1,12 @@
+namespace MelriRia
+{
+    /// <summary>
+    /// Card pile roles.
+    /// </summary>
+    public enum eCardPileType
+    {
+        PILE,
+        STOCK,
+        FOUNDATION,
+    }
+}

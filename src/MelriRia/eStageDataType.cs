@@ -1,0 +1,13 @@
+namespace MelriRia
+{
+    /// <summary>
+    /// Payload kind reported by IStageData.getStageDataType.
+    /// </summary>
+    public enum eStageDataType
+    {
+        CHALLENGE_DATA,
+        CHALLENGE_RESPONSE,
+        RACE_DATA,
+        USER_GIFT,
+    }
+}

@@ -1,0 +1,14 @@
+namespace Spine
+{
+    /// <summary>
+    /// Attachment kinds in a Spine skeleton.
+    /// </summary>
+    public enum AttachmentType
+    {
+        Region,
+        Boundingbox,
+        Mesh,
+        Linkedmesh,
+        Path
+    }
+}

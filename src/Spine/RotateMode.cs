@@ -1,0 +1,12 @@
+namespace Spine
+{
+    /// <summary>
+    /// How bones rotate along a path.
+    /// </summary>
+    public enum RotateMode
+    {
+        Tangent,
+        Chain,
+        ChainScale
+    }
+}

@@ -1,0 +1,7 @@
+namespace Spine.Unity
+{
+	/// <summary>
+	/// Handler for the bone update events.
+	/// </summary>
+	public delegate void UpdateBonesDelegate (ISkeletonAnimation animated);
+}

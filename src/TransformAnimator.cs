@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class TransformAnimator : MonoBehaviour 
+{
+	[SerializeField]
+	private AnimationCurve m_AnimCurveX;
+	[SerializeField]
+	private AnimationCurve m_AnimCurveY;
+	[SerializeField]
+	private AnimationCurve m_RotCurve;
+		
+	private Vector3 m_InitialPosition;
+	
+	// Use this for initialization
+	void Start () 
+	{
+		// m_InitialPosition is never assigned before this, so the object starts at the local
+		// origin and the curves offset from there.
+		Vector3 pos = m_InitialPosition;
+		gameObject.transform.localPosition = pos;
+		m_InitialPosition = pos;
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		// The curves are sampled in absolute game time, not time since this component started.
+		float x = m_AnimCurveX.Evaluate(Time.time);
+		float y = m_AnimCurveY.Evaluate(Time.time);
+		gameObject.transform.localPosition = new Vector3(x,y,0) + m_InitialPosition;
+		
+		float zRot = m_RotCurve.Evaluate(Time.time);
+		gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0,0,zRot));
+	}
+}

@@ -1,0 +1,6 @@
+// Stand-in for the Facebook SDK's callback delegates.
+namespace Facebook.Unity
+{
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+    public delegate void InitDelegate();
+}

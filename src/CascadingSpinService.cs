@@ -45,7 +45,7 @@ public class CascadingSpinService : AbstractSpinService, ISpinService
     private CascadingPayTable paytable;
     private CascadingPayTable freeSpinPaytable;
 
-    private CurrencyType m_currencyType = CurrencyType.REGULAR_COINS;
+    private CurrencyType m_currencyType = CurrencyType.COINS;
 
     private bool hasBonus = false;
 
@@ -239,6 +239,10 @@ public class CascadingSpinService : AbstractSpinService, ISpinService
             RaceSideExperience raceExperience = new RaceSideExperience(machineSettings, spinResultsCalculator, ((RaceStageData)stageData).raceManager);
             sideExperiences.Add(raceExperience);
         }
+        else if (stageData != null && stageData.getStageDataType() == eStageDataType.CHALLENGE)
+        {
+            sideExperiences.Add(new ChallengeManager((ChallengeConstructorData)stageData, machineSettings.MACHINE_TAG, player));
+        }
     }
 
     public void setOddsService(IOddsService oddsService)
@@ -404,7 +408,7 @@ public class CascadingSpinService : AbstractSpinService, ISpinService
             else
             {
                 isFreeSpin = false;
-                if (m_currencyType == CurrencyType.REGULAR_COINS)
+                if (m_currencyType == CurrencyType.COINS)
                 {
                     player.addBalance(-totalBetWithFeatureTax);
                 }

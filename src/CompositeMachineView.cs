@@ -21,7 +21,7 @@ public class CompositeMachineView : MonoBehaviour, IMachineView {
 	private int[] activeMachinesIDs = new int[1] {0};
 	/// <summary>
 	/// IDs of the children started together from one follow-up result in nextSpinRequest. While it
-	/// is non-empty, END_SPIN pause spots are gathered instead of handled one by one.
+	/// is non-empty, END_SPIN_ROUTINE pause spots are gathered instead of handled one by one.
 	/// </summary>
 	private List<int> machineIDsWaitingForSpin = new List<int> ();
 	private ISpinResult compositeSpinResult;
@@ -477,7 +477,7 @@ public class CompositeMachineView : MonoBehaviour, IMachineView {
 		if (machineView.GetType () == typeof(MachineView)) {
 			int machineViewID = (machineView as MachineView).machineViewID;
 
-			if (position == ePauseSpotPosition.END_SPIN) {
+			if (position == ePauseSpotPosition.END_SPIN_ROUTINE) {
 
 				// Each waiting child pauses at its end. The last one to arrive runs the combined
 				// director display once for the whole group. For example, with 3 waiting, the

@@ -390,7 +390,7 @@ public class SpinAnimator : MonoBehaviour, ISpinAnimator
         // finished and animationEnd is not reached.
         if (gotSpinResults)
         {
-            if (machineType == MachineType.NORMAL    
+            if (machineType == MachineType.SPIN    
                 || machineType == MachineType.COMPOSITE)
             {
                 stopNormalSpinAnimation(reelIndex);

@@ -303,7 +303,7 @@ public class SpinDirector : MonoBehaviour
     /// </summary>
     public void handleStageData(MelriRia.IStageData stageData)
     {
-        if (stageData != null && stageData.getStageDataType() == MelriRia.StageDataType.CHALLENGES){
+        if (stageData != null && stageData.getStageDataType() == MelriRia.eStageDataType.CHALLENGE){
             this.sideExperienceDirectors.Add(new ChallengeDirector());
         }
     }
@@ -461,12 +461,12 @@ public class SpinDirector : MonoBehaviour
             this.spinAnimationEnd();
         }
         
-        // Ways, cascade and composite use the full sequence. Classic sends the result callback
+        // Spin, cascade and composite use the full sequence. Classic sends the result callback
         // before its own shorter sequence. Other types start nothing.
-        if (machineSettings.MACHINE_TYPE == MelriRia.MachineType.WAYS || machineSettings.MACHINE_TYPE == MelriRia.MachineType.CASCADE || machineSettings.MACHINE_TYPE == MelriRia.MachineType.COMPOSITE)
+        if (machineSettings.MACHINE_TYPE == MelriRia.MachineType.SPIN || machineSettings.MACHINE_TYPE == MelriRia.MachineType.CASCADE || machineSettings.MACHINE_TYPE == MelriRia.MachineType.COMPOSITE)
         {
             runningWinCoroutine = displayWinCoroutine();
-            // Starts the ways, cascade or composite display sequence. The handle is kept so
+            // Starts the spin, cascade or composite display sequence. The handle is kept so
             // startSpin and StopWinCoroutine can stop it, because the sequence ends in an endless
             // line loop and never finishes by itself.
             StartCoroutine(runningWinCoroutine);
@@ -1568,7 +1568,7 @@ public class SpinDirector : MonoBehaviour
         wasSpinStoppedManualy = false;
         // Any running win display is stopped so its endless line loop does not run into the new
         // spin.
-        if (machineSettings.MACHINE_TYPE == MelriRia.MachineType.WAYS ||machineSettings.MACHINE_TYPE == MelriRia.MachineType.CASCADE || machineSettings.MACHINE_TYPE == MelriRia.MachineType.COMPOSITE)
+        if (machineSettings.MACHINE_TYPE == MelriRia.MachineType.SPIN ||machineSettings.MACHINE_TYPE == MelriRia.MachineType.CASCADE || machineSettings.MACHINE_TYPE == MelriRia.MachineType.COMPOSITE)
         {
             if (runningWinCoroutine != null)
             {
@@ -1648,7 +1648,7 @@ public class SpinDirector : MonoBehaviour
         }
         if (machineSettings.ENABLE_FLYING_SACK || machineSettings.ENABLE_DIAMOND_SACK)
         {
-            if (spinResult.sackWinType != FlyingSackWin.SACKWINTYPE.NONE)
+            if (spinResult.sackWinType != SackWinType.NONE)
             {
                 onWinCallBack(new FlyingSackWin(spinResult.flyingSackWinAmount, spinResult.sackWinType));
             }

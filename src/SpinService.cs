@@ -422,6 +422,8 @@ public class SpinService : AbstractSpinService, ISpinService {
 			if (stageData.getStageDataType () == eStageDataType.RACE_DATA) {
 				RaceSideExperience raceSideExperience = new RaceSideExperience (this.machineSettings, this.spinResultsCalculator, ((RaceStageData)stageData).raceManager);
 				sideExperiences.Add (raceSideExperience);
+			} else if (stageData.getStageDataType () == eStageDataType.CHALLENGE) {
+				sideExperiences.Add (new ChallengeManager ((ChallengeConstructorData)stageData, this.machineSettings.MACHINE_TAG, player));
 			}
 		}
 	}
@@ -606,7 +608,7 @@ public class SpinService : AbstractSpinService, ISpinService {
 			// Callers can suppress the charge through SpinOptions. The paytable and sticky flag
 			// are still reset for a paid spin.
 			if (reduceSpinCostFromBalance) {
-				if (m_currencyType == CurrencyType.REGULAR_COINS)
+				if (m_currencyType == CurrencyType.COINS)
 				{
 					player.addBalance(-beatWithFeatureTax);
 				}

@@ -799,7 +799,7 @@ namespace MelriRia
 
 		private void ShowExperimentalAdMobMediationInterstital(string placement , bool refreshPriorityList)
 		{
-			InterstitialAd interstitial = new InterstitialAd(GameConfig.data.getAdMobAdUnitId(placement));
+			GoogleMobileAds.Api.InterstitialAd interstitial = new GoogleMobileAds.Api.InterstitialAd(GameConfig.data.getAdMobAdUnitId(placement));
 
 			interstitial.AdLoaded += (object sender, EventArgs args) =>
 			{

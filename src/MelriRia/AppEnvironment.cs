@@ -132,7 +132,7 @@ namespace MelriRia
 
 
             Application.targetFrameRate = 60;
-            Screen.sleepTimeout = SleepTimeout.NeverSleep;
+            UnityEngine.Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
             // Lazy loading of the ScreenManager instance. Must be before json loading from resources.
             ScreenManager.sharedManager();
@@ -274,7 +274,7 @@ namespace MelriRia
                 AppsFlyer.setCustomerUserID(player.getDeviceId());
             }
 
-            AdManager.instance.ShowInterstitial("Application UnPause", shouldFetchAfter: true);
+            AdManager.instance.ShowInterstitial("Application UnPause", refreshPriorityList: true);
             AdManager.instance.showPromotion("Application UnPause");
 
             //Setup facebook links listener
@@ -333,7 +333,7 @@ namespace MelriRia
                     StageRequirements stageReq = GameConfig.data.getStageRequirements(stageConfig.name);
                     AssetBundleManager.instance.DownloadAssetBundlesForStage(stageReq, (String name, AssetBundleManager.DownloadCompletionInfo info) =>
                     {
-                        if (info.result == AssetBundleManager.DownloadCompletionResult.SUCCESS)
+                        if (info.result == AssetBundleManager.DownloadCompletionResult.DownloadSucceeded)
                         {
                             // Pending data is taken out before the download result is acted on, so
                             // it is consumed even if the scene path later ignores it.
@@ -452,7 +452,7 @@ namespace MelriRia
             // Pending data is consumed here under the scene name, so it is handed over once and
             // then removed.
             InitStageScript(newStage, StageOpenTriggerType.OpenedFromAnotherStage, getPendingStageData(stageSceneName));
-            currentStage.close();
+            currentStage.close(null);
 
             // Now hide both blocking views
             if (waitForNewStageToBeReady)
@@ -657,7 +657,7 @@ namespace MelriRia
             if (!string.IsNullOrEmpty(GameConfig.data.APPSFLYER_DEV_KEY))
             {
                 AppsFlyer.setAppsFlyerKey(GameConfig.data.APPSFLYER_DEV_KEY);
-                AppsFlyer.setCustomerUserID(player.getDeviceId());
+                if (player != null) AppsFlyer.setCustomerUserID(player.getDeviceId());
             }
         }
 
@@ -834,7 +834,7 @@ namespace MelriRia
 
                     if (!isPlayerPerformAnySpin())
                     {
-                        AdManager.instance.ShowInterstitial("pressed back with score '0'", shouldFetchAfter: true);
+                        AdManager.instance.ShowInterstitial("pressed back with score '0'", refreshPriorityList: true);
                     }
 
                     // The back key is handled in order: the top screen closes first, then the
@@ -961,7 +961,7 @@ namespace MelriRia
                         AnalyticsManager.sharedManager().setPersistentSharedParameter("session_id", sessionId);
 
                         LogManager.sharedManager.Log("Application return from background");
-                        AdManager.instance.ShowInterstitial("Application UnPause", shouldFetchAfter:true);
+                        AdManager.instance.ShowInterstitial("Application UnPause", refreshPriorityList:true);
                         AdManager.instance.showPromotion("Application UnPause");
                     }
                 }

@@ -20,8 +20,15 @@ namespace MelriRia {
 		}
 
 		public ChallengeState GetChallengeState(string id) {
-			// Always returns null, so callers keep their serialized values.
-			return null;
+			// Null until the challenge was saved once, so callers keep their serialized values.
+			string key = m_RequestTag + STORAGE_SUFFIX + id;
+			if (!PlayerPreferencesWriter.HasKey(key)) {
+				return null;
+			}
+			ChallengeState state = new ChallengeState();
+			state.accumulated = PlayerPreferencesWriter.GetInt(key);
+			state.complete = PlayerPreferencesWriter.GetBool(key + "_complete");
+			return state;
 		}
 
 		/// <summary>
@@ -35,6 +42,10 @@ namespace MelriRia {
 		}
 		
 		public void SaveChallengeState(string id, ChallengeState challenge_state) {
+			string key = m_RequestTag + STORAGE_SUFFIX + id;
+			PlayerPreferencesWriter.SetInt(key, challenge_state.accumulated);
+			PlayerPreferencesWriter.SetBool(key + "_complete", challenge_state.complete);
+			PlayerPreferencesWriter.Save();
 		}
 	}
 }

@@ -141,7 +141,7 @@ namespace MelriRia
 			}
 			if (0<RequirementsForStage.requiredBalance)
 			{
-				result = "UNLOCKS AT BALANCE OF " + RequirementsForStage.requiredBalance.getNumericFormatString();
+				result = "UNLOCKS AT BALANCE OF " + Tools.getNumericFormatString(RequirementsForStage.requiredBalance);
 			}
 			return result;
 		}

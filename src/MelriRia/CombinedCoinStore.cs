@@ -63,7 +63,7 @@ namespace MelriRia
             // ChangeState may call.
             combinedCoinStore.Construct(displayOptions);
 
-            if (currencyType == StoreCurrencyType.HARDCURRENCY)
+            if (currencyType == StoreCurrencyType.COINS)
             {
                 combinedCoinStore.ChangeState(TABState.HORIZONTAL);
             }

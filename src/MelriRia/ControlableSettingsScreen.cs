@@ -218,7 +218,7 @@ namespace MelriRia
 
                 // On failure the toggle is forced back to the connect state; a success updates it
                 // and syncs prefs.
-                FacebookManager.instance.login(player, permissions, () => {
+                FacebookManager.instance.login((IFacebookData)player, permissions, () => {
                     onFacebookConnectSuccess();
                 }, (result) => {
                     setCorrectFacebookToggle(false);

@@ -46,7 +46,7 @@ namespace MelriRia
 		/// <param name="onWinEnd">An action that invokes SlotBaseGame when it's time to update and display the current spin flow states.</param>
 		public virtual void DisplaySideExperience(IWin win, bool isStopSpinPressed, Action<long> onWinEnd)
 		{
-
+			onWinEnd(win.getWinAmount());
 		}
 
 		/// <summary>

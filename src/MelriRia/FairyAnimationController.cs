@@ -111,7 +111,7 @@ namespace MelriRia
                 m_FairyParticles.Play();
 
                 // The symbol becomes a wild while the particles cover the swap.
-                symbol.setSymbol(OddsData.SYMBOLS.WILD, wildSymbolSpriteNames, m_MachineSettings.HEIGHT_CONFIGURATION);
+                symbol.setSymbol((int)OddsData.SYMBOLS.WILD, wildSymbolSpriteNames, m_MachineSettings.HEIGHT_CONFIGURATION);
                 m_FairyAnimator.SetBool("Point", false);
                 yield return new WaitForSeconds(2.0f);
                 m_FairyParticles.Stop();

@@ -162,7 +162,7 @@ namespace MelriRia
             // those slices show art only.
             for (int i = 0; i < m_BigWheelSlices.Length; i++)
             {
-                if (wheelRewards[i].Type == FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType.SCORE)
+                if (wheelRewards[i].Type == FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType.REGULAR)
                 {
                     m_BigWheelSlices[i].score = (int)wheelRewards[i].Reward;
                 }
@@ -230,7 +230,7 @@ namespace MelriRia
             // landing angle.
             yield return StartCoroutine(spinBigWheelObject(RewardsWheel, 16, wheelData.BigWheelPrize.RewardIndex,15f, 2));
 
-            if (wheelData.BigWheelPrize.Type == FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType.SCORE)
+            if (wheelData.BigWheelPrize.Type == FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType.REGULAR)
             {
                 setMultiplierValues();
 

@@ -77,7 +77,7 @@ namespace MelriRia
 
             GameObject catchMoney = Instantiate(m_CatchMoneyBonus);
             catchMoney.transform.SetParent(transform, true);
-            MoneyCatchController moneyBonus = catchMoney.GetComponent<MoneyCatchController>();
+            MoneyCatch3DController moneyBonus = catchMoney.GetComponent<MoneyCatch3DController>();
             Screen screen = catchMoney.GetComponent<Screen>();
 
             screen.onFinishSlideIn += () => 
@@ -93,7 +93,7 @@ namespace MelriRia
                 {
                     m_OnBonusEnd.Invoke(m_ScoreAmount);//delayed onBonus end callback after upscaling frenzy bonus in case of bigwins
                 }));
-            });
+            }, catchMoney.GetComponent<Animator>());
         }
 
 

@@ -3,7 +3,7 @@ namespace MelriRia {
     /// Contract for a side experience spanning several machines of a composite spin; results are
     /// grouped as a composite result set.
     /// </summary>
-    public interface ICompositeSideExperience {
+    public interface ICompositeSideExperience : ISideExperience {
 
         void beforeResultCalculation();
 

@@ -2,7 +2,7 @@ namespace MelriRia {
     /// <summary>
     /// Gives the side win type.
     /// </summary>
-    public interface ISideExperienceWin {
+    public interface ISideExperienceWin : IWin {
         SIDE_WIN_TYPE getSideWinType();
     }
 }

@@ -194,7 +194,7 @@ namespace MelriRia
                 messageDisplay.onClose -= MessageDisplay_onClose;
                 float fadeTime = 0.2f;
 
-                Tools.fadeOutRecursively(messageDisplay.transform, fadeTime);
+                Tools.fadeOutRecursively(messageDisplay.transform, fadeTime, 0f);
 
                 // Waits 0.1 s past the fade so the entry is fully invisible before it is destroyed
                 // and the list closes the gap.

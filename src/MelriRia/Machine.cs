@@ -751,7 +751,7 @@ namespace MelriRia
 
         // Bets are adjusted on level-up only when no follow-up spin is pending, so a chained spin
         // never runs at a different bet.
-        if (spinService.hasFollowUpSpin() == FOLLOW_UP_SPIN_TYPE.FALSE && LevelComponent.hasBetUnlock(player.getLevel()))
+        if (spinService.hasFollowUpSpin() == FOLLOW_UP_SPIN_TYPE.NONE && LevelComponent.hasBetUnlock(player.getLevel()))
         {
           if (GameConfig.data.useVegasCasinoLevelCalculations)
           {
@@ -801,9 +801,9 @@ namespace MelriRia
 
       if (isStopSpinEnabled)
       {
-        // The && binds tighter than ||. VIDEO machines reset the label only when auto spin is off,
+        // The && binds tighter than ||. SPIN machines reset the label only when auto spin is off,
         // while CLASSIC and COMPOSITE always reset it.
-        if (!isAutoSpinOn && machineSettings.MACHINE_TYPE == MachineType.VIDEO ||
+        if (!isAutoSpinOn && machineSettings.MACHINE_TYPE == MachineType.SPIN ||
             machineSettings.MACHINE_TYPE == MachineType.CLASSIC || machineSettings.MACHINE_TYPE == MachineType.COMPOSITE)
         {
           machineGUI.spinButton.SetButtonText("SPIN");
@@ -1122,7 +1122,7 @@ namespace MelriRia
       }
       else
       {
-        machineView = MachineView.Create(machineSettings, transform);
+        machineView = MachineView.Create(machineSettings, transform, 0);
       }
       #endregion
       if (machineSettings.MACHINE_TYPE == MachineType.CLASSIC)
@@ -2685,7 +2685,7 @@ namespace MelriRia
     private void setStickyWildEffects()
     {
       bool hasPlayedSoundAlready = false;
-      if (machineSettings.MACHINE_TYPE == MachineType.VIDEO)
+      if (machineSettings.MACHINE_TYPE == MachineType.SPIN)
       {
         if (machineSettings.ENABLE_STICKY_WILDS && StickyWildSymbols != null)
         {
@@ -3202,7 +3202,7 @@ namespace MelriRia
         isStopSpinPressed = false;
         if (isStopSpinEnabled && !isAutoSpinOn)
         {
-          if (machineSettings.MACHINE_TYPE == MachineType.VIDEO ||
+          if (machineSettings.MACHINE_TYPE == MachineType.SPIN ||
               machineSettings.MACHINE_TYPE == MachineType.CLASSIC ||
               machineSettings.MACHINE_TYPE == MachineType.COMPOSITE)
           {
@@ -3314,7 +3314,7 @@ namespace MelriRia
 
       // The free-spin counter is updated before the next spin so the label matches the spin about
       // to run.
-      if (spinService.hasFollowUpSpin() != FOLLOW_UP_SPIN_TYPE.FALSE)
+      if (spinService.hasFollowUpSpin() != FOLLOW_UP_SPIN_TYPE.NONE)
       {
         if (spinService.isFollowUpSpinScatter())
         {

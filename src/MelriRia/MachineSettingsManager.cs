@@ -297,6 +297,8 @@ namespace MelriRia
 		{
 			this.symbolIdentifier = symbolIdentifier;
 		}
+
+		private SymbolPayData() { }
 	}
 
 	[System.Serializable]
@@ -389,6 +391,8 @@ namespace MelriRia
 		{
 			this.symbol = symbol;
 		}
+
+		private SymbolOddsPerReel() { }
 	}
 
     [System.Serializable]
@@ -447,7 +451,7 @@ namespace MelriRia
 	{
 
 		//the data
-		public MachineSettingsData data;
+		public MachineSettingsData data = new MachineSettingsData();
 		//a dictory if mapping between different table types and the number of reels and rows in each
 		private static Dictionary<MachineTableType, MachineTableDimensions> tableTypesDictionary;
 

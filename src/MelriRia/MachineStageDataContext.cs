@@ -1,10 +1,11 @@
 namespace MelriRia
 {
     /// <summary>
-    /// Context passed to a machine stage; it has one value.
+    /// What a machine stage is asked stage data for: on exit, or to start the trail.
     /// </summary>
     public enum MachineStageDataContext
     {
         EXIT_MACHINE,
+        START_TRAIL,
     }
 }

@@ -144,7 +144,7 @@ namespace MelriRia
 		{
 			m_ActiveChallengeData = challenge;
 
-			if (challenge.challengeType == ModifierType.eTimedChallengeType.COLLECT_SYMBOL && 
+			if (challenge.challengeType == eTimedChallengeType.COLLECT_SYMBOL && 
 			    challenge.remainingDuration <= 0)
 			{
                 symbolCollectionSprite.transform.localPosition = spriteRelocationObject.transform.localPosition;
@@ -165,23 +165,23 @@ namespace MelriRia
 		/// Unlisted types yield the literal "default". The " before the time is up" suffix is
 		/// appended only while time remains.
 		/// </summary>
-		private string getChallengeDescriptionByType(ModifierType.eTimedChallengeType challengeType, int	challengeGoal, bool isTimeUp)
+		private string getChallengeDescriptionByType(eTimedChallengeType challengeType, int	challengeGoal, bool isTimeUp)
 		{
 			string desc = string.Empty;
 
 			switch(challengeType)
 			{
-			case ModifierType.eTimedChallengeType.COLLECT_SYMBOL:
+			case eTimedChallengeType.COLLECT_SYMBOL:
 				// The run of spaces leaves room for the collection icon drawn inside the sentence.
 				desc = "collect <color=yellow>" + challengeGoal + "</color>           symbols";
 				break;
-            case ModifierType.eTimedChallengeType.NUMBER_OF_SPINS:
+            case eTimedChallengeType.NUMBER_OF_SPINS:
 				desc = "reach <color=yellow>" + challengeGoal +"</color> spins";
 				break;
-			case ModifierType.eTimedChallengeType.FIVE_OF_A_KIND:
+			case eTimedChallengeType.FIVE_OF_A_KIND:
 				desc = "reach <color=yellow>" + challengeGoal + "</color> five of a kind wins";
 				break;
-			case ModifierType.eTimedChallengeType.BLACKOUT:
+			case eTimedChallengeType.BLACKOUT:
 				desc = "reach A full screen win";
 				break;
 			default:
@@ -222,7 +222,7 @@ namespace MelriRia
 
 			// Spin-count challenges advance every spin, so they skip the collect sound.
 			if (m_ActiveChallengeData != null && 
-			    m_ActiveChallengeData.challengeType != ModifierType.eTimedChallengeType.NUMBER_OF_SPINS) {
+			    m_ActiveChallengeData.challengeType != eTimedChallengeType.NUMBER_OF_SPINS) {
 				SoundManager.sharedManager().playEffect(m_CollectSound);
 			}
 
@@ -414,7 +414,7 @@ namespace MelriRia
 		public void setTextChallengeOver(TimedChallenge challenge)
 		{
 			if (m_DescText != null && challenge != null) {
-                if (challenge.challengeType == ModifierType.eTimedChallengeType.COLLECT_SYMBOL)
+                if (challenge.challengeType == eTimedChallengeType.COLLECT_SYMBOL)
                 {
                     symbolCollectionSprite.transform.localPosition = spriteRelocationObject.transform.localPosition;
                 }

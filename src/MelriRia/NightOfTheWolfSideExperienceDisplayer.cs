@@ -176,7 +176,7 @@ namespace MelriRia {
 									barGameObject.SetActive(false);
 								}
 							}
-						} else if (wolfWin.getWinPosition() == SideExperienceWinPosition.AFTER_SPIN_END) {
+						} else if (wolfWin.getWinPosition() == SideExperienceWinPosition.BEFORE_LINE_DISPLAY) {
 							if (isThereCollectible(wolfWin.getSymbolsSideExperienceData())) {
 								shouldCallWinEndInstantly = false;
 

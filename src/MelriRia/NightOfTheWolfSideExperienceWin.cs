@@ -12,7 +12,7 @@ namespace MelriRia
 		private long winAmount = 0;
 		private List<NightOfTheWolfSideExperienceSymbolData> symbolsSideExperienceData;
 		private NightOfTheWolfSideExperienceResultData resultData;
-		private SideExperienceWinPosition winPosition = null;
+		private SideExperienceWinPosition winPosition;
 
 		public NightOfTheWolfSideExperienceWin(List<NightOfTheWolfSideExperienceSymbolData> symbolsSideExperienceData, NightOfTheWolfSideExperienceResultData resultData, SideExperienceWinPosition winPos)
 		{

@@ -76,7 +76,7 @@ namespace MelriRia
 		public void playWinAnimation(float duration)
 		{
 			SoundManager.sharedManager().playEffect(m_StopSoundEffect);
-			if (rewardType == RewardFromSymbolSideExperience.RewardType.Credits)
+			if (rewardType == RewardFromSymbolSideExperience.RewardType.COINS)
 			{
 				GameObject go = Instantiate(m_CoinsParticle);
 				// Coins are pushed 5 units nearer the camera than the wheel so they draw in front

@@ -183,9 +183,8 @@ namespace MelriRia
 			{
 				Reel currentReel = this.reelsList[i];
 				Reel previousReel = null;
-				// The previous reel is only passed on from the third reel onward, so reel 1 loads
-				// as if it had no left neighbour.
-				if (1 < i)
+				// Every reel after the first gets its left neighbour, as in populateStrip.
+				if (0 < i)
 				{
 					previousReel = this.reelsList[i - 1];
 				}

@@ -285,7 +285,7 @@ namespace MelriRia
                 {
                     // Reel symbols are switched to the winning sprite and their alpha restored,
                     // since the flight faded them to 0.
-                    symbol_data.symbol.setSymbol(0, winning_symbol_sprites, m_MachineSettings.HEIGHT_CONFIGURATION);
+                    symbol_data.symbol.setSymbol(win.data.winningSymbol, winning_symbol_sprites, m_MachineSettings.HEIGHT_CONFIGURATION);
                     symbol_data.symbol.sprite.color = Color.white;
                 }
             }

@@ -551,7 +551,7 @@ namespace MelriRia
     [System.Serializable]
     public class InstanceStageData
     {
-        public IStageData stageData;
+        [System.Xml.Serialization.XmlIgnore] public IStageData stageData;
     }
     [System.Serializable]
     public class ExpandedWildsConfiguration

@@ -36,8 +36,8 @@ namespace MelriRia
 		}
 		
 		/// <summary>
-		/// onCompletion is called once from the flow's complete handler in the uniform paths, but
-		/// once per symbol in the singular path.
+		/// onCompletion is called once: from the flow's complete handler in the uniform paths, after
+		/// the last symbol in the singular path, and at once when there is nothing to swap.
 		/// </summary>
 		public void RunSymbolSwappingAnimation(List<SymbolSwappingSideExperienceSymbolData> symbolsList, System.Action onCompletion) {
 			e_swappingMethod swappingMethod = getSymbolSwappingMethod(symbolsList);
@@ -80,6 +80,7 @@ namespace MelriRia
 			    
 			    flow.play();
 			} else if (swappingMethod.Equals(e_swappingMethod.SINGULAR)) {
+				int swapsLeft = symbolsList.Count;
 				foreach (var symbolData in symbolsList) {
 					if (singularTransitionSound != null) {
 						SoundManager.sharedManager().playEffectAndBlockForInterval(singularTransitionSound, "singularTransition", 1f);
@@ -99,7 +100,9 @@ namespace MelriRia
 				    	symbolSprite.SetSprite(symbolSpriteNames[0]);
 					});
 					anim1.setOnCompleteHandler((tween) => {
-						StartCoroutine(delayGivingBackControlRoutine(onCompletion));
+						if (--swapsLeft == 0) {
+							StartCoroutine(delayGivingBackControlRoutine(onCompletion));
+						}
 					});
 					
 				    chain.append(anim).append(anim1);
@@ -113,6 +116,8 @@ namespace MelriRia
 				    
 				    chain.play();
 				}
+			} else if (onCompletion != null) {
+				onCompletion();
 			}
 		}
 		

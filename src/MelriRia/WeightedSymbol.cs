@@ -14,6 +14,8 @@ namespace MelriRia
 			this.weight = weight;
 		}
 
+		private WeightedSymbol() { }
+
 		/// <summary>
 		/// Exposes the serialized field for the weighted pickers in Tools.
 		/// </summary>

@@ -23,12 +23,11 @@ namespace MelriRia
         public void DisplayInitialState(CompositeResultSet compResultSet){}
 
         /// <summary>
-        /// Returns true for every win, so DisplaySideExperience is offered wins of any type and
-        /// does the filtering itself.
+        /// Claims only wild path wins, the only ones DisplaySideExperience ends.
         /// </summary>
         public bool hasSideExperienceToDisplay(IWin win)
         {
-            return true;
+            return win.getWinType() == WIN_TYPE.SIDE_EXPERIENCE && ((ISideExperienceWin)win).getSideWinType() == SIDE_WIN_TYPE.WILD_PATH_WIN;
         }
 
         public bool shouldPromptProgressLossOnExit()

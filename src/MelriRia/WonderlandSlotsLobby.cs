@@ -114,7 +114,7 @@ namespace MelriRia
       (result) =>
       {
         m_GUI.UpdateFacebookConnectState(FacebookManager.instance.isLoggedIn(), m_Player);
-      }, didUserClickOnBtn: true);
+      }, shouldPromptNoConnection: true);
     }
 
     /// <summary>

@@ -8,5 +8,6 @@ namespace MelriRia
         LEVEL,
         BALANCE,
         COMBINED,
+        LOYALTY,
     }
 }

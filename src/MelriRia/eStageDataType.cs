@@ -5,7 +5,7 @@ namespace MelriRia
     /// </summary>
     public enum eStageDataType
     {
-        CHALLENGE_DATA,
+        CHALLENGE,
         CHALLENGE_RESPONSE,
         RACE_DATA,
         USER_GIFT,

@@ -33,7 +33,7 @@ public abstract class AbstractGoTween
 	public void setOnBeginHandler(Action<AbstractGoTween> onBegin) { _onBegin = onBegin; }
 	public void setonIterationStartHandler(Action<AbstractGoTween> onIterationStart) { _onIterationStart = onIterationStart; }
 	public void setOnUpdateHandler(Action<AbstractGoTween> onUpdate) { _onUpdate = onUpdate; }
-	public void setOnCompleteHandler(Action<AbstractGoTween> onComplete) { _onComplete = onComplete; }
+	public AbstractGoTween setOnCompleteHandler(Action<AbstractGoTween> onComplete) { _onComplete = onComplete; return this; }
 
 	public void play()
 	{

@@ -1,10 +1,10 @@
-// Stand-in for TextMeshPro's TextMeshPro: a 3D text holding its text, colour, size and own material; layout is measured at half an em per character.
+// Stand-in for TextMeshPro's TextMeshPro: a 3D text holding its text, colour, size and own material; layout is measured at half an em per character. Compiled into the game assembly: it is one of the game's text components (MelriRia.ITextComponent).
 using UnityEngine;
 
 namespace TMPro
 {
     [RequireComponent(typeof(MeshRenderer))]
-    public class TextMeshPro : MonoBehaviour
+    public class TextMeshPro : MonoBehaviour, MelriRia.ITextComponent
     {
         private string _text = "";
         private Color _color = Color.white;

@@ -1,8 +1,8 @@
-// Stand-in for tk2d's tk2dTextMesh: a text mesh holding its text and colours; Commit would rebuild the mesh.
+// Stand-in for tk2d's tk2dTextMesh: a text mesh holding its text and colours; Commit would rebuild the mesh. Compiled into the game assembly: it is one of the game's text components (MelriRia.ITextComponent).
 using UnityEngine;
 
 [RequireComponent(typeof(MeshRenderer))]
-public class tk2dTextMesh : MonoBehaviour
+public class tk2dTextMesh : MonoBehaviour, MelriRia.ITextComponent
 {
     private string _text = "";
     private Color _color = Color.white, _color2 = Color.white;

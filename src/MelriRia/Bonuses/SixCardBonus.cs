@@ -326,9 +326,9 @@ namespace MelriRia.Bonuses  {
 			// Only Number entries and the Again enum value are kept; any other entry is skipped.
 			for(var i = 0; i < bonusResult.Count; i++) {
 				var bonusResultEntry = bonusResult[i];
-				if(bonusResultEntry.EntryType == BonusEntryType.Number)  {
+				if(bonusResultEntry.EntryType == BonusEntryType.Value)  {
 					bonusGameResult.Enqueue(new CardData((int)bonusResultEntry.EntryValue, CardType.SCORE));
-				} else if(bonusResultEntry.EntryType == BonusEntryType.EnumValue && (UnlimitedLengthEnum)bonusResultEntry.EntryValue == UnlimitedLengthEnum.Again)  {
+				} else if(bonusResultEntry.EntryType == BonusEntryType.EnumValue && (UnlimitedLengthEnum)bonusResultEntry.EntryValue == UnlimitedLengthEnum.AGAIN)  {
 					bonusGameResult.Enqueue(new CardData(0, CardType.AGAIN));
 				}
 			}

@@ -284,7 +284,7 @@ public class TreasureHunt : AbstractBonus
 			if (result.EntryType == BonusEntryType.Value) {
 				gameResults.Enqueue(new TreasureData((int)result.EntryValue, TreasureType.SCORE));
 			}else if (result.EntryType == BonusEntryType.EnumValue) {
-                if ((UnlimitedLengthEnum)result.EntryValue == UnlimitedLengthEnum.AgainEntry)
+                if ((UnlimitedLengthEnum)result.EntryValue == UnlimitedLengthEnum.AGAIN)
                 {
                     gameResults.Enqueue(new TreasureData(0, TreasureType.AGAIN));
                 }

@@ -12,6 +12,8 @@ namespace UnityEngine
 			get { return m_GameObject; }
 		}
 
+		// Unity's serializer skips it; so must XmlSerializer, which the game uses on components.
+		[System.Xml.Serialization.XmlIgnore]
 		public Transform transform
 		{
 			get { return (object)m_GameObject == null ? null : m_GameObject.transform; }

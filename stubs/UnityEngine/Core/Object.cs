@@ -83,6 +83,16 @@ namespace UnityEngine
 			return ObjectCloner.Clone(original, true, position, rotation);
 		}
 
+		// The copy keeps its local values under the new parent, as Unity's default does.
+		public static T Instantiate<T>(T original, Transform parent) where T : Object
+		{
+			T copy = Instantiate(original);
+			GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
+			if ((object)go != null)
+				go.transform.SetParent(parent, false);
+			return copy;
+		}
+
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);

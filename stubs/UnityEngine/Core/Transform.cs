@@ -34,6 +34,16 @@ namespace UnityEngine
 			set { m_LocalScale = value; }
 		}
 
+		public Vector3 lossyScale
+		{
+			get { return (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
+		}
+
+		public Vector3 TransformPoint(Vector3 localPoint)
+		{
+			return ToWorld(localPoint);
+		}
+
 		public Vector3 position
 		{
 			get { return (object)m_Parent == null ? m_LocalPosition : m_Parent.ToWorld(m_LocalPosition); }

@@ -26,6 +26,7 @@ namespace UnityEngine
         void Own() { if (m_Owner != GetInstanceID()) { m_Owner = GetInstanceID(); CopyValues(this); } }
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         public void SetFloat(string name, float value) { Own(); m_Floats[name] = value; }
         public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0f;

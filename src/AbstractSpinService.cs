@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using MelriRia;
+
+// What every spin service holds: the machine's settings, the player it pays, its odds service
+// and its side experiences.
+public abstract class AbstractSpinService {
+	protected MachineSettings machineSettings;
+	protected IPlayer player;
+	protected IOddsService oddService;
+	protected List<ISideExperience> sideExperiences = new List<ISideExperience>();
+
+	public virtual void setPlayer(IPlayer player) {
+		this.player = player;
+	}
+}

@@ -1,0 +1,7 @@
+using MelriRia;
+
+// Outcome of one gamble: the stake and what it paid (0 on a loss).
+public class GambleResult : IGambleResult {
+	public long winAmount { get; set; }
+	public long bet { get; set; }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using MelriRia;
+
+// Where a spin service gets the odds of each spin, the sack odds, and the odds of the side
+// experiences that registered a parser.
+public interface IOddsService {
+	OddsTypeData getCurrentOdds(SpinCounters spinCounters, bool isFreeSpin);
+
+	FlyingSackData getSackOdds();
+
+	string getOddsId();
+
+	void addSideExperienceParser(ISideExperienceOdds parser);
+
+	void pollOdds(IPlayer player, int lines);
+
+	void IncrementSpin();
+}

@@ -1,0 +1,5 @@
+// A machine's pay table as shown on its info screen: the value one symbol pays for (index + 1)
+// of a kind.
+public interface IPayTable {
+	long getPayTableValue(OddsData.SYMBOLS symbol, PayTableValue.PayTableValueType valueType, int index);
+}

@@ -1,0 +1,4 @@
+namespace MelriRia
+{
+	public delegate void AnimationComplete();
+}

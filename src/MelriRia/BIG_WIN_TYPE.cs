@@ -1,0 +1,9 @@
+namespace MelriRia {
+	// Rating of a spin's total win against its total bet, from none up to ultra.
+	public enum BIG_WIN_TYPE {
+		NONE,
+		BIG_WIN,
+		MEGA_WIN,
+		ULTRA_WIN
+	}
+}

@@ -1,0 +1,10 @@
+namespace MelriRia
+{
+	// A cell a symbol collection challenge counted; the view sets Symbol to the landed symbol.
+	public class ChallengeSymbolData : IChallengeSymbolData
+	{
+		public Symbol Symbol { get; set; }
+
+		public SideExperienceDataType type { get { return SideExperienceDataType.CHALLENGE_EXPERIENCE; } }
+	}
+}

@@ -1,0 +1,9 @@
+namespace MelriRia
+{
+	// What a fireball square is drawn for: the scatter build-up frame or a special win.
+	public enum FireLineDrawEvent
+	{
+		FIRE_LINE_DRAW_SCATTER_BUILDUP,
+		FIRE_LINE_DRAW_SPECIAL_WIN
+	}
+}

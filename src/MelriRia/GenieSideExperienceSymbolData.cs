@@ -1,0 +1,17 @@
+namespace MelriRia
+{
+	public class GenieSideExperienceSymbolData : ISideExperienceSymbolData
+	{
+		public string origItemIdentifier;
+		public int origSymbolIdentifier;
+		public Symbol symbol;
+
+		public GenieSideExperienceSymbolData(string origItemIdentifier, int origSymbolIdentifier)
+		{
+			this.origItemIdentifier = origItemIdentifier;
+			this.origSymbolIdentifier = origSymbolIdentifier;
+		}
+
+		public SideExperienceDataType type { get { return SideExperienceDataType.GENIE_SIDE_EXPERIENCE; } }
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace MelriRia
+{
+	// A line effect that travels along points, one segment per given time, and reports its end.
+	public interface IAnimatedLineDrawer
+	{
+		event AnimationComplete onAnimationComplete;
+
+		void SetMovementPoints(Vector3[] points);
+
+		void SetMovementSpeedPerSegment(float speedPerSegment);
+
+		void SetColor(Color color);
+
+		void startMoving();
+
+		void FinishMovementNow();
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace MelriRia
+{
+	// The screen a tapped trail node opens: the challenge's details and a play button.
+	public interface IChallengeNodeScreen
+	{
+		void Create(string title, string goalInfo, string goalTitle, string challengeTitle, int progress, int progressGoal, int rewardType, Action<int> action);
+	}
+}

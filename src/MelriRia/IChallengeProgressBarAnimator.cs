@@ -1,0 +1,13 @@
+using System.Collections;
+
+namespace MelriRia
+{
+	// The challenge bar on a machine: set up from the challenge's saved progress, then animated to
+	// each win's new total; currentAccumlated is the total the bar shows now.
+	public interface IChallengeProgressBarAnimator
+	{
+		int currentAccumlated { get; }
+		void Create(ChallengeConstructorData data, MachineSettings machine_settings);
+		IEnumerator AnimateProgress(ChallengeWin win, bool stopSpinPressed);
+	}
+}

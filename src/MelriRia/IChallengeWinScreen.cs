@@ -1,0 +1,13 @@
+using System;
+
+namespace MelriRia
+{
+	// The screen shown when a challenge milestone is completed.
+	public interface IChallengeWinScreen
+	{
+		Action onBalanceRefresh { get; set; }
+		void Create(ChallengeWin win, ChallengeConstructorData data, Action onClose, Action onCloseExit);
+		void lockMachinePlay();
+		void setupLeaderboardForWinScreen(ChallengeConstructorData challengeData, Player player, Action onFBConnect);
+	}
+}

@@ -1,0 +1,26 @@
+namespace MelriRia
+{
+	// A machine decoration (lights, frames) that animates at the spin director's display steps.
+	public interface IEntryPointsAnimator
+	{
+		bool ShouldAnimateOnScatterSpin { get; }
+
+		void onWinCoroutineStart();
+
+		void beforeAllLinesShow();
+
+		void runWinLinesAnimation(ISpinResult spinResult);
+
+		void resetEntryPointsData();
+
+		void runBonusWinAnimation();
+
+		void runJackpotWinAnimation();
+
+		void runBigWinAnimation(IWin win);
+
+		void runScatterWinAnimation();
+
+		void runScatterSpinAnimation();
+	}
+}

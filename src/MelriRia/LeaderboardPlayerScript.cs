@@ -1,0 +1,17 @@
+using UnityEngine;
+using TMPro;
+
+namespace MelriRia
+{
+	// One row of the race leaderboard; the leaderboard fills its parts.
+	public class LeaderboardPlayerScript : MonoBehaviour
+	{
+		public tk2dSprite frame;
+		public tk2dSprite background;
+		public TextMeshPro rank;
+		public TextMeshPro score;
+		public new TextMeshPro name;
+		public SpriteRenderer playerPicture;
+		public SpriteRenderer countryFlag;
+	}
+}

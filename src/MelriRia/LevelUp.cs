@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace MelriRia {
+	// The level-up bonus coins of a spin.
+	public class LevelUp : IWin {
+		private long winAmount;
+
+		public LevelUp(long winAmount) {
+			this.winAmount = winAmount;
+		}
+
+		public List<ISideExperienceResultData> SideExperienceResultData { get; set; }
+
+		public WIN_TYPE getWinType() {
+			return WIN_TYPE.LEVEL_UP;
+		}
+
+		public long getWinAmount() {
+			return winAmount;
+		}
+	}
+}

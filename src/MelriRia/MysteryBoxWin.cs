@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace MelriRia {
+	// The coins a mystery box symbol paid.
+	public class MysteryBoxWin : IWin {
+		private long winAmount;
+
+		public MysteryBoxWin(long winAmount) {
+			this.winAmount = winAmount;
+		}
+
+		public List<ISideExperienceResultData> SideExperienceResultData { get; set; }
+
+		public WIN_TYPE getWinType() {
+			return WIN_TYPE.MYSTERY_BOX;
+		}
+
+		public long getWinAmount() {
+			return winAmount;
+		}
+	}
+}

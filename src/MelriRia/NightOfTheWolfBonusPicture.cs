@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace MelriRia
+{
+	// The big wolf picture shown before the picking bonus; its layers are animated by the displayer.
+	public class NightOfTheWolfBonusPicture : MonoBehaviour
+	{
+		public GameObject[] layers;
+
+		public GameObject[] getLayers()
+		{
+			return layers;
+		}
+	}
+}

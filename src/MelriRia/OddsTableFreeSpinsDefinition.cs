@@ -1,0 +1,16 @@
+using System;
+
+namespace MelriRia
+{
+	// One odds table free spins may be played on: the table's identifier, the item the reels show
+	// more of while it is used, and its weight in the draw when free spins start.
+	[Serializable]
+	public class OddsTableFreeSpinsDefinition : IWeightedProperty
+	{
+		public string oddsTableIdentifier;
+		public string reelSymbol;
+		public int weight;
+
+		public int Weight { get { return weight; } }
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace MelriRia
+{
+	// Carries the sound an animation prefab plays: how long it blocks repeats, and whether a win
+	// plays it on every reel.
+	public class SoundHolder : MonoBehaviour
+	{
+		public AudioClip sound;
+		public float blockInterval;
+		public bool forcePlayOnWin;
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace MelriRia
+{
+	// The machine's spin button: its pressable item and its caption (SPIN / STOP).
+	public class SpinButton : MonoBehaviour
+	{
+		public tk2dUIItem UIButton;
+		public tk2dTextMesh buttonText;
+
+		public void SetButtonText(string text)
+		{
+			buttonText.text = text;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace MelriRia
+{
+	// The symbol a scatter picked (counted from 1) and the odds it gets during the free spins.
+	public class SymbolOddsScatterChangeSideExperienceResultData : ISideExperienceResultData
+	{
+		public int ChosenSymbol { get; set; }
+		public int OddsIncreaseForChosenSymbol { get; set; }
+
+		public SideExperienceDataType type { get { return SideExperienceDataType.SYMBOL_ODDS_SCATTER_CHANGE; } }
+	}
+}

@@ -1,0 +1,10 @@
+namespace MelriRia
+{
+	// Marks a lightning cell that turned into its sticky version; the view binds symbol.
+	public class TornadoSlotsStickyTransitionSymbolData : ISideExperienceSymbolData
+	{
+		public Symbol symbol;
+
+		public SideExperienceDataType type { get { return SideExperienceDataType.TORNADO_STICKY_DATA; } }
+	}
+}

@@ -1,0 +1,14 @@
+namespace MelriRia
+{
+	public class TriggerResultData : ISideExperienceResultData
+	{
+		public TriggerResultData(string trigger)
+		{
+			this.trigger = trigger;
+		}
+
+		public string trigger { get; private set; }
+
+		public SideExperienceDataType type { get { return SideExperienceDataType.TRIGGER; } }
+	}
+}

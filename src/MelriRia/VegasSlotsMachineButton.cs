@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace MelriRia
+{
+	// A machine's tile in the Vegas free-spins machine picker: its sprite is named after the machine, and a
+	// press reports the machine.
+	public class VegasSlotsMachineButton : MonoBehaviour
+	{
+		public tk2dUIItem button;
+		public string machineName;
+		public System.Action<string> onMachinePress;
+
+		void Awake()
+		{
+			button.OnClick += onClick;
+		}
+
+		void onClick()
+		{
+			if (onMachinePress != null) onMachinePress(machineName);
+		}
+	}
+}

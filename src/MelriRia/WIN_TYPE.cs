@@ -1,0 +1,14 @@
+namespace MelriRia {
+	// What a win shown by the spin director is; Machine.onWin switches on it.
+	public enum WIN_TYPE {
+		LINE,
+		SCATTER,
+		BONUS,
+		JACKPOT,
+		MYSTERY_BOX,
+		BIG_WIN,
+		LEVEL_UP,
+		FLYING_SACK,
+		SIDE_EXPERIENCE
+	}
+}

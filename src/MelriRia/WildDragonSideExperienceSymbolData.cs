@@ -1,0 +1,19 @@
+namespace MelriRia
+{
+	public class WildDragonSideExperienceSymbolData : ISideExperienceSymbolData
+	{
+		public string origItemIdentifier;
+		public int origSymbolIdentifier;
+		public bool isBuildUp;
+		public Symbol symbol;
+
+		public WildDragonSideExperienceSymbolData(string origItemIdentifier, int origSymbolIdentifier, bool isBuildUp)
+		{
+			this.origItemIdentifier = origItemIdentifier;
+			this.origSymbolIdentifier = origSymbolIdentifier;
+			this.isBuildUp = isBuildUp;
+		}
+
+		public SideExperienceDataType type { get { return SideExperienceDataType.WILD_DRAGON_EXPERIENCE; } }
+	}
+}

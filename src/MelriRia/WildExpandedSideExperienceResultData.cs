@@ -1,0 +1,7 @@
+namespace MelriRia
+{
+	public class WildExpandedSideExperienceResultData : ISideExperienceResultData
+	{
+		public SideExperienceDataType type { get { return SideExperienceDataType.EXPANDED_WILD_EXPERIENCE; } }
+	}
+}

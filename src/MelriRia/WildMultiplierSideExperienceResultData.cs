@@ -1,0 +1,16 @@
+namespace MelriRia
+{
+	public class WildMultiplierSideExperienceResultData : ISideExperienceResultData
+	{
+		public WildMultiplierSideExperienceResultData(long sharedMultiplier, long addedWinAmount)
+		{
+			this.sharedMultiplier = sharedMultiplier;
+			this.addedWinAmount = addedWinAmount;
+		}
+
+		public long sharedMultiplier { get; private set; }
+		public long addedWinAmount { get; private set; }
+
+		public SideExperienceDataType type { get { return SideExperienceDataType.WILD_MULTIPLIER_EXPERIENCE; } }
+	}
+}

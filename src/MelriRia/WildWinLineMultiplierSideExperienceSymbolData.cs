@@ -1,0 +1,17 @@
+namespace MelriRia
+{
+	public class WildWinLineMultiplierSideExperienceSymbolData : ISideExperienceSymbolData
+	{
+		public int multiplier;
+		public string origItemIdentifier;
+		public Symbol symbol;
+
+		public WildWinLineMultiplierSideExperienceSymbolData(int multiplier, string origItemIdentifier)
+		{
+			this.multiplier = multiplier;
+			this.origItemIdentifier = origItemIdentifier;
+		}
+
+		public SideExperienceDataType type { get { return SideExperienceDataType.WILD_LINE_WIN_MULTIPLIER; } }
+	}
+}

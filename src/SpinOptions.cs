@@ -1,0 +1,4 @@
+// Options of one paid spin; with removeTotalBetFromBalance false the bet is not charged.
+public class SpinOptions {
+	public bool removeTotalBetFromBalance = true;
+}

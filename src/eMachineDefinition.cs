@@ -1,0 +1,5 @@
+// Group a machine belongs to, looked up by MachineDefiner from its tag.
+public enum eMachineDefinition {
+	DEFAULT,
+	DEFINITION_3_2_1_SACK
+}

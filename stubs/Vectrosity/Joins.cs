@@ -1,0 +1,10 @@
+// Stand-in for the Vectrosity line asset's Joins.
+namespace Vectrosity
+{
+	public enum Joins
+	{
+		Fill,
+		Weld,
+		None
+	}
+}

@@ -1,0 +1,282 @@
+using System;
+using System.Linq;
+using MelriRia.Purchasing;
+using StandIns;
+using UnityEngine;
+using Xunit;
+
+namespace MelriRia.Tests
+{
+	public class GameServerTests : StartTest
+	{
+		class LobbyStage : AbstractStage
+		{
+			public Player player;
+			public override void setPlayer(Player player) { this.player = player; }
+			public override string getStageName() { return "lobby"; }
+		}
+
+		static void DialogPrefab(string resourcePath)
+		{
+			GameObject prefab = Prefab(resourcePath);
+			Dialog dialog = prefab.AddComponent<Dialog>();
+			dialog.button1 = Child(prefab, "button1").AddComponent<tk2dUIItem>();
+			dialog.button2 = Child(prefab, "button2").AddComponent<tk2dUIItem>();
+			dialog.button1TextObject = Child(prefab, "button1 text");
+			dialog.button2TextObject = Child(prefab, "button2 text");
+			dialog.messageTextObject = Child(prefab, "message");
+			foreach (GameObject text in new[] { dialog.button1TextObject, dialog.button2TextObject, dialog.messageTextObject }) text.AddComponent<tk2dTextMesh>();
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			var child = new GameObject(name);
+			child.transform.parent = parent.transform;
+			return child;
+		}
+
+		// The dialog with this message that opened after the one given (which may still be sliding out), once its buttons are wired.
+		static Dialog OpenDialog(string message, Dialog after = null)
+		{
+			Dialog found = null;
+			Assert.True(RunUntil(() => (found = UnityEngine.Object.FindObjectsOfType<Dialog>().FirstOrDefault(d => d != after && Text(d.messageTextObject) == message)) != null), "no dialog: " + message);
+			EngineLoop.RunFrame();
+			return found;
+		}
+
+		static string Text(GameObject textObject)
+		{
+			return textObject.GetComponent<ITextComponent>().text;
+		}
+
+		[Fact]
+		public void AValidLoginReplacesTheConnectionStageWithTheConfiguredOne()
+		{
+			Prefab("lobby/stage").AddComponent<LobbyStage>();
+			StartGame();
+			Assert.Equal("connectionstage", app.getStageName());
+			Assert.True(RunUntil(() => app.getStageName() == "lobby"));
+			Assert.Equal("connectionstage", app.PreviousStageName);
+			EngineLoop.RunFrame();
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<ConnectionStage>());
+			Assert.Same(player, UnityEngine.Object.FindObjectOfType<LobbyStage>().player);
+		}
+
+		[Fact]
+		public void ANetworkErrorOffersARetryAndARefusedLoginShowsTheServersExitDialog()
+		{
+			const string networkError = "An error with the network\nhas occured, try again?";
+			DialogPrefab("connectionstage/Dialog");
+			DialogPrefab("connectionstage/Alert");
+			GameServer down = GameServer.Start();
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", down.Url);
+			down.Dispose();
+			StartGame();
+			Dialog retry = OpenDialog(networkError);
+			Assert.Equal("Yes", Text(retry.button2TextObject));
+
+			// A reply without "isvalid" counts as a network error too.
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+			server.SetReply("login", "{}");
+			retry.button2.SimulateClick();
+			retry = OpenDialog(networkError, retry);
+			Assert.Single(server.Received("login"));
+
+			server.SetReply("login", "{\"isvalid\":false,\"text\":\"Closed for maintenance\",\"buttontext\":\"Exit\"}");
+			retry.button2.SimulateClick();
+			Dialog refusal = OpenDialog("Closed for maintenance");
+			Assert.Equal(2, server.Received("login").Count);
+			Assert.Equal("Exit", Text(refusal.button1TextObject));
+			Assert.Equal("connectionstage", app.getStageName());
+
+			refusal.button1.SimulateClick();
+			Assert.True(EngineLoop.QuitRequested);
+			Assert.True(RunUntil(() => server.Events.Any(e => e["event_tag"] == "Application Quit")));
+		}
+
+		[Fact]
+		public void PrefsGoUpOnPauseAndEveryThirtySecondsAndComeBackWithoutLosingProgress()
+		{
+			StartGame();
+			Settle();
+			Player p = player;
+			p.addBalance(8000);
+			p.addScore(500);
+			EngineLoop.SendApplicationPause(true);
+			EngineLoop.SendApplicationPause(false);
+			Assert.True(RunUntil(() => Saves() == 1));
+
+			app.StartAutoSavePlayerPrefsDB();
+			EngineLoop.RunSeconds(29f);
+			Assert.Equal(1, Saves());
+			EngineLoop.RunSeconds(1.5f);
+			Assert.True(RunUntil(() => Saves() == 2));
+			EngineLoop.RunSeconds(30f);
+			Assert.True(RunUntil(() => Saves() == 3));
+
+			// The device now holds less money than the server and a higher level: the next start keeps the higher of each.
+			p.addBalance(-9000);
+			p.addLevel(4);
+			Restart();
+			Assert.True(RunUntil(() => player.getBalance() == 10000));
+			Assert.Equal(5, player.getLevel());
+			Assert.Equal(500, player.getScore());
+		}
+
+		int Saves()
+		{
+			return server.Received("playerprefssync").Count(r => r["action"] == "sendPlayerPrefs");
+		}
+
+		[Fact]
+		public void AppSettingsFromTheServerReplaceTheDefaultsTheyNameAndAFailedReplyRestoresThem()
+		{
+			server.SetReply("getAppSettings", "{\"success\":true,\"appModifiersInfo\":{\"hourly_bonus_base_amount_value\":1000,\"hourly_bonus_collect_interval\":1,\"level_up_needed_score_pow\":2},\"completePremiumBetList\":[2,4,8]}");
+			StartGame();
+			Settle();
+			AppSettingsManager settings = AppSettingsManager.Instance;
+			Assert.Equal(1000 + 20, app.getCollectAmountForLevel(1));
+			Assert.Equal(6f, settings.HourlyCoinStoreBonusCollectInterval);
+			Assert.Equal(200 * 9, LevelComponent.getLevelUpNeededScore(3));
+			Assert.Equal(new[] { 2, 4, 8 }, settings.CompletePremiumBetList);
+			Assert.Equal(AppSettingsManager.getDefaultCompleteBetUnlockDictionary(), settings.CompleteBetUnlockSortedDictionary);
+			app.Collect();
+			EngineLoop.FrameTime = 60f;
+			EngineLoop.RunFrames(61);
+			Assert.True(app.canCollect());
+
+			server.SetReply("getAppSettings", "{\"success\":false}");
+			settings.getModifiersFromServer(player);
+			Assert.True(RunUntil(() => settings.HourlyBonusBaseAmountValue == 500));
+			Assert.Equal(3f, settings.HourlyBonusCollectInterval);
+			Assert.Equal(200 * 27, LevelComponent.getLevelUpNeededScore(3));
+			Assert.Equal(AppSettingsManager.getDefaultCompletePremiumBetList(), settings.CompletePremiumBetList);
+		}
+
+		[Fact]
+		public void TheStartCreditsTheSpecialGiftAndLoadsTheDailySale()
+		{
+			server.SetReply("specialgift", "{\"isgift\":true,\"coinsgift\":\"5000\",\"levelsgift\":\"2\",\"gifttext\":\"Welcome back!\"}");
+			server.SetReply("getcoinstore", "{\"storeType\":\"REGULAR_STORE_TYPE\",\"saleid\":\"weekend\",\"saleImage\":\"https://cdn.example/sale.png\","
+				+ "\"coinpacks\":{\"coinpack1\":{\"itemId\":\"coinpack2\",\"coins\":300000,\"freecoins\":900000}},"
+				+ "\"premiumcoinpacks\":{\"coinpack1\":{\"premiumcoins\":25,\"id\":\"com.lanvirel.vegaswinslots.coinpack9\",\"dollars\":3.99}}}");
+			StartGame();
+			Settle();
+			Assert.Equal(7000, player.getBalance());
+			Assert.Equal(3, player.getLevel());
+			Assert.Contains(LogManager.sharedManager.getRecentLogs(), log => log.message == "Welcome back!");
+
+			CoinStoreManager store = CoinStoreManager.instance;
+			Assert.True(store.canStoreBeDsiplayed);
+			Assert.Equal("weekend", store.coinStoreSaleId);
+			CoinPackData first = store.getCoinPacks()[0];
+			Assert.Equal("com.lanvirel.vegaswinslots.coinpack2", first.coinPackTag);
+			Assert.Equal(300000, first.coins);
+			Assert.Equal(900000, first.freeCoins);
+			CoinPackData premium = store.getPremiumCoinPacks()[0];
+			Assert.Equal("com.lanvirel.vegaswinslots.coinpack9", premium.coinPackTag);
+			Assert.Equal(25, premium.premiumCoins);
+			Assert.Equal(3.99, premium.dollars);
+
+			// The next return asks again; without a gift nothing more is credited.
+			server.SetReply("specialgift", "{\"isgift\":false}");
+			EngineLoop.SendApplicationPause(true);
+			EngineLoop.SendApplicationPause(false);
+			Settle();
+			Assert.Equal(2, server.Received("specialgift").Count);
+			Assert.Equal(7000, player.getBalance());
+		}
+
+		[Fact]
+		public void FeaturedMachinesCountDownTheirUnlocksAndAMalformedReplyChangesNothing()
+		{
+			StartGame();
+			Settle();
+			var featured = new FeaturedMachineManager();
+			int timeOuts = 0, successes = 0, failures = 0;
+			featured.onMachineTimeOut += () => timeOuts++;
+			featured.onGetFeaturedMachinesSuccess = () => successes++;
+			featured.onFailure = () => failures++;
+
+			server.SetReply("getfeaturedmachine", "{\"machines\":[\"pharaoh\",\"wolf\"],\"claimed_machines\":{\"wolf\":2}}");
+			featured.getFeaturedMachineFromServer(player);
+			Assert.True(RunUntil(() => successes == 1));
+			Assert.Equal(new[] { "pharaoh", "wolf" }, featured.unlockedMachines);
+			Assert.Equal(new[] { "wolf" }, featured.unlockedClaimedMachines);
+			Assert.Equal(2, featured.getTimeLeftForMachineUnlock("wolf"));
+			EngineLoop.RunSeconds(1.5f);
+			Assert.Equal(1, featured.getTimeLeftForMachineUnlock("wolf"));
+			EngineLoop.RunSeconds(2f);
+			Assert.Equal(-1, featured.getTimeLeftForMachineUnlock("wolf"));
+			Assert.Empty(featured.unlockedClaimedMachines);
+			Assert.Equal(1, timeOuts);
+
+			server.SetReply("getfeaturedmachine", "{\"machines\":[\"dragon\"]}");
+			featured.getFeaturedMachineFromServer(player);
+			Assert.True(RunUntil(() => failures == 1));
+			Assert.Equal(new[] { "pharaoh", "wolf" }, featured.unlockedMachines);
+		}
+
+		[Fact]
+		public void TheNoMoreCoinsOfferIsTakenOnlyWhenEveryPackIsValid()
+		{
+			StartGame();
+			Settle();
+			var offer = new DynamicNoMoreCoins();
+			offer.pollServer(player);
+			Settle();
+			Assert.Empty(offer.getCoinPacks());
+
+			const string pack = "{\"coinPackTag\":\"com.lanvirel.vegaswinslots.coinpack3\",\"dollars\":19.99,\"coins\":100000,\"freeCoins\":400000,\"premiumCoins\":10}";
+			server.SetReply("getdynamicnomorecoins", "{\"success\":true,\"saleid\":\"nmc\",\"showCoinsAmountText\":true,\"image\":\"https://cdn.example/nmc.png\",\"packs\":[" + pack + "]}");
+			offer.pollServer(player);
+			Settle();
+			CoinPackData taken = Assert.Single(offer.getCoinPacks());
+			Assert.Equal("com.lanvirel.vegaswinslots.coinpack3", taken.coinPackTag);
+			Assert.Equal(19.99, taken.dollars, 4);
+			Assert.Equal(100000, taken.coins);
+			Assert.Equal(400000, taken.freeCoins);
+			Assert.Equal(10, taken.premiumCoins);
+
+			server.SetReply("getdynamicnomorecoins", "{\"success\":true,\"image\":\"https://cdn.example/nmc.png\",\"packs\":[" + pack + ",{\"coinPackTag\":\"com.lanvirel.vegaswinslots.coinpack1\",\"dollars\":99.99,\"freeCoins\":1}]}");
+			offer.pollServer(player);
+			Settle();
+			Assert.Same(taken, Assert.Single(offer.getCoinPacks()));
+		}
+
+		[Fact]
+		public void APaidPurchaseIsReportedAndSentForValidationWhichTheServerRefuses()
+		{
+			StartGame();
+			Settle();
+			Player p = player;
+			CoinPackData pack = CoinStoreManager.instance.getCoinPacks()[2];
+			string receipt = null;
+			Action buy = () => BillingManager.sharedManager().Buy(pack.coinPackTag, (IPurchasableItem item, string paid) =>
+			{
+				receipt = paid;
+				CoinStoreManager.ReportPurchase(p, pack, paid, CoinStoreManager.COINSTORE_SOURCE, "COIN_STORE", CoinStoreManager.instance.coinStoreSaleId);
+			});
+			buy();
+			Assert.Null(receipt);
+			AppStore.Store.ApproveNextPurchase();
+			buy();
+			Assert.NotNull(receipt);
+
+			Assert.True(RunUntil(() => server.Events.Any(e => e["event_tag"] == "invalid purchase")));
+			var report = server.Events.Single(e => e["event_tag"] == "PURCHASE");
+			Assert.Equal(pack.coinPackTag, report["packID"]);
+			Assert.Equal(receipt, report["reciept"]);
+			Assert.Equal(CoinStoreManager.COINSTORE_SOURCE, report["source"]);
+			Assert.Equal("N/A", report["saleId"]);
+			Assert.Equal(pack.totalCoins.ToString(), report["coins"]);
+			Assert.Equal(p.getDeviceId(), report["device_id"]);
+			Assert.Equal("1", report["event_counter"]);
+			var validation = Assert.Single(server.Purchases);
+			Assert.Equal(pack.coinPackTag, validation["packID"]);
+			Assert.Equal(receipt, validation["reciept"]);
+			Assert.Equal(pack.dollars.ToString(), validation["dollars"]);
+			Assert.DoesNotContain(server.Events, e => e["event_tag"] == "valid purchase");
+		}
+	}
+}

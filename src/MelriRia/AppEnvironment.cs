@@ -301,6 +301,7 @@ namespace MelriRia
             // This runs last. On a successful load it reloads the player and raises
             // onSyncedFromServer, which may change values set up earlier in Start.
             syncPlayerPrefs();
+            StartAutoSavePlayerPrefsDB();
 
         }
 

@@ -9,13 +9,6 @@ namespace MelriRia.Tests
 {
 	public class GameServerTests : StartTest
 	{
-		class LobbyStage : AbstractStage
-		{
-			public Player player;
-			public override void setPlayer(Player player) { this.player = player; }
-			public override string getStageName() { return "lobby"; }
-		}
-
 		static void DialogPrefab(string resourcePath)
 		{
 			GameObject prefab = Prefab(resourcePath);
@@ -52,7 +45,6 @@ namespace MelriRia.Tests
 		[Fact]
 		public void AValidLoginReplacesTheConnectionStageWithTheConfiguredOne()
 		{
-			Prefab("lobby/stage").AddComponent<LobbyStage>();
 			StartGame();
 			Assert.Equal("connectionstage", app.getStageName());
 			Assert.True(RunUntil(() => app.getStageName() == "lobby"));
@@ -106,8 +98,9 @@ namespace MelriRia.Tests
 			EngineLoop.SendApplicationPause(false);
 			Assert.True(RunUntil(() => Saves() == 1));
 
-			app.StartAutoSavePlayerPrefsDB();
-			EngineLoop.RunSeconds(29f);
+			// The start set up a save every 30 s of game time.
+			Assert.True(Time.time < 29f);
+			EngineLoop.RunSeconds(29f - Time.time);
 			Assert.Equal(1, Saves());
 			EngineLoop.RunSeconds(1.5f);
 			Assert.True(RunUntil(() => Saves() == 2));

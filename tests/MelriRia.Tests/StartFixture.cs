@@ -5,6 +5,7 @@ using System.Threading;
 using MelriRia;
 using StandIns;
 using UnityEngine;
+using Xunit;
 
 namespace MelriRia.Tests
 {
@@ -31,9 +32,18 @@ namespace MelriRia.Tests
 
 		protected static Player player { get { return Field<Player>(AppEnvironment.instance, "player"); } }
 
+		// The stage the login opens ("lobby", index 1 of host/'s stage list): a prefab of this stage, as no prefabs are written.
+		protected class LobbyStage : AbstractStage
+		{
+			public Player player;
+			public override void setPlayer(Player player) { this.player = player; }
+			public override string getStageName() { return "lobby"; }
+		}
+
 		// The first scene, and its first frame (AppEnvironment.Start).
 		protected static void StartGame()
 		{
+			Prefab("lobby/stage").AddComponent<LobbyStage>();
 			Program.BuildFirstScene();
 			EngineLoop.RunFrame();
 		}
@@ -60,10 +70,10 @@ namespace MelriRia.Tests
 			return true;
 		}
 
-		// The start's requests have all been answered and handled.
+		// Every request sent so far has been answered and handled.
 		protected static void Settle()
 		{
-			RunUntil(() => UnityEngine.Object.FindObjectsOfType<ServerRequest>().Length == 0);
+			Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<ServerRequest>().Length == 0), "a server request was left unfinished");
 		}
 
 		protected static T Field<T>(object target, string name)

@@ -33,12 +33,12 @@ namespace MelriRia.Tests
 				Assert.True(synced);
 				foreach (string name in new[] { "getAppSettings", "login", "specialgift", "getcoinstore", "playerprefssync" })
 				{
-					Assert.All(server.Received(name), request => Assert.Equal(first.getDeviceId(), request["device_id"]));
 					Assert.NotEmpty(server.Received(name));
+					Assert.All(server.Received(name), request => Assert.Equal(first.getDeviceId(), request["device_id"]));
 				}
 				Assert.True(CoinStoreManager.instance.canStoreBeDsiplayed);
-				// The only exception of a start is the lobby's missing prefab once the login lets the player in.
-				Assert.All(exceptions, e => Assert.Contains("ReplaceStage", e));
+				Assert.Equal("lobby", app.getStageName());
+				Assert.Empty(exceptions);
 
 				first.addBalance(480);
 				first.addLevel(2);
@@ -47,6 +47,7 @@ namespace MelriRia.Tests
 				Assert.Equal(first.getDeviceId(), player.getDeviceId());
 				Assert.Equal(2480, player.getBalance());
 				Assert.Equal(3, player.getLevel());
+				Assert.Empty(exceptions);
 			}
 			finally
 			{
@@ -75,10 +76,13 @@ namespace MelriRia.Tests
 			Assert.False(app.canCollectCoinStoreBonus());
 			Assert.Equal(("03:00:00", false), labels.Last());
 
+			// Half a second first, so the label is read between two whole seconds.
+			EngineLoop.FrameTime = 0.5f;
+			EngineLoop.RunFrame();
 			EngineLoop.FrameTime = 60f;
 			EngineLoop.RunFrames(179);
 			Assert.False(app.canCollect());
-			Assert.Equal(("00:01:00", false), labels.Last());
+			Assert.Equal(("00:00:59", false), labels.Last());
 			EngineLoop.RunFrames(2);
 			Assert.True(app.canCollect());
 			Assert.Equal((CollectComponent.COLLECT_LABEL, true), labels.Last());

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Console = MelriRia.Console;
 namespace MelriRia
 {
   public class DebugCascadingSpinService : CascadingSpinService, IDebugSpinService

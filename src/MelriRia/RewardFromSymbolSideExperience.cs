@@ -11,7 +11,6 @@ namespace MelriRia
 		{
 			COINS,
 			FREE_SPINS,
-			Credits,
 		}
 
 		[Serializable]
@@ -35,7 +34,7 @@ namespace MelriRia
 			m_NumberOfLines = Math.Max(1, numberOfLines);
 		}
 
-		private bool isCoinsReward { get { return m_Reward != null && (m_Reward.type == RewardType.COINS || m_Reward.type == RewardType.Credits); } }
+		private bool isCoinsReward { get { return m_Reward != null && m_Reward.type == RewardType.COINS; } }
 
 		public bool canCompleteExperience() { return m_Reward != null; }
 		public bool canCompleteExperienceInCascade() { return false; }

@@ -25,6 +25,7 @@ namespace MelriRia
 		protected Player player;
 		private ILobbyExtension m_Extension;
 		private bool m_EnteringStage;
+		private RaceManager raceManager;
 
 		protected void Awake()
 		{
@@ -66,6 +67,20 @@ namespace MelriRia
 			AppEnvironment.instance.onCoinStoreCollectChange += onCoinStoreCollectChange;
 			AppEnvironment.instance.initiateCollectUpdate();
 			AppEnvironment.instance.initiateCoinStoreCollectUpdate();
+
+			// The race outlives the lobby (a machine opened for it keeps it), so it is made once, at the root.
+			raceManager = FindObjectOfType<RaceManager>();
+			if (raceManager == null && lobbyStageSettings.hasRace)
+			{
+				raceManager = ((GameObject)Instantiate(ResourceManager.sharedManager.LoadPrefab("RaceManager", lobbyStageSettings.lobbyTag))).GetComponent<RaceManager>();
+			}
+			ITabProvider tabProvider = (ITabProvider)GetComponent(typeof(ITabProvider));
+			if (tabProvider != null)
+			{
+				tabProvider.setupTabProvider(raceManager, player.lobbyPlayerPrefrenceData);
+				lobbyGUI.initializeTabGui(tabProvider, raceManager);
+				tabProvider.fetchPopularMachines(player, lobbyGUI.onTabFetchingRequestComplete, () => { });
+			}
 		}
 
 		public override void setPlayer(Player player)
@@ -213,6 +228,10 @@ namespace MelriRia
 			lobbyGUI.runStageLaunchAnimationSequence(stageName, () =>
 			{
 				AdManager.instance.startTransition();
+				if (raceManager != null && raceManager.isRaceEnabled && raceManager.raceMachines.Contains(stageName))
+				{
+					AppEnvironment.instance.setPendingStageData(stageName, new RaceStageData { raceManager = raceManager });
+				}
 				m_stageOpener.openStage(stageName);
 			});
 		}

@@ -134,6 +134,21 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
+		public void ARaceMachineOpensWithTheLobbysRace()
+		{
+			RaceManager race = new GameObject("RaceManager").AddComponent<RaceManager>();
+			race.raceMachines = new List<string> { "m1" };
+			race.isRaceEnabled = true;
+			race.raceTimeLeft = 60f;
+			TestLobbyGUI gui = OpenLobby();
+			Prefab("m1/stage").AddComponent<MachineStage>();
+			gui.OnMachinePress("m1");
+			Assert.True(RunUntil(() => app.getStageName() == "m1"));
+			MachineStage machine = UnityEngine.Object.FindObjectsOfType<MachineStage>().Single(found => found.gameObject.activeInHierarchy);
+			Assert.Same(race, Assert.IsType<RaceStageData>(machine.getStageData()).raceManager);
+		}
+
+		[Fact]
 		public void APaidPackIsCreditedAndAnUnpaidOneIsNot()
 		{
 			TestLobbyGUI gui = OpenLobby();

@@ -86,6 +86,7 @@ namespace StandIns
                 ["trailplayerinformation"] = r => new JsonObject { ["success"] = true },
                 ["raceleaderboard"] = r => new JsonObject { ["success"] = true, ["leaderboard"] = new JsonArray() },
                 ["getlobbybanners"] = Empty,
+                ["getpopularmachines"] = r => new JsonObject { ["machines"] = new JsonArray() },
                 ["reportevent"] = Empty,
                 ["getAdNetworksPriority"] = r => new JsonObject { ["adNetworks"] = new JsonArray() },
                 ["getvideoadnetworkpriority"] = r => new JsonObject { ["adNetworks"] = new JsonArray() },

@@ -37,6 +37,10 @@ namespace MelriRia.Tests
 			public override void onStageDownloadStarted(string stageName) { }
 			public override void SetUIStatus(bool enabled) { }
 			public override void setStageDownloadStatus(string stageName, bool isDownloading) { }
+			public ITabProvider tabProvider;
+			public bool popularFetched;
+			public override void initializeTabGui(ITabProvider tabProvider, RaceManager raceManger) { this.tabProvider = tabProvider; }
+			public override void onTabFetchingRequestComplete() { popularFetched = true; }
 		}
 
 		class MachineStage : AbstractStage
@@ -53,9 +57,10 @@ namespace MelriRia.Tests
 
 		// The first scene with the lobby's stage prefab (its settings, GUI and Lobby) and four machines:
 		// m1 and mdl at level 1 (mdl needs a bundle), m5 at level 5, m5rich at level 5 with a high balance.
-		TestLobbyGUI OpenLobby()
+		TestLobbyGUI OpenLobby(bool withTabs = false)
 		{
 			GameObject stage = Prefab("lobby/stage");
+			if (withTabs) stage.AddComponent<PandaSlotsLobbyTabProvider>();
 			LobbyStageSettings settings = stage.AddComponent<LobbyStageSettings>();
 			settings.lobbyTag = "lobby";
 			settings._extraPrefabs = new List<string>();
@@ -215,6 +220,22 @@ namespace MelriRia.Tests
 			inbox.SendRequest(inbox.getMessageByID("m2"), () => Assert.Fail("claimed twice"), (state, reason) => failure = state, InboxService.REQUEST_TYPE.CLAIM);
 			Settle();
 			Assert.Equal((InboxService.CLAIM_FAILURE_STATES.BAD_ACTION, 1, 500), (failure, inbox.messageCount, added));
+		}
+
+		[Fact]
+		public void TheLobbysTabProviderFeedsTheGuiItsMachines()
+		{
+			TestLobbyGUI gui = OpenLobby(withTabs: true);
+			Assert.Same(gui.GetComponentInParent<PandaSlotsLobbyTabProvider>(), gui.tabProvider);
+			Assert.Equal(new[] { "m1", "mdl", "m5", "m5rich" }, gui.tabProvider.getMachinesListForTab(eTabType.ALL));
+			Assert.Equal(new[] { 1, 1, 1, 1 }, gui.tabProvider.getBlockSizesForTab(eTabType.ALL));
+			gui.OnMachineFavoritePress("m5");
+			Assert.Equal(new[] { "m5" }, gui.tabProvider.getMachinesListForTab(eTabType.FAVORITES));
+			gui.OnMachineFavoritePress("m5");
+			Assert.Empty(gui.tabProvider.getMachinesListForTab(eTabType.FAVORITES));
+			// The popular list is asked of the server, and the GUI hears when it came.
+			Assert.True(RunUntil(() => gui.popularFetched));
+			Assert.Single(server.Received("getpopularmachines"));
 		}
 
 		[Fact]

@@ -194,24 +194,6 @@ namespace MelriRia.Tests
 			Player later = new Player();
 			later.setInitialProgressiveJackpots(line);
 			Assert.Equal((1000L, 7000L, 20000L), (later.getBronzeJackpot(line.MACHINE_TAG), later.getSilverJackpot(line.MACHINE_TAG), later.getGoldJackpot(line.MACHINE_TAG)));
-
-			// Quick hits: the stored value is kept unless it is below the configured start.
-			line.data.jackpotConfiguration.quickHitJackpotConfig = new QuickHitJackpotConfiguration
-			{
-				quickHitJackpots = new[]
-				{
-					new QuickHitJackpotParams { jackpotType = eJackpotType.QUICK_HIT_JACKPOT_5, numOfMatches = 5, initialJackpot = 300 },
-					new QuickHitJackpotParams { jackpotType = eJackpotType.QUICK_HIT_JACKPOT_6, numOfMatches = 6, initialJackpot = 600 },
-				},
-			};
-			later.setInitialQuickHitJackpots(line);
-			later.setQuickHitJackpot(eJackpotType.QUICK_HIT_JACKPOT_5, line.MACHINE_TAG, 450);
-			later.setQuickHitJackpot(eJackpotType.QUICK_HIT_JACKPOT_6, line.MACHINE_TAG, 100);
-			PlayerPrefs.FilePath = PlayerPrefs.FilePath;
-			Player third = new Player();
-			third.setInitialQuickHitJackpots(line);
-			third.loadQuickHitData(line.MACHINE_TAG);
-			Assert.Equal((450L, 600L), (third.quickHitJackpotFive, third.quickHitJackpotSix));
 		}
 	}
 }

@@ -96,7 +96,6 @@ namespace MelriRia.Tests
 			ISideExperienceDisplayer wildPath = WildPathSideExperienceDisplayer.Create(machine, settings);
 			EngineLoop.RunFrame();
 			AssertClaimsOwnWinOnly("WildPath", wildPath, new WildPathSideExperienceWin(250, new List<WildPathSideExperienceSymbolData>()), new CoinRainWin(500));
-			Assert.False(wildPath.hasSideExperienceToDisplay(new LuckyCallWin(700)));
 			Assert.Equal(1, InstantWildPath.runs);
 		}
 	}

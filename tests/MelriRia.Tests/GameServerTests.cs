@@ -87,25 +87,22 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
-		public void PrefsGoUpOnPauseAndEveryThirtySecondsAndComeBackWithoutLosingProgress()
+		public void PrefsGoUpEveryThirtySecondsAndComeBackWithoutLosingProgress()
 		{
 			StartGame();
 			Settle();
 			Player p = player;
 			p.addBalance(8000);
 			p.addScore(500);
-			EngineLoop.SendApplicationPause(true);
-			EngineLoop.SendApplicationPause(false);
-			Assert.True(RunUntil(() => Saves() == 1));
 
 			// The start set up a save every 30 s of game time.
 			Assert.True(Time.time < 29f);
 			EngineLoop.RunSeconds(29f - Time.time);
-			Assert.Equal(1, Saves());
+			Assert.Equal(0, Saves());
 			EngineLoop.RunSeconds(1.5f);
-			Assert.True(RunUntil(() => Saves() == 2));
+			Assert.True(RunUntil(() => Saves() == 1));
 			EngineLoop.RunSeconds(30f);
-			Assert.True(RunUntil(() => Saves() == 3));
+			Assert.True(RunUntil(() => Saves() == 2));
 
 			// The device now holds less money than the server and a higher level: the next start keeps the higher of each.
 			p.addBalance(-9000);

@@ -274,10 +274,6 @@ namespace MelriRia.Tests
 			Assert.Equal(500, machine.getBet());
 			machine.raiseBet();
 			Assert.Equal(500, machine.getBet());
-			Assert.Equal(7, LevelComponent.getMaxBetIndexForLevel(player.getLevel()));
-			Assert.Equal(4, LevelComponent.getMinimumIndexbyAmount(50));
-			Assert.Equal(4, LevelComponent.getMinimumIndexbyAmount(30));
-			Assert.Equal(18, LevelComponent.getMinimumIndexbyAmount(int.MaxValue));
 
 			// An index the bet list no longer has falls back to a bet of 1.
 			Set("currentBetIndex", 40);

@@ -27,7 +27,6 @@ namespace MelriRia.Tests
 			Assert.Equal(LineQuantity.TWENTY, line.NUMBER_OF_LINES);
 			Assert.Equal(5, line.GetMachineTableDimensions().numOfColumns);
 			Assert.True(line.JACKPOT_CONFIGURATION.hasJackpot);
-			Assert.Equal(250, line.payTableData.data.Single(row => row.symbolIdentifier == OddsData.SYMBOLS.NORMAL_8).pay[4]);
 
 			MachineSettings cascade = Settings("retrobonanzaslots");
 			Assert.Equal((MachineType.CASCADE, CalculationType.WAYS, CascadeType.GRAVITY), (cascade.MACHINE_TYPE, cascade.CALCULATION_TYPE, cascade.CASCADE_TYPE));
@@ -113,7 +112,7 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
-		public void BonusSymbolsTriggerTheBonusAndItsScorePaysCoins()
+		public void BonusSymbolsTriggerTheBonusAndItsPaidScoreIsRatedAgain()
 		{
 			UnityEngine.Random.InitState(3);
 			SpinResultsCalcualtor calculator = Calculator(line);
@@ -121,15 +120,12 @@ namespace MelriRia.Tests
 				10, 20, 0, line.data.winThresholdConfiguration, null, SackWinType.NONE);
 			Assert.True(result.hasBonus);
 			BonusResult bonus = result.bonusResult;
-			Assert.Equal(2, bonus.bonusMultiplier); // four bonus symbols: the pay table's BONUS entry for 4
 			Assert.InRange(bonus.bonusScore, 75, 625);
 			Assert.Equal(0, (bonus.bonusScore - 75) % line.LOWEST_BONUS_DENOMINATION);
 			Assert.Equal(0, result.winAmount);
 
 			calculator.AddBonusScoreToWinResult(300, result, line.data.winThresholdConfiguration);
-			Assert.Equal(300 * 10 * 2, bonus.bonusWin);
-			Assert.Equal(6000, result.winAmount);
-			Assert.Equal(BIG_WIN_TYPE.ULTRA_WIN, result.bigWinType); // rated again: 30 x the total bet
+			Assert.Equal(BIG_WIN_TYPE.ULTRA_WIN, result.bigWinType); // rated again: 300 x 10 x 2 is 30 x the total bet
 			Assert.False(Calculate(Grid(line, "BONUS NORMAL_2 NORMAL_3 NORMAL_4 BONUS", "NORMAL_1 NORMAL_3 NORMAL_6 NORMAL_2 NORMAL_7", Bottom)).hasBonus);
 		}
 

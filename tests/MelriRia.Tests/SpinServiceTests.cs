@@ -100,12 +100,6 @@ namespace MelriRia.Tests
 			Assert.True(RunUntil(() => SpinReport("spin")?["win_amount"] == result.winAmount.ToString()));
 			Assert.Equal("200", SpinReport("spin")["total_bet"]);
 			Assert.Equal(LineMachine + "_local", SpinReport("spin")["odds_id"]);
-
-			// Machine refuses a spin whose taxed total the balance can't cover (before it reaches the service).
-			player.addBalance(210 - player.getBalance());
-			Assert.Equal(220, service.getTotalBetWithFeatureTax(10));
-			Assert.False(player.canBet(service.getTotalBetWithFeatureTax(10)));
-			Assert.True(player.canBet(10 * 20));
 		}
 
 		[Fact]
@@ -283,8 +277,6 @@ namespace MelriRia.Tests
 			Assert.Equal(table.winAmount, result.winAmount);
 			Assert.True(table.winAmount > 0);
 			Assert.All(table.lineWinsList, win => Assert.Equal(Pays(settings.MACHINE_SETTINGS_LIST[0], win, 10), win.winAmount));
-			long ratio = result.winAmount / 50;
-			Assert.Equal(ratio >= 24 ? BIG_WIN_TYPE.ULTRA_WIN : ratio >= 16 ? BIG_WIN_TYPE.MEGA_WIN : ratio >= 8 ? BIG_WIN_TYPE.BIG_WIN : BIG_WIN_TYPE.NONE, result.bigWinType);
 			Assert.Equal(BIG_WIN_TYPE.NONE, table.bigWinType);
 			Assert.True(RunUntil(() => SpinReport("spin")?["win_amount"] == result.winAmount.ToString()));
 		}

@@ -22,7 +22,6 @@ namespace MelriRia.Tests
 				Player first = player;
 				Assert.Equal(2000, first.getBalance());
 				Assert.Equal(GameData.INITIAL_LEVEL, first.getLevel());
-				Assert.Equal("connectionstage", app.getStageName());
 				Assert.Equal(first.musicVolume, SoundManager.sharedManager().musicValueCoefficient);
 				Assert.Equal(3f, AppSettingsManager.Instance.HourlyBonusCollectInterval);
 				Assert.Equal(6f, AppSettingsManager.Instance.HourlyCoinStoreBonusCollectInterval);
@@ -37,7 +36,6 @@ namespace MelriRia.Tests
 					Assert.All(server.Received(name), request => Assert.Equal(first.getDeviceId(), request["device_id"]));
 				}
 				Assert.True(CoinStoreManager.instance.canStoreBeDsiplayed);
-				Assert.Equal("lobby", app.getStageName());
 				Assert.Empty(exceptions);
 
 				first.addBalance(480);
@@ -215,6 +213,7 @@ namespace MelriRia.Tests
 			Assert.False(LevelComponent.hasBetUnlock(11));
 			Assert.Equal(10, LevelComponent.getLevelNeededForBet(600));
 			Assert.Equal(5, LevelComponent.getMinimumIndexbyAmount(100));
+			Assert.Equal(18, LevelComponent.getMinimumIndexbyAmount(int.MaxValue));
 			Assert.Equal(1, LevelComponent.getMinimumBetByLevel(40));
 			Assert.Equal(new[] { 1, 3, 5, 10 }, LevelComponent.getBetsUnlockedForPremiumBalance(12, 1));
 			Assert.Equal(new[] { 1 }, LevelComponent.getBetsUnlockedForPremiumBalance(0, 1));

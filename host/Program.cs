@@ -57,7 +57,7 @@ public static class Program
 			};
 		});
 		AddSceneObject<ResourceManager>("ResourceManager", null);
-		AddSceneObject<SoundManager>("SoundManager", null);
+		AddSceneObject<SoundManager>("SoundManager", sound => sound.secondarySource = sound.gameObject.AddComponent<AudioSource>());
 		AddSceneObject<ConnectionStage>("stage", stage => stage.m_TextObject = new GameObject("ConnectionText"));
 		AddSceneObject<AppEnvironment>("AppEnvironment", null);
 	}

@@ -33,7 +33,6 @@ public class BillingManager
     public BillingManager()
     {	
         purchaser = Purchaser.getPurchaser();
-        billerIsReady = purchaser != null;
         // Subscribed once in the constructor. sharedManager keeps one instance alive, so failures
         // are not handled twice.
         purchaser.onPurchaseFailed += onFailed;

@@ -36,8 +36,8 @@ namespace MelriRia
 		}
 		
 		/// <summary>
-		/// onCompletion is called once: from the flow's complete handler in the uniform paths, after
-		/// the last symbol in the singular path, and at once when there is nothing to swap.
+		/// onCompletion is called once: from the flow's complete handler in the uniform paths, and
+		/// after the last symbol in the singular path.
 		/// </summary>
 		public void RunSymbolSwappingAnimation(List<SymbolSwappingSideExperienceSymbolData> symbolsList, System.Action onCompletion) {
 			e_swappingMethod swappingMethod = getSymbolSwappingMethod(symbolsList);
@@ -116,8 +116,6 @@ namespace MelriRia
 				    
 				    chain.play();
 				}
-			} else if (onCompletion != null) {
-				onCompletion();
 			}
 		}
 		

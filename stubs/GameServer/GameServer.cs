@@ -24,7 +24,6 @@ namespace StandIns
         readonly object gate = new object();
         readonly List<ReceivedRequest> requests = new List<ReceivedRequest>();
         readonly Dictionary<string, string> setReplies = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        readonly HashSet<string> promotionEmails = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         readonly JsonObject prefs; // device id -> key -> {key, value, type}
         readonly Dictionary<string, Func<ReceivedRequest, JsonNode>> handlers;
 
@@ -103,7 +102,7 @@ namespace StandIns
                 ["fbgiftservice"] = r => r["action_type"] == "GET_FRIENDS" ? new JsonObject { ["data"] = new JsonArray() } : new JsonObject { ["recipients"] = new JsonArray() },
                 ["sendfbnotification"] = Empty,
                 ["send_form_email"] = Empty,
-                ["send_form_email_promotion"] = EmailPromotion,
+                ["send_form_email_promotion"] = r => new JsonObject { ["giveUserPrize"] = true },
             };
             Task.Run(Serve);
         }
@@ -238,18 +237,6 @@ namespace StandIns
                 };
             }
             return new JsonObject { ["storeType"] = "REGULAR_STORE_TYPE", ["saleid"] = "N/A", ["coinpacks"] = coinPacks, ["premiumcoinpacks"] = premiumPacks };
-        }
-
-        // The email promotion's prize is given once per address.
-        JsonNode EmailPromotion(ReceivedRequest r)
-        {
-            string email = r["email"] ?? string.Empty;
-            if (!email.Contains('@')) return new JsonObject { ["invalidEmail"] = true };
-            lock (gate)
-            {
-                if (!promotionEmails.Add(email)) return new JsonObject { ["emailAlreadyExists"] = true };
-            }
-            return new JsonObject { ["giveUserPrize"] = true };
         }
 
         public void Dispose()

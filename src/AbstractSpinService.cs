@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// What every spin service holds: the machine's settings, the player it pays, its odds service
-// and its side experiences.
+/// <summary>
+/// What every spin service holds: the machine's settings, the player it pays, its odds service
+/// and its side experiences.
+/// </summary>
 public abstract class AbstractSpinService {
 	protected MachineSettings machineSettings;
 	protected IPlayer player;

@@ -1,5 +1,7 @@
-// Bursting cascade: the winning symbols burst where they are and nothing falls; the emptied
-// cells (null) are refilled in place.
+/// <summary>
+/// Bursting cascade: the winning symbols burst where they are and nothing falls; the emptied
+/// cells (null) are refilled in place.
+/// </summary>
 public class BurstingLogic : CascadingLogic {
 	protected override ResultSymbolData[] collapseReel(ResultSymbolData[] reel, bool[] removed) {
 		ResultSymbolData[] collapsed = new ResultSymbolData[reel.Length];

@@ -2,10 +2,12 @@ using System.Collections.Generic;
 using MelriRia;
 using UnityEngine;
 
-// Gravity cascade: the cells of the line wins (and of the extensions' patterns) are removed, the
-// symbols above fall down, and the emptied cells (null) are left at the top of each reel for the
-// generator to refill. With a pattern extension, every reel that shows a jackpot symbol is
-// cleared as one pattern.
+/// <summary>
+/// Gravity cascade: the cells of the line wins (and of the extensions' patterns) are removed, the
+/// symbols above fall down, and the emptied cells (null) are left at the top of each reel for the
+/// generator to refill. With a pattern extension, every reel that shows a jackpot symbol is
+/// cleared as one pattern.
+/// </summary>
 public class CascadingLogic : ICascadeLogic {
 	private List<CascadePatternExtension> extensions = new List<CascadePatternExtension>();
 

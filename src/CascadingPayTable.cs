@@ -1,7 +1,9 @@
 using MelriRia;
 
-// Pay table of a cascading machine. Cascades and match-any counts can exceed the table, so a
-// count beyond its last entry pays that last entry.
+/// <summary>
+/// Pay table of a cascading machine. Cascades and match-any counts can exceed the table, so a
+/// count beyond its last entry pays that last entry.
+/// </summary>
 public class CascadingPayTable : PayTable {
 	public CascadingPayTable(MachineSettings machineSettings, bool isFreeSpin) : base(machineSettings, isFreeSpin) {
 	}

@@ -1,7 +1,9 @@
 using MelriRia;
 
-// One step of a cascade chain. hasCascade says another collapse follows; isLastInSequence says
-// no follow-up spin (cascade or free spin) is pending after it.
+/// <summary>
+/// One step of a cascade chain. hasCascade says another collapse follows; isLastInSequence says
+/// no follow-up spin (cascade or free spin) is pending after it.
+/// </summary>
 public class CascadingSpinResult : SpinResult {
 	public bool hasCascade { get; set; }
 	public bool isLastInSequence { get; set; }

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 
-// The fixed reel strips of the machines that spin on constant reels, by tag ("_scatter" after a
-// tag names its free-spin strips, other suffixes name feature strips), and the draw of the
-// "VARIABLE" cells on them: the items a VARIABLE cell can become, their weights in normal and
-// free spins, whether free spins keep one item for the whole run, and per-reel weights for items
-// drawn separately on each reel.
+/// <summary>
+/// The fixed reel strips of the machines that spin on constant reels, by tag ("_scatter" after a
+/// tag names its free-spin strips, other suffixes name feature strips), and the draw of the
+/// "VARIABLE" cells on them: the items a VARIABLE cell can become, their weights in normal and
+/// free spins, whether free spins keep one item for the whole run, and per-reel weights for items
+/// drawn separately on each reel.
+/// </summary>
 public partial class ConstantReelsDefinitions {
 	private static readonly Dictionary<string, string[]> strips = new Dictionary<string, string[]>() {
 		{ "wildlionslots", new string[] {

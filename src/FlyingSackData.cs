@@ -1,7 +1,9 @@
 using MelriRia;
 
-// Sack odds of one spin: a flying (small) sack comes one in probability spins once
-// minIntervalBetweenSacks spins have passed since the last one; the diamond (big) sack likewise.
+/// <summary>
+/// Sack odds of one spin: a flying (small) sack comes one in probability spins once
+/// minIntervalBetweenSacks spins have passed since the last one; the diamond (big) sack likewise.
+/// </summary>
 public class FlyingSackData {
 	public int probability;
 	public int minIntervalBetweenSacks;

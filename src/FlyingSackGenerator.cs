@@ -1,8 +1,10 @@
 using MelriRia;
 using UnityEngine;
 
-// Decides whether a spin offers a sack, for the sack kinds the machine enables. The rarer
-// diamond (big) sack is drawn first.
+/// <summary>
+/// Decides whether a spin offers a sack, for the sack kinds the machine enables. The rarer
+/// diamond (big) sack is drawn first.
+/// </summary>
 public class FlyingSackGenerator {
 	private bool enableFlyingSack;
 	private bool enableDiamondSack;

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// How a cascading machine clears the winning symbols of a step before the gaps are refilled.
+/// <summary>
+/// How a cascading machine clears the winning symbols of a step before the gaps are refilled.
+/// </summary>
 public interface ICascadeLogic {
 	void reset();
 

@@ -1,5 +1,7 @@
-// The tester's switches of a debug spin service: each one biases a feature (or forces the
-// result grid) on every later spin until turned off.
+/// <summary>
+/// The tester's switches of a debug spin service: each one biases a feature (or forces the
+/// result grid) on every later spin until turned off.
+/// </summary>
 public interface IDebugSpinService {
 	void setScatterDebug(bool isEnabled);
 	void setBonusDebug(bool isEnabled);

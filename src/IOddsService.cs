@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// Where a spin service gets the odds of each spin, the sack odds, and the odds of the side
-// experiences that registered a parser.
+/// <summary>
+/// Where a spin service gets the odds of each spin, the sack odds, and the odds of the side
+/// experiences that registered a parser.
+/// </summary>
 public interface IOddsService {
 	OddsTypeData getCurrentOdds(SpinCounters spinCounters, bool isFreeSpin);
 

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// What one spin produced: its symbols, wins, features and the rating of its total win.
-// SpinResult, CascadingSpinResult and CompositeSpinResult implement it.
+/// <summary>
+/// What one spin produced: its symbols, wins, features and the rating of its total win.
+/// SpinResult, CascadingSpinResult and CompositeSpinResult implement it.
+/// </summary>
 public interface ISpinResult {
 	BIG_WIN_TYPE bigWinType { get; set; }
 	long bet { get; set; }

@@ -1,7 +1,9 @@
 using MelriRia;
 
-// What a machine asks of its spin service: spins (paid or follow-up), the free spins, bonus and
-// sack added afterwards, gamble, the bet with feature tax, and the machine's lifecycle.
+/// <summary>
+/// What a machine asks of its spin service: spins (paid or follow-up), the free spins, bonus and
+/// sack added afterwards, gamble, the bet with feature tax, and the machine's lifecycle.
+/// </summary>
 public interface ISpinService {
 	int lineNumberScoreFactor { get; set; }
 	float premiumCoinScoreFactor { get; set; }

@@ -2,10 +2,12 @@ using System.Collections.Generic;
 using MelriRia;
 using UnityEngine;
 
-// The pay lines of a table type; each line holds one cell per reel (x = reel, y = row). The
-// straight rows come first, middle row first, then every other path that moves at most one row
-// between neighbouring reels: symmetric shapes (V, inverted V, ...) before the others, fewer
-// turns before more, rows nearer the middle first.
+/// <summary>
+/// The pay lines of a table type; each line holds one cell per reel (x = reel, y = row). The
+/// straight rows come first, middle row first, then every other path that moves at most one row
+/// between neighbouring reels: symmetric shapes (V, inverted V, ...) before the others, fewer
+/// turns before more, rows nearer the middle first.
+/// </summary>
 public class LineDefinitions {
 	private static readonly Dictionary<MachineTableType, int[]> reelLengths = new Dictionary<MachineTableType, int[]>() {
 		{ MachineTableType.TABLE_3X5, new int[] { 3, 3, 3, 3, 3 } },

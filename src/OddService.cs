@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// Odds of a machine. It starts from the machine's own tables (symbolOddsTable, the free-spin
-// table when used, and the named symbolOddsTables) and its default sack odds, and replaces them
-// with the odds the server sends when polled (getodds.php). A side experience whose odds parser
-// names a table (getOddsIdentifier) gets that table while it asks for it; each parser also gets
-// the server's settings of its type.
+/// <summary>
+/// Odds of a machine. It starts from the machine's own tables (symbolOddsTable, the free-spin
+/// table when used, and the named symbolOddsTables) and its default sack odds, and replaces them
+/// with the odds the server sends when polled (getodds.php). A side experience whose odds parser
+/// names a table (getOddsIdentifier) gets that table while it asks for it; each parser also gets
+/// the server's settings of its type.
+/// </summary>
 public class OddService : IOddsService {
 	public const string DEFAULT_ODDS = "default";
 	public const string FREE_SPINS_ODDS = "free_spins";

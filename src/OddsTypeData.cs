@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
-// One odds table: an OddsData per reel, under an identifier side experiences can ask for.
+/// <summary>
+/// One odds table: an OddsData per reel, under an identifier side experiences can ask for.
+/// </summary>
 public class OddsTypeData {
 	public string identifier;
 	public List<OddsData> Odds = new List<OddsData>();

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// The pay table of a machine, built from MachineSettings.payTableData. Entry i of a symbol's row
-// is what (i + 1) of a kind pays. The SCATTER row gives free spins instead of coins: in the
-// free-spin table a retrigger gives scatterConfiguration.freeSpinsRetrigger free spins when set,
-// and nothing when the machine has no retrigger. A DECIMAL table holds hundredths of a multiplier.
+/// <summary>
+/// The pay table of a machine, built from MachineSettings.payTableData. Entry i of a symbol's row
+/// is what (i + 1) of a kind pays. The SCATTER row gives free spins instead of coins: in the
+/// free-spin table a retrigger gives scatterConfiguration.freeSpinsRetrigger free spins when set,
+/// and nothing when the machine has no retrigger. A DECIMAL table holds hundredths of a multiplier.
+/// </summary>
 public class PayTable : IPayTable {
 	private Dictionary<OddsData.SYMBOLS, PayTableValue[]> lineValues = new Dictionary<OddsData.SYMBOLS, PayTableValue[]>();
 	private Dictionary<OddsData.SYMBOLS, PayTableValue[]> anywhereValues = new Dictionary<OddsData.SYMBOLS, PayTableValue[]>();

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using MelriRia;
 
-// The symbols of one spin, [reel][row], with the sack it offers, the data side experiences
-// attached to it and the flags set after its wins were calculated.
+/// <summary>
+/// The symbols of one spin, [reel][row], with the sack it offers, the data side experiences
+/// attached to it and the flags set after its wins were calculated.
+/// </summary>
 public class ResultSet {
 	private HeightConfiguration heightConfiguration;
 	private MachineTableDimensions dimensions;

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// One cell of a spin result: the item shown (itemIdentifier), its symbol type
-// (symbolIdentifier, an OddsData.SYMBOLS value), extra types it also counts as, and the data side
-// experiences attached to it.
+/// <summary>
+/// One cell of a spin result: the item shown (itemIdentifier), its symbol type
+/// (symbolIdentifier, an OddsData.SYMBOLS value), extra types it also counts as, and the data side
+/// experiences attached to it.
+/// </summary>
 public class ResultSymbolData {
 	public string itemIdentifier { get; set; }
 	public int symbolIdentifier { get; set; }

@@ -1,4 +1,6 @@
-// Options of one paid spin; with removeTotalBetFromBalance false the bet is not charged.
+/// <summary>
+/// Options of one paid spin; with removeTotalBetFromBalance false the bet is not charged.
+/// </summary>
 public class SpinOptions {
 	public bool removeTotalBetFromBalance = true;
 }

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// The result of one spin of a single machine, filled by SpinResultsCalcualtor and completed by
-// the spin service (free-spin flag, score, level up, side experience wins).
+/// <summary>
+/// The result of one spin of a single machine, filled by SpinResultsCalcualtor and completed by
+/// the spin service (free-spin flag, score, level up, side experience wins).
+/// </summary>
 public class SpinResult : ISpinResult {
 	public BIG_WIN_TYPE bigWinType { get; set; }
 	public long bet { get; set; }

@@ -2,11 +2,13 @@ using System.Collections.Generic;
 using MelriRia;
 using UnityEngine;
 
-// Works out what a result set pays: line wins (along the pay lines, on all ways, or counted
-// anywhere, by the machine's calculation type), scatters and their free spins, the bonus trigger
-// and its score, jackpot, mystery box and the sack offered, then rates the total win as big,
-// mega or ultra. Later wins (bonus score, caught sack, side experience rewards) are added with
-// the Add methods, which rate the win again.
+/// <summary>
+/// Works out what a result set pays: line wins (along the pay lines, on all ways, or counted
+/// anywhere, by the machine's calculation type), scatters and their free spins, the bonus trigger
+/// and its score, jackpot, mystery box and the sack offered, then rates the total win as big,
+/// mega or ultra. Later wins (bonus score, caught sack, side experience rewards) are added with
+/// the Add methods, which rate the win again.
+/// </summary>
 public class SpinResultsCalcualtor {
 	private static readonly OddsData.SYMBOLS[] specialSymbols = { OddsData.SYMBOLS.SCATTER, OddsData.SYMBOLS.BONUS, OddsData.SYMBOLS.JACKPOT, OddsData.SYMBOLS.MYSTERY_BOX };
 	private const int DEFAULT_SYMBOLS_FOR_BONUS = 3;

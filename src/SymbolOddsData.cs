@@ -1,4 +1,6 @@
-// The weight of one item (itemIdentifier, of type symbolType) in the draw of one reel.
+/// <summary>
+/// The weight of one item (itemIdentifier, of type symbolType) in the draw of one reel.
+/// </summary>
 public class SymbolOddsData {
 	public OddsData.SYMBOLS symbolType;
 	public int probability;

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// The symbol grid of a result, indexed [reel][row]. Reels can be shorter than the grid (see
-// MachineTableDimensions.reelLengths); the "within dimensions" views hold only the cells a reel
-// actually shows.
+/// <summary>
+/// The symbol grid of a result, indexed [reel][row]. Reels can be shorter than the grid (see
+/// MachineTableDimensions.reelLengths); the "within dimensions" views hold only the cells a reel
+/// actually shows.
+/// </summary>
 public class SymbolsArray {
 	public ResultSymbolData[][] resultSymbols;
 	private MachineTableDimensions dimensions;

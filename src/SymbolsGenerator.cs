@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using MelriRia;
 
-// Draws each reel from the top down, one item at a time by weight from that reel's odds (the
-// last odds serve any further reels). A tall item fills its height and is drawn only where it
-// fits, a stacked one fills what is left of its height; items limited to some reels appear only
-// there. Special symbols (scatter, bonus, jackpot, mystery box) keep to the machine's limits: at
-// most one per reel when so set, and at most getLimitOfSpecialSymbol of each on the screen.
+/// <summary>
+/// Draws each reel from the top down, one item at a time by weight from that reel's odds (the
+/// last odds serve any further reels). A tall item fills its height and is drawn only where it
+/// fits, a stacked one fills what is left of its height; items limited to some reels appear only
+/// there. Special symbols (scatter, bonus, jackpot, mystery box) keep to the machine's limits: at
+/// most one per reel when so set, and at most getLimitOfSpecialSymbol of each on the screen.
+/// </summary>
 public class SymbolsGenerator : ISymbolsGenerator {
 	private static readonly OddsData.SYMBOLS[] specialSymbols = { OddsData.SYMBOLS.SCATTER, OddsData.SYMBOLS.BONUS, OddsData.SYMBOLS.JACKPOT, OddsData.SYMBOLS.MYSTERY_BOX };
 

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// One win found in a result: the symbol type, the cells (x = reel, y = row), the pay line it lies
-// on (-1 when not on a line) and what it pays. For a scatter, winAmount is the number of free
-// spins.
+/// <summary>
+/// One win found in a result: the symbol type, the cells (x = reel, y = row), the pay line it lies
+/// on (-1 when not on a line) and what it pays. For a scatter, winAmount is the number of free
+/// spins.
+/// </summary>
 public class WinningSymbolsCombination {
 	public OddsData.SYMBOLS symbolType;
 	public long winAmount;

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Calls registered actions when the After Effects animation on the same object reaches a frame.
+	/// <summary>
+	/// Calls registered actions when the After Effects animation on the same object reaches a frame.
+	/// </summary>
 	[RequireComponent(typeof(AfterEffectAnimation))]
 	public class AEAnimationEventNotifier : MonoBehaviour
 	{

@@ -3,11 +3,16 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Base of the level-up screens. Create takes the screen from the level-up scene Machine loaded,
-	// or builds it from the machine's "LevelUpScreen" prefab, then hands it the new level, the bonus
-	// and the close callback; each screen shows them and calls the callback when it closes.
+	/// <summary>
+	/// Base of the level-up screens. Create takes the screen from the level-up scene Machine loaded,
+	/// or builds it from the machine's "LevelUpScreen" prefab, then hands it the new level, the bonus
+	/// and the close callback; each screen shows them and calls the callback when it closes.
+	/// </summary>
 	public abstract class AbstarctLevelUpScreen : MonoBehaviour
 	{
+		/// <summary>
+		/// Called when the level-up screen has closed.
+		/// </summary>
 		public delegate void OnClose();
 
 		public bool isAutoSpin;

@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The full-size screen that tells the player a machine is unlocked and lets them download and enter it;
-	// StageUnlock drives it. OnMachinePress asks for the machine; onMinimizedValueChanged reports the screen's
-	// "minimize" choice.
+	/// <summary>
+	/// The full-size screen that tells the player a machine is unlocked and lets them download and enter it;
+	/// StageUnlock drives it. OnMachinePress asks for the machine; onMinimizedValueChanged reports the screen's
+	/// "minimize" choice.
+	/// </summary>
 	public abstract class AbstarctStageUnlockScreen : MonoBehaviour
 	{
 		public Action<string, Player> OnMachinePress;

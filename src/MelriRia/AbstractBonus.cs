@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Base of the bonus games (the machine's "bonus" prefab). It keeps what Machine sets before the
-	// start; each game plays from StartBonus and ends by calling onBonusEnd with the score.
+	/// <summary>
+	/// Base of the bonus games (the machine's "bonus" prefab). It keeps what Machine sets before the
+	/// start; each game plays from StartBonus and ends by calling onBonusEnd with the score.
+	/// </summary>
 	public abstract class AbstractBonus : MonoBehaviour, IBonus
 	{
 		protected string resourceRequestTag = string.Empty;

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Shared part of the challenges: progress and target live in the progression data, and each
-	// challenge overrides only the spin hooks its rule counts.
+	/// <summary>
+	/// Shared part of the challenges: progress and target live in the progression data, and each
+	/// challenge overrides only the spin hooks its rule counts.
+	/// </summary>
 	public abstract class AbstractChallenge : IChallenge
 	{
 		protected ChallengeProgressionData m_Data;

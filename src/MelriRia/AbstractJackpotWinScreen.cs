@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Base of the jackpot win screens, built from the machine's "JackpotWinScreen" prefab. Each
-	// screen shows winAmount and calls OnScreenClose when it has closed, which runs Machine's
-	// callback.
+	/// <summary>
+	/// Base of the jackpot win screens, built from the machine's "JackpotWinScreen" prefab. Each
+	/// screen shows winAmount and calls OnScreenClose when it has closed, which runs Machine's
+	/// callback.
+	/// </summary>
 	public abstract class AbstractJackpotWinScreen : MonoBehaviour
 	{
 		protected long winAmount;

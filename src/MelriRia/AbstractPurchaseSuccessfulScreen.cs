@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The "purchase successful" popup after a coin store purchase: shows the coins bought; collect
-	// closes it and then runs the caller's callback (which flies the coins to the balance).
+	/// <summary>
+	/// The "purchase successful" popup after a coin store purchase: shows the coins bought; collect
+	/// closes it and then runs the caller's callback (which flies the coins to the balance).
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class AbstractPurchaseSuccessfulScreen : MonoBehaviour
 	{

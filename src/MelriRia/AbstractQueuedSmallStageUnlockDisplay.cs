@@ -2,8 +2,10 @@ using System;
 
 namespace MelriRia
 {
-	// One small "machine unlocked" panel shown by QueuedSmallStageUnlock, one machine at a time: Init gives it
-	// the machine and its download, play and close actions; the queue reports the download's course to it.
+	/// <summary>
+	/// One small "machine unlocked" panel shown by QueuedSmallStageUnlock, one machine at a time: Init gives it
+	/// the machine and its download, play and close actions; the queue reports the download's course to it.
+	/// </summary>
 	public abstract class AbstractQueuedSmallStageUnlockDisplay : AbstractMinimizedScreen
 	{
 		public Action<bool> onMinimizedValueChanged;

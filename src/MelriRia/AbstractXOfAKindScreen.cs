@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The small five- or six-of-a-kind popup: it shows for displayDuration seconds, raises
-	// onComplete and removes itself.
+	/// <summary>
+	/// The small five- or six-of-a-kind popup: it shows for displayDuration seconds, raises
+	/// onComplete and removes itself.
+	/// </summary>
 	public class AbstractXOfAKindScreen : MonoBehaviour
 	{
 		public float displayDuration = 3f;

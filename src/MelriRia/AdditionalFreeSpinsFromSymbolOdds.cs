@@ -1,8 +1,10 @@
 namespace MelriRia
 {
-	// How many extra free spins a landed symbol gives: one of freeSpinsValues, drawn by
-	// freeSpinsWeights; the server may send
-	// {"type":"ADDITIONAL_FREESPINS_FROM_SYMBOL", "freeSpinsValues":[...], "freeSpinsWeights":[...]}.
+	/// <summary>
+	/// How many extra free spins a landed symbol gives: one of freeSpinsValues, drawn by
+	/// freeSpinsWeights; the server may send
+	/// {"type":"ADDITIONAL_FREESPINS_FROM_SYMBOL", "freeSpinsValues":[...], "freeSpinsWeights":[...]}.
+	/// </summary>
 	public class AdditionalFreeSpinsFromSymbolOdds : ISideExperienceOdds
 	{
 		public int[] freeSpinsValues { get; private set; }

@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Each listed symbol that lands (during free spins only, when so built) gives extra free spins,
-	// drawn by the odds; the cell carries an AdditionalFreeSpinsSymbolDataSideExperience with the
-	// count, and the spin adds them to the free spins left.
+	/// <summary>
+	/// Each listed symbol that lands (during free spins only, when so built) gives extra free spins,
+	/// drawn by the odds; the cell carries an AdditionalFreeSpinsSymbolDataSideExperience with the
+	/// count, and the spin adds them to the free spins left.
+	/// </summary>
 	public class AdditionalFreeSpinsFromSymbolSideExperience : ISideExperience
 	{
 		private List<OddsData.SYMBOLS> m_Symbols;

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// A cell whose symbol awarded extra free spins; the view binds Symbol and its ReelObject.
+	/// <summary>
+	/// A cell whose symbol awarded extra free spins; the view binds Symbol and its ReelObject.
+	/// </summary>
 	public class AdditionalFreeSpinsSymbolDataSideExperience : ISideExperienceSymbolData
 	{
 		public AdditionalFreeSpinsSymbolDataSideExperience(int additionalFreeSpins)

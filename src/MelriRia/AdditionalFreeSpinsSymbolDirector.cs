@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// After the lines, the symbols that gave extra free spins this spin, each with its count.
+	/// <summary>
+	/// After the lines, the symbols that gave extra free spins this spin, each with its count.
+	/// </summary>
 	public class AdditionalFreeSpinsSymbolDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

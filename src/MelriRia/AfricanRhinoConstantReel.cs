@@ -1,6 +1,8 @@
 namespace MelriRia {
-	// Fixed strips of the african rhino machine, one per reel; its free-spin strips hold more
-	// wilds and scatters. New arrays on every call, so edits by the generator do not stick.
+	/// <summary>
+	/// Fixed strips of the african rhino machine, one per reel; its free-spin strips hold more
+	/// wilds and scatters. New arrays on every call, so edits by the generator do not stick.
+	/// </summary>
 	public class AfricanRhinoConstantReel : IConstantReel {
 		private const string REEL = "NORMAL_1 NORMAL_4 NORMAL_2 NORMAL_7 WILD NORMAL_3 NORMAL_5 NORMAL_1 SCATTER NORMAL_6 NORMAL_2 NORMAL_8 NORMAL_3 NORMAL_4 NORMAL_1 NORMAL_5 NORMAL_2 NORMAL_6 NORMAL_3 NORMAL_7";
 		private const string SCATTER_REEL = "NORMAL_1 WILD NORMAL_2 NORMAL_5 SCATTER NORMAL_3 WILD NORMAL_4 NORMAL_6 NORMAL_1 SCATTER NORMAL_7 NORMAL_2 WILD NORMAL_8 NORMAL_3";

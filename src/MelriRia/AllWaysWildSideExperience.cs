@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// With the odds (free-spin odds in free spins; only in free spins when onlyInScatter) one reel,
-	// picked among those with an item identifier configured, turns wild from top to bottom before
-	// wins are calculated. Its cells take that reel's identifier (the scatter list in free spins).
+	/// <summary>
+	/// With the odds (free-spin odds in free spins; only in free spins when onlyInScatter) one reel,
+	/// picked among those with an item identifier configured, turns wild from top to bottom before
+	/// wins are calculated. Its cells take that reel's identifier (the scatter list in free spins).
+	/// </summary>
 	public class AllWaysWildSideExperience : ISideExperience
 	{
 		private AllWaysWildConfiguration m_Configuration;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// Server odds for the all ways wild (type ALL_WAYS_WILD_EXPERIENCE): the chance per spin,
-	// "odds", and in free spins, "freeSpinsOdds", that a reel turns wild.
+	/// <summary>
+	/// Server odds for the all ways wild (type ALL_WAYS_WILD_EXPERIENCE): the chance per spin,
+	/// "odds", and in free spins, "freeSpinsOdds", that a reel turns wild.
+	/// </summary>
 	public class AllWaysWildSideExperienceOdds : ISideExperienceOdds
 	{
 		public float odds { get; private set; }

@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A cell of the reel the all ways wild turned wild, with what it showed before; the view binds symbol and reelObject.
+	/// </summary>
 	public class AllWaysWildSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public string origItemIdentifier;

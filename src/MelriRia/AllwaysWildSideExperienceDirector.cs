@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the reel that turned wild this spin.
+	/// <summary>
+	/// Before the lines, the reel that turned wild this spin.
+	/// </summary>
 	public class AllwaysWildSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The reel that turned wild, cell by cell.
+	/// <summary>
+	/// The reel that turned wild, cell by cell.
+	/// </summary>
 	public class AllwaysWildSideExperienceWin : ISideExperienceWin
 	{
 		public AllwaysWildSideExperienceWin(List<AllWaysWildSideExperienceSymbolData> symbolsData)

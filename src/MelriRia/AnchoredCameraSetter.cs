@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Points every camera anchor of a GUI prefab at the scene's camera once it is instantiated.
+	/// <summary>
+	/// Points every camera anchor of a GUI prefab at the scene's camera once it is instantiated.
+	/// </summary>
 	public class AnchoredCameraSetter : MonoBehaviour
 	{
 		public void SetCamera(Camera camera)

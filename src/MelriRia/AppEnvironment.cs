@@ -298,8 +298,9 @@ namespace MelriRia
             SetupUnirate();
             LogManager.sharedManager.Log("AppEnvironment Finished Loading");
 
-            // This runs last. On a successful load it reloads the player and raises
-            // onSyncedFromServer, which may change values set up earlier in Start.
+            // These two run last. On a successful load the sync reloads the player and raises
+            // onSyncedFromServer, which may change values set up earlier in Start; the auto-save
+            // then sends the prefs up every 30 seconds.
             syncPlayerPrefs();
             StartAutoSavePlayerPrefsDB();
 

@@ -13,12 +13,18 @@ namespace MelriRia
 	/// </summary>
 	public class AssetBundleManager : MonoBehaviour
 	{
+		/// <summary>
+		/// Whether a bundle download succeeded.
+		/// </summary>
 		public enum DownloadCompletionResult
 		{
 			DownloadSucceeded,
 			DownloadFailed,
 		}
 
+		/// <summary>
+		/// What a finished download reports: the stage and bundle, whether it was local, and its result.
+		/// </summary>
 		public class DownloadCompletionInfo
 		{
 			public string stageName;
@@ -27,6 +33,9 @@ namespace MelriRia
 			public DownloadCompletionResult result;
 		}
 
+		/// <summary>
+		/// A loaded asset bundle.
+		/// </summary>
 		public class LoadedAssetBundle
 		{
 			public AssetBundle bundle;

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// A spin whose total win was rated big, mega or ultra.
+	/// <summary>
+	/// A spin whose total win was rated big, mega or ultra.
+	/// </summary>
 	public class BigWin : IWin {
 		private long winAmount;
 		private BIG_WIN_TYPE bigWinType;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// Counts spins whose win rates at least the challenge's big win type against the total bet
-	// (8, 16 and 24 times the bet for big, mega and ultra wins).
+	/// <summary>
+	/// Counts spins whose win rates at least the challenge's big win type against the total bet
+	/// (8, 16 and 24 times the bet for big, mega and ultra wins).
+	/// </summary>
 	public class BigWinChallenge : AbstractChallenge
 	{
 		private BIG_WIN_TYPE m_WinType;

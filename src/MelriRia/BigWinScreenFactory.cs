@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Makes the win screen for a big win type: the one the win scene Machine loaded, or one built
-	// from the prefab the machine's win screen definitions name for that type.
+	/// <summary>
+	/// Makes the win screen for a big win type: the one the win scene Machine loaded, or one built
+	/// from the prefab the machine's win screen definitions name for that type.
+	/// </summary>
 	public static class BigWinScreenFactory
 	{
 		public static IBigWinScreen Create(MachineSettings machineSettings, BIG_WIN_TYPE bigWinType, long winAmount, GameObject parent, long totalBet, bool isAutoSpin)

@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Classic reels with blank stops: every other cell of a reel is the blank symbol. Whether the
-	// blanks start on the first row is drawn per reel with that reel's odds (0 when the list has no
-	// entry for it), so a three-row reel shows symbol-blank-symbol or blank-symbol-blank.
+	/// <summary>
+	/// Classic reels with blank stops: every other cell of a reel is the blank symbol. Whether the
+	/// blanks start on the first row is drawn per reel with that reel's odds (0 when the list has no
+	/// entry for it), so a three-row reel shows symbol-blank-symbol or blank-symbol-blank.
+	/// </summary>
 	public class BlankSymbolsPadding : ISideExperience
 	{
 		private OddsData.SYMBOLS m_BlankSymbol;

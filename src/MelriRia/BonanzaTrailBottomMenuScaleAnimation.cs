@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Pulses the trail's bottom menu arrow while enabled; disabling it puts the arrow back to its
-	// own scale.
+	/// <summary>
+	/// Pulses the trail's bottom menu arrow while enabled; disabling it puts the arrow back to its
+	/// own scale.
+	/// </summary>
 	public class BonanzaTrailBottomMenuScaleAnimation : MonoBehaviour
 	{
 		public float pulseScale = 0.1f;

@@ -5,8 +5,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The Bonanza trail's lobby screen: the home button, and the player's balance and level. The
-	// trail has no stage buttons, so the stage calls only finish their sequences.
+	/// <summary>
+	/// The Bonanza trail's lobby screen: the home button, and the player's balance and level. The
+	/// trail has no stage buttons, so the stage calls only finish their sequences.
+	/// </summary>
 	public class BonanzaTrailGUI : AbstractLobbyGUI
 	{
 		public Action OnHomeButtonPressed;

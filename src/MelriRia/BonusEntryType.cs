@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Kind of a bonus result entry: a score value, or a value of an enum such as UnlimitedLengthEnum.
+	/// <summary>
+	/// Kind of a bonus result entry: a score value, or a value of an enum such as UnlimitedLengthEnum.
+	/// </summary>
 	public enum BonusEntryType
 	{
 		Value,

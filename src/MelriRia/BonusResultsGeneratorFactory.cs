@@ -1,8 +1,13 @@
 namespace MelriRia
 {
-	// Hands out the results generator of a kind; callers cast it to the class they asked for.
+	/// <summary>
+	/// Hands out the results generator of a kind; callers cast it to the class they asked for.
+	/// </summary>
 	public static class BonusResultsGeneratorFactory
 	{
+		/// <summary>
+		/// The kinds of results generator the factory hands out.
+		/// </summary>
 		public enum BonusResultsGeneratorType
 		{
 			UnlimitedLengthWithInventory,

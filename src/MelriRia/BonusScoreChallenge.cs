@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Adds the score of every bonus game played.
+	/// <summary>
+	/// Adds the score of every bonus game played.
+	/// </summary>
 	public class BonusScoreChallenge : AbstractChallenge
 	{
 		public BonusScoreChallenge(int target, ChallengeProgressionData data) : base(target, data)

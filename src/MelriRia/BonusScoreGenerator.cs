@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Draws a bonus score between minValue and maxValue in steps of denomination, like the bonus score
-	// the spin calculator draws: (10, 120, 600) gives one of 120, 130, ..., 600.
+	/// <summary>
+	/// Draws a bonus score between minValue and maxValue in steps of denomination, like the bonus score
+	/// the spin calculator draws: (10, 120, 600) gives one of 120, 130, ..., 600.
+	/// </summary>
 	public class BonusScoreGenerator
 	{
 		private int m_Denomination;

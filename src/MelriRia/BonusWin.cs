@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// A bonus trigger: the bonus game starts with the score and data the spin drew.
+	/// <summary>
+	/// A bonus trigger: the bonus game starts with the score and data the spin drew.
+	/// </summary>
 	public class BonusWin : IWin {
 		private long winAmount;
 		private int bonusScore;

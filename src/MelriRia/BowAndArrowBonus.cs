@@ -4,14 +4,19 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The bow and arrow bonus: the needle of the power bar swings while the player aims; each shot
-	// stops it, the bar tells which ring of the target the arrow hits and the bow shows the hit.
-	// The bonus score is split over the tries beforehand (a shot pays its part whatever ring it
-	// hits, so the game pays the score it was started with); after the last try the screen closes
-	// and the score is handed back.
+	/// <summary>
+	/// The bow and arrow bonus: the needle of the power bar swings while the player aims; each shot
+	/// stops it, the bar tells which ring of the target the arrow hits and the bow shows the hit.
+	/// The bonus score is split over the tries beforehand (a shot pays its part whatever ring it
+	/// hits, so the game pays the score it was started with); after the last try the screen closes
+	/// and the score is handed back.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class BowAndArrowBonus : AbstractBonus
 	{
+		/// <summary>
+		/// The area of the power bar, and so the ring of the target, a shot hits.
+		/// </summary>
 		public enum HitArea
 		{
 			RED,

@@ -3,10 +3,12 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A bunny goes round a board of cells, one hop for each hop symbol on the reels. Passing or
-	// landing on GO and landing on COIN pay the cell value times the bet per line, MONEY_SACK pays the
-	// value times the total bet, BUNNY gives the value in free spins, BOOST hops on value cells and
-	// SHUFFLE jumps to a random cell; the cell reached after a BOOST or SHUFFLE counts too.
+	/// <summary>
+	/// A bunny goes round a board of cells, one hop for each hop symbol on the reels. Passing or
+	/// landing on GO and landing on COIN pay the cell value times the bet per line, MONEY_SACK pays the
+	/// value times the total bet, BUNNY gives the value in free spins, BOOST hops on value cells and
+	/// SHUFFLE jumps to a random cell; the cell reached after a BOOST or SHUFFLE counts too.
+	/// </summary>
 	public class BunnyHopSideExperience : ISideExperience
 	{
 		private BunnyHopSideExperienceConfiguration m_Configuration;

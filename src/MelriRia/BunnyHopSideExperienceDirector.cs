@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// After the lines, the bunny's hops this spin and the coins and free spins they won.
+	/// <summary>
+	/// After the lines, the bunny's hops this spin and the coins and free spins they won.
+	/// </summary>
 	public class BunnyHopSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows a bunny hop win: it ends at once and hands the coins won to the machine through onWinEnd.
+	/// <summary>
+	/// Shows a bunny hop win: it ends at once and hands the coins won to the machine through onWinEnd.
+	/// </summary>
 	public class BunnyHopSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private GameObject m_Background;

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// A spin's bunny hops: the start cell, the cells passed and landed on, and the coins and free spins won.
+	/// </summary>
 	public class BunnyHopSideExperienceResultData : ISideExperienceResultData
 	{
 		public BunnyHopSideExperienceResultData(int startPosition, List<int> path, List<eBunnyHopCellType> landedCells, long coinsWon, int freeSpinsWon)

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The bunny's hops round the board: the coins and free spins they won.
+	/// <summary>
+	/// The bunny's hops round the board: the coins and free spins they won.
+	/// </summary>
 	public class BunnyHopSideExperienceWin : ISideExperienceWin
 	{
 		public BunnyHopSideExperienceWin(BunnyHopSideExperienceResultData resultData)

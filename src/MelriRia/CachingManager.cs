@@ -14,6 +14,9 @@ namespace MelriRia
 	/// </summary>
 	public class CachingManager : MonoBehaviour
 	{
+		/// <summary>
+		/// A texture asked for by URL, and the texture once it is loaded.
+		/// </summary>
 		public class TextureRequest
 		{
 			public string url;

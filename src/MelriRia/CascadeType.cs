@@ -1,5 +1,7 @@
 namespace MelriRia {
-	// How a cascading machine removes winning symbols; read by name from MachineSettings.xml.
+	/// <summary>
+	/// How a cascading machine removes winning symbols; read by name from MachineSettings.xml.
+	/// </summary>
 	public enum CascadeType {
 		GRAVITY,
 		MATCH_ANY,

@@ -2,10 +2,15 @@ using System.Linq;
 
 namespace MelriRia
 {
-	// Stage data of a trail challenge opened in a machine: what to reach (three milestones, each with
-	// its reward value), the progress so far, and where its screens and prefabs come from.
+	/// <summary>
+	/// Stage data of a trail challenge opened in a machine: what to reach (three milestones, each with
+	/// its reward value), the progress so far, and where its screens and prefabs come from.
+	/// </summary>
 	public class ChallengeConstructorData : IStageData
 	{
+		/// <summary>
+		/// One milestone of a challenge: the target to reach and its reward value.
+		/// </summary>
 		public class ChallengeTargetMilestone
 		{
 			public int target;

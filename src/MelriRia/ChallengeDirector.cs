@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The challenge's progress: after the lines the cells it counted and the new total for the bar,
-	// after a bonus the total the bonus brought; and at spin end, when the spin crossed a milestone,
-	// the end-screen win with its reward.
+	/// <summary>
+	/// The challenge's progress: after the lines the cells it counted and the new total for the bar,
+	/// after a bonus the total the bonus brought; and at spin end, when the spin crossed a milestone,
+	/// the end-screen win with its reward.
+	/// </summary>
 	public class ChallengeDirector : ISideExperienceDirector
 	{
 		private ChallengeResultData m_ShownResultData;

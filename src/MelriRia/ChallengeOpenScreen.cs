@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The screen a challenge machine opens with: the challenge's details and a go button that
-	// closes it.
+	/// <summary>
+	/// The screen a challenge machine opens with: the challenge's details and a go button that
+	/// closes it.
+	/// </summary>
 	public class ChallengeOpenScreen : MonoBehaviour
 	{
 		public event Action onGoClick;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// A spin's challenge progress: the new total, and whether it crossed a milestone (the highest one
-	// crossed and the reward for all crossed).
+	/// <summary>
+	/// A spin's challenge progress: the new total, and whether it crossed a milestone (the highest one
+	/// crossed and the reward for all crossed).
+	/// </summary>
 	public class ChallengeResultData : ISideExperienceResultData
 	{
 		public ChallengeResultData(bool isMilestoneCompleted, eChallengeType challengeType, long reward, int accumulated, int milestoneTarget)

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// What a challenge machine hands back to the trail: which of the three milestones this visit
-	// completed, for the challenge's id.
+	/// <summary>
+	/// What a challenge machine hands back to the trail: which of the three milestones this visit
+	/// completed, for the challenge's id.
+	/// </summary>
 	public class ChallengeStageResponse : IStageData
 	{
 		public bool firstMilestoneCompleted;

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// A cell a symbol collection challenge counted; the view sets Symbol to the landed symbol.
+	/// <summary>
+	/// A cell a symbol collection challenge counted; the view sets Symbol to the landed symbol.
+	/// </summary>
 	public class ChallengeSymbolData : IChallengeSymbolData
 	{
 		public Symbol Symbol { get; set; }

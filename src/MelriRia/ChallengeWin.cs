@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A challenge's progress on the machine: the counted cells and the new total for the bar, or,
-	// as the end-screen win at spin end, the milestone crossed and its reward (already credited by
-	// the challenge manager).
+	/// <summary>
+	/// A challenge's progress on the machine: the counted cells and the new total for the bar, or,
+	/// as the end-screen win at spin end, the milestone crossed and its reward (already credited by
+	/// the challenge manager).
+	/// </summary>
 	public class ChallengeWin : ISideExperienceWin
 	{
 		private List<IChallengeSymbolData> m_SymbolsData;

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// After the lines, the Cluedo round of a spin that had enough characters: a new game, a round of
-	// the game, or its end (paying the game's wins when it is won).
+	/// <summary>
+	/// After the lines, the Cluedo round of a spin that had enough characters: a new game, a round of
+	/// the game, or its end (paying the game's wins when it is won).
+	/// </summary>
 	public class CluedoSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Places the Cluedo animation controller prefab on the machine and keeps the configuration and
-	// spin button it is given; a Cluedo win has no animation here and ends at once with its amount.
+	/// <summary>
+	/// Places the Cluedo animation controller prefab on the machine and keeps the configuration and
+	/// spin button it is given; a Cluedo win has no animation here and ends at once with its amount.
+	/// </summary>
 	public class CluedoSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private CluedoSideExperienceConfiguration m_Configuration;

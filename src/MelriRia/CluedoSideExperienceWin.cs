@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A Cluedo round: the character cells, whether a game starts, goes on or is over, and, when it is
-	// won, the spins' wins it pays.
+	/// <summary>
+	/// A Cluedo round: the character cells, whether a game starts, goes on or is over, and, when it is
+	/// won, the spins' wins it pays.
+	/// </summary>
 	public class CluedoSideExperienceWin : ISideExperienceWin
 	{
 		public CluedoSideExperienceWin(CluedoSideExperienceResultData resultData, List<CluedoSideExperienceSymbolData> symbolsData)

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// After the lines, the coin rain a spin triggered, with the coins it pays.
+	/// <summary>
+	/// After the lines, the coin rain a spin triggered, with the coins it pays.
+	/// </summary>
 	public class CoinRainDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

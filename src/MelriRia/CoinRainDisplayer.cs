@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows the coin rain screen for a coin rain win and ends the win when the screen closes.
+	/// <summary>
+	/// Shows the coin rain screen for a coin rain win and ends the win when the screen closes.
+	/// </summary>
 	public class CoinRainDisplayer : SideExperienceDisplayerBase
 	{
 		private string m_MachineTag;

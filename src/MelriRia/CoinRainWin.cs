@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A coin rain: the coins it pays.
+	/// <summary>
+	/// A coin rain: the coins it pays.
+	/// </summary>
 	public class CoinRainWin : ISideExperienceWin
 	{
 		public CoinRainWin(long winAmount)

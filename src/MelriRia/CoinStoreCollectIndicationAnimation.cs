@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The badge on the lobby's store button that says the store's free bonus is ready: it pops in (with the
-	// "new" label for a player who never took it) and pulses until it is turned off.
+	/// <summary>
+	/// The badge on the lobby's store button that says the store's free bonus is ready: it pops in (with the
+	/// "new" label for a player who never took it) and pulses until it is turned off.
+	/// </summary>
 	public class CoinStoreCollectIndicationAnimation : MonoBehaviour
 	{
 		[SerializeField] private GameObject m_FirstTimeLabel;

@@ -6,12 +6,14 @@ namespace MelriRia
 	/// <summary>
 	/// Timer for a collect bonus (hourly or coin store). It tells listeners the label to show, the
 	/// time left or "COLLECT", whenever it changes, and works out the bonus from AppSettingsManager.
-	/// Its clock is the launch time plus the engine's time since startup, so it runs with the frame
-	/// loop. The regular collect also keeps a progression: every NUM_OF_COLLECT_REQUIRED_FOR_BONUS-th
+	/// The regular collect also keeps a progression: every NUM_OF_COLLECT_REQUIRED_FOR_BONUS-th
 	/// collect adds a progressive reward.
 	/// </summary>
 	public class CollectComponent : MonoBehaviour
 	{
+		/// <summary>
+		/// Raised with the label to show and whether the bonus can be collected.
+		/// </summary>
 		public delegate void CollectChange(string label, bool canCollect);
 		public event CollectChange onCollectChange;
 

@@ -48,8 +48,7 @@ namespace MelriRia
         public CoinStoreManager.OnCoinStoreClosed onCoinStoreClosed { get; set; }
 
         /// <summary>
-        /// Hard currency opens on the horizontal tab and any other currency type on the one-click
-        /// tab.
+        /// Coins open on the horizontal tab and any other currency type on the one-click tab.
         /// </summary>
         public static CombinedCoinStore Create(string resourceRequestTag, Dictionary<string, Texture2D> displayOptions,
                                                 StoreCurrencyType currencyType)

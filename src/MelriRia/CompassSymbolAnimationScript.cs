@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The wild-path compass: its needle spins full turns and stops at the set angle.
+	/// <summary>
+	/// The wild-path compass: its needle spins full turns and stops at the set angle.
+	/// </summary>
 	public class CompassSymbolAnimationScript : MonoBehaviour
 	{
 		public Transform needle;

@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows a consecutive-wins win: the changed symbols are already in the result the reels show,
-	// so the win ends at once.
+	/// <summary>
+	/// Shows a consecutive-wins win: the changed symbols are already in the result the reels show,
+	/// so the win ends at once.
+	/// </summary>
 	public class ConsecutiveWinsDisplayer : SideExperienceDisplayerBase
 	{
 		private MachineSettings m_Settings;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the winning streak and the cells it changes this spin.
+	/// <summary>
+	/// Before the lines, the winning streak and the cells it changes this spin.
+	/// </summary>
 	public class ConsecutiveWinsSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The winning streak and the cells it changes.
+	/// <summary>
+	/// The winning streak and the cells it changes.
+	/// </summary>
 	public class ConsecutiveWinsSideExperienceWin : ISideExperienceWin
 	{
 		public ConsecutiveWinsSideExperienceWin(ConsecutiveWinsSideExperienceResultData resultData, List<ConsecutiveWinsSideExperienceSymbolData> symbolsData)

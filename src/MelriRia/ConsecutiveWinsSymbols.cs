@@ -2,6 +2,9 @@ using System;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// A symbol that turns wild once the winning streak reaches numberOfWins.
+	/// </summary>
 	[Serializable]
 	public class ConsecutiveWinsSymbols
 	{

@@ -4,9 +4,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The out-of-coins sale from the server (the "DynamicNoMoreCoins" prefab): the sale's image and
-	// one button per coin pack. A pack button buys that pack and reports it through onPurchase with
-	// the sale id; the store button opens the coin store; both close the screen.
+	/// <summary>
+	/// The out-of-coins sale from the server (the "DynamicNoMoreCoins" prefab): the sale's image and
+	/// one button per coin pack. A pack button buys that pack and reports it through onPurchase with
+	/// the sale id; the store button opens the coin store; both close the screen.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class DynamicNoMoreCoinsScreen : MonoBehaviour
 	{

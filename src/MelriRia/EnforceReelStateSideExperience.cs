@@ -3,11 +3,13 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Now and then (odds, with a cooldown, only in free spins when so set) a spin is played on one of
-	// the enforced odds tables and its reels are set to the configured state: each configured reel
-	// shows its symbols and, with triggers, one random triggered state is set too and raises its
-	// trigger. Other special symbols turn into replaceSpecialSymbolItemIdentifiersTo so the enforced
-	// spin starts no other feature. The result keeps a copy of the reels as drawn.
+	/// <summary>
+	/// Now and then (odds, with a cooldown, only in free spins when so set) a spin is played on one of
+	/// the enforced odds tables and its reels are set to the configured state: each configured reel
+	/// shows its symbols and, with triggers, one random triggered state is set too and raises its
+	/// trigger. Other special symbols turn into replaceSpecialSymbolItemIdentifiersTo so the enforced
+	/// spin starts no other feature. The result keeps a copy of the reels as drawn.
+	/// </summary>
 	public class EnforceReelStateSideExperience : ISideExperience, IOrderableSideExperience
 	{
 		private static readonly OddsData.SYMBOLS[] SPECIAL_SYMBOLS = { OddsData.SYMBOLS.SCATTER, OddsData.SYMBOLS.BONUS, OddsData.SYMBOLS.JACKPOT, OddsData.SYMBOLS.MYSTERY_BOX };

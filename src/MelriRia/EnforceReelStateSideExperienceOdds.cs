@@ -1,9 +1,11 @@
 namespace MelriRia
 {
-	// Chance of a spin being enforced, spins to wait after one, and the weighted odds tables the
-	// enforced spin is drawn from; machine values until the server sends {"type":"ENFORCED_ODDS_DATA",
-	// "oddsForEnforceExperience":f, "spinsCooldown":n, "enforcedOddsIDArray":[...],
-	// "oddsIDWeightsArray":[...]}. While a spin is enforced getOddsIdentifier names its table.
+	/// <summary>
+	/// Chance of a spin being enforced, spins to wait after one, and the weighted odds tables the
+	/// enforced spin is drawn from; machine values until the server sends {"type":"ENFORCED_ODDS_DATA",
+	/// "oddsForEnforceExperience":f, "spinsCooldown":n, "enforcedOddsIDArray":[...],
+	/// "oddsIDWeightsArray":[...]}. While a spin is enforced getOddsIdentifier names its table.
+	/// </summary>
 	public class EnforceReelStateSideExperienceOdds : ISideExperienceOdds
 	{
 		public float oddsForEnforceExperience { get; private set; }

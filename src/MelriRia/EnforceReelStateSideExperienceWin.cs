@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Shown before the lines of a spin whose reels were set to an enforced state; resultSet is that
-	// spin's result with its triggers.
+	/// <summary>
+	/// Shown before the lines of a spin whose reels were set to an enforced state; resultSet is that
+	/// spin's result with its triggers.
+	/// </summary>
 	public class EnforceReelStateSideExperienceWin : ISideExperienceWin
 	{
 		public ResultSet resultSet;

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// One friend's row in the Facebook gifts screen: name, level and picture, and coins / free spins buttons
-	// that gift (or, on the request tab, ask for) that kind; a button is off while the friend can't get one yet.
+	/// <summary>
+	/// One friend's row in the Facebook gifts screen: name, level and picture, and coins / free spins buttons
+	/// that gift (or, on the request tab, ask for) that kind; a button is off while the friend can't get one yet.
+	/// </summary>
 	public class FBGiftFriendGUI : MonoBehaviour
 	{
 		public event Action<string> onCoinsPressed;

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Asks which gift to send to (or request from) the chosen friends: coins or free spins; the choice is
-	// passed on and the screen closes, as does its close button.
+	/// <summary>
+	/// Asks which gift to send to (or request from) the chosen friends: coins or free spins; the choice is
+	/// passed on and the screen closes, as does its close button.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class FBGiftSelectionScreen : MonoBehaviour
 	{

@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Confirms that Facebook gifts or requests went out; the message names what was sent and OK
-	// closes it.
+	/// <summary>
+	/// Confirms that Facebook gifts or requests went out; the message names what was sent and OK
+	/// closes it.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class FBGiftSentSuccessFullyScreen : MonoBehaviour
 	{

@@ -1,5 +1,7 @@
 namespace MelriRia {
-	// Whether the next spin is paid (NONE), or a free spin from a scatter or a side experience.
+	/// <summary>
+	/// Whether the next spin is paid (NONE), or a free spin from a scatter or a side experience.
+	/// </summary>
 	public enum FOLLOW_UP_SPIN_TYPE {
 		NONE,
 		NORMAL,

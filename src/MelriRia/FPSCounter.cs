@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The debug frame-rate label (opened by ten taps on the settings version label): frames counted over each
-	// half second, shown as frames per second; it stays across stages.
+	/// <summary>
+	/// The debug frame-rate label (opened by ten taps on the settings version label): frames counted over each
+	/// half second, shown as frames per second; it stays across stages.
+	/// </summary>
 	public class FPSCounter : MonoBehaviour
 	{
 		[SerializeField] private GameObject m_TextObject;

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The fiery phoenix left column: a golden frame over the first reel, then the respin numbers
-	// run down it one by one, and at the end the sequence fades out.
+	/// <summary>
+	/// The fiery phoenix left column: a golden frame over the first reel, then the respin numbers
+	/// run down it one by one, and at the end the sequence fades out.
+	/// </summary>
 	public class FieryPhoenixLeftColumnAnimationScript : MonoBehaviour
 	{
 		public GameObject goldenFrame;

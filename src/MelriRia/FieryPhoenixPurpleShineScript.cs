@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The purple shine over a fiery phoenix sticky symbol: fades in on start and out on end.
+	/// <summary>
+	/// The purple shine over a fiery phoenix sticky symbol: fades in on start and out on end.
+	/// </summary>
 	public class FieryPhoenixPurpleShineScript : MonoBehaviour
 	{
 		public SpriteRenderer shine;

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Counts caught sacks of one kind: the small flying sack or the big diamond sack.
+	/// <summary>
+	/// Counts caught sacks of one kind: the small flying sack or the big diamond sack.
+	/// </summary>
 	public class FlyingSackChallenge : AbstractChallenge
 	{
 		private SackWinType m_SackType;

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// A flying (small) or diamond (big) sack offered on a spin; the player catches it on screen.
+	/// <summary>
+	/// A flying (small) or diamond (big) sack offered on a spin; the player catches it on screen.
+	/// </summary>
 	public class FlyingSackWin : IWin {
 		private long winAmount;
 		private SackWinType sackWinType;

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Just before the scatter is shown, the number of free spins drawn for it.
+	/// <summary>
+	/// Just before the scatter is shown, the number of free spins drawn for it.
+	/// </summary>
 	public class FreeSpinNumberGeneratorDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Places the prefab of the free spins number generator on the machine; its win has no animation of its own and ends at once, the reels already show the result.
+	/// <summary>
+	/// Places the prefab of the free spins number generator on the machine; its win has no animation of its own and ends at once, the reels already show the result.
+	/// </summary>
 	public class FreeSpinNumberGeneratorDisplayer : SideExperienceDisplayerBase
 	{
 		private GameObject m_ExperienceObject;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// The free-spin counts a scatter may draw and their weights (paired by index); machine values
-	// until the server sends {"type":"FREE_SPIN_NUMBER_GENERATOR", "numbers":[...], "oddsPerNumber":[...]}.
+	/// <summary>
+	/// The free-spin counts a scatter may draw and their weights (paired by index); machine values
+	/// until the server sends {"type":"FREE_SPIN_NUMBER_GENERATOR", "numbers":[...], "oddsPerNumber":[...]}.
+	/// </summary>
 	public class FreeSpinNumberGeneratorOdds : ISideExperienceOdds
 	{
 		public int[] numbers { get; private set; }

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// The free spins a scatter drew and the counts it was drawn from, for the generator's display.
+	/// <summary>
+	/// The free spins a scatter drew and the counts it was drawn from, for the generator's display.
+	/// </summary>
 	public class FreeSpinNumberGeneratorResultData : ISideExperienceResultData
 	{
 		public FreeSpinNumberGeneratorResultData(int freeSpins, int[] numbers)

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A spin that wins a scatter also draws a number of free spins from the weighted counts
-	// (1 to 9 by default, the low ones likelier); they are added to the scatter's free spins.
+	/// <summary>
+	/// A spin that wins a scatter also draws a number of free spins from the weighted counts
+	/// (1 to 9 by default, the low ones likelier); they are added to the scatter's free spins.
+	/// </summary>
 	public class FreeSpinNumberGeneratorSideExperience : ISideExperience
 	{
 		private FreeSpinNumberGeneratorOdds m_Odds;

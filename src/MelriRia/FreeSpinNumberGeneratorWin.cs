@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The free spins drawn for the scatter, and the numbers drawn from.
+	/// <summary>
+	/// The free spins drawn for the scatter, and the numbers drawn from.
+	/// </summary>
 	public class FreeSpinNumberGeneratorWin : ISideExperienceWin
 	{
 		public FreeSpinNumberGeneratorWin(FreeSpinNumberGeneratorResultData resultData)

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// Counts the free spins as they are played and adds up their wins; when the last one ends, the
-	// summary of the run.
+	/// <summary>
+	/// Counts the free spins as they are played and adds up their wins; when the last one ends, the
+	/// summary of the run.
+	/// </summary>
 	public class FreeSpinSummaryDirector : ISideExperienceDirector
 	{
 		private bool m_IsInFreeSpins;

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The summary after the last free spin: how many free spins were played and what they won. Those
-	// coins were paid spin by spin, so the win itself adds nothing.
+	/// <summary>
+	/// The summary after the last free spin: how many free spins were played and what they won. Those
+	/// coins were paid spin by spin, so the win itself adds nothing.
+	/// </summary>
 	public class FreeSpinSummaryWin : ISideExperienceWin
 	{
 		public FreeSpinSummaryWin(int freeSpinsPlayed, long freeSpinsWinAmount)

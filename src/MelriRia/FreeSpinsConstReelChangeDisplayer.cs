@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows the const reels changed during free spins through the machine's IConstReelsChangedSideExperienceAnimationController.
+	/// <summary>
+	/// Shows the const reels changed during free spins through the machine's IConstReelsChangedSideExperienceAnimationController.
+	/// </summary>
 	public class FreeSpinsConstReelChangeDisplayer : SideExperienceDisplayerBase
 	{
 		private IConstReelsChangedSideExperienceAnimationController m_AnimationController;

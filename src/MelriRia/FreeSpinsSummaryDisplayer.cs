@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows the free spins summary screen (spins played and their win) and ends the win when it closes.
+	/// <summary>
+	/// Shows the free spins summary screen (spins played and their win) and ends the win when it closes.
+	/// </summary>
 	public class FreeSpinsSummaryDisplayer : SideExperienceDisplayerBase
 	{
 		private MachineSettings m_Settings;

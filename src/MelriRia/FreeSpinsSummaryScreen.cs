@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The free spins summary screen: shows the spins played and their win; its close button closes
-	// the screen.
+	/// <summary>
+	/// The free spins summary screen: shows the spins played and their win; its close button closes
+	/// the screen.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class FreeSpinsSummaryScreen : MonoBehaviour
 	{

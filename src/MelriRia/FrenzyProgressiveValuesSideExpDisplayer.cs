@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Component on the frenzy machine: it keeps the settings, player and current bet index, and a
-	// frenzy progressive win ends at once with its amount.
+	/// <summary>
+	/// Component on the frenzy machine: it keeps the settings, player and current bet index, and a
+	/// frenzy progressive win ends at once with its amount.
+	/// </summary>
 	public class FrenzyProgressiveValuesSideExpDisplayer : MonoBehaviour, ISideExperienceDisplayer
 	{
 		private MachineSettings m_Settings;

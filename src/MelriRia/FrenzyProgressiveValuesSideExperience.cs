@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Keeps the progressive values of the fortune frenzy wheel's jackpot slices (MINI, MINOR, MAJOR,
-	// GRAND) for each bet: a base multiple of the total bet plus a share of every paid spin's bet.
-	// When the spin's bonus wheel lands on one of those slices its value is paid and it starts over.
+	/// <summary>
+	/// Keeps the progressive values of the fortune frenzy wheel's jackpot slices (MINI, MINOR, MAJOR,
+	/// GRAND) for each bet: a base multiple of the total bet plus a share of every paid spin's bet.
+	/// When the spin's bonus wheel lands on one of those slices its value is paid and it starts over.
+	/// </summary>
 	public class FrenzyProgressiveValuesSideExperience : ISideExperience
 	{
 		private static readonly FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType[] VALUE_TYPES =

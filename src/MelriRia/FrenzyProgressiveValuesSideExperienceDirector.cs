@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// Before the lines, the frenzy values after this spin's bet; after the bonus, the values its wheel
-	// landed on and the coins they pay.
+	/// <summary>
+	/// Before the lines, the frenzy values after this spin's bet; after the bonus, the values its wheel
+	/// landed on and the coins they pay.
+	/// </summary>
 	public class FrenzyProgressiveValuesSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

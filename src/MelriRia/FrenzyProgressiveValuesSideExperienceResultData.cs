@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// The frenzy values after a spin's bet, the values the bonus wheel landed on and the coins they pay.
+	/// </summary>
 	public class FrenzyProgressiveValuesSideExperienceResultData : ISideExperienceResultData
 	{
 		public FrenzyProgressiveValuesSideExperienceResultData(Dictionary<FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType, long> progressiveValues,

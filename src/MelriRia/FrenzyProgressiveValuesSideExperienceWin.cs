@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The frenzy wheel's progressive values: before the lines the values after this spin's bet,
-	// after the bonus the values the wheel landed on and the coins they pay.
+	/// <summary>
+	/// The frenzy wheel's progressive values: before the lines the values after this spin's bet,
+	/// after the bonus the values the wheel landed on and the coins they pay.
+	/// </summary>
 	public class FrenzyProgressiveValuesSideExperienceWin : ISideExperienceWin
 	{
 		private long m_WinAmount;

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Counts the spins on which the genie granted a wish (turned a symbol wild).
+	/// <summary>
+	/// Counts the spins on which the genie granted a wish (turned a symbol wild).
+	/// </summary>
 	public class GenieChallenge : AbstractChallenge
 	{
 		public GenieChallenge(int target, ChallengeProgressionData data) : base(target, data)

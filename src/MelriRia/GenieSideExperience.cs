@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Once the cooldown has passed, with the genie odds the genie grants a wish before wins are
-	// calculated: every cell of the one regular symbol whose turning wild pays most becomes wild.
+	/// <summary>
+	/// Once the cooldown has passed, with the genie odds the genie grants a wish before wins are
+	/// calculated: every cell of the one regular symbol whose turning wild pays most becomes wild.
+	/// </summary>
 	public class GenieSideExperience : ISideExperience
 	{
 		private SpinResultsCalcualtor m_Calculator;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the cells the genie turned wild this spin.
+	/// <summary>
+	/// Before the lines, the cells the genie turned wild this spin.
+	/// </summary>
 	public class GenieSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

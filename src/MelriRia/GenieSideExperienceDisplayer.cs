@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Turns the genie's chosen symbols into wilds through the machine's IGenieAnimationController.
+	/// <summary>
+	/// Turns the genie's chosen symbols into wilds through the machine's IGenieAnimationController.
+	/// </summary>
 	public class GenieSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private IGenieAnimationController m_AnimationController;

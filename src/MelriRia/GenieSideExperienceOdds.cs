@@ -1,8 +1,10 @@
 namespace MelriRia
 {
-	// Server odds for the genie (type GENIE_SIDE_EXPERIENCE): the chance per spin, "genieOdds", once
-	// "genieCooldown" spins have passed since the last genie. The defaults come to about one genie per
-	// 130 spins.
+	/// <summary>
+	/// Server odds for the genie (type GENIE_SIDE_EXPERIENCE): the chance per spin, "genieOdds", once
+	/// "genieCooldown" spins have passed since the last genie. The defaults come to about one genie per
+	/// 130 spins.
+	/// </summary>
 	public class GenieSideExperienceOdds : ISideExperienceOdds
 	{
 		public float genieOdds { get; private set; }

@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A cell the genie turned wild, with what it showed before; the view binds symbol.
+	/// </summary>
 	public class GenieSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public string origItemIdentifier;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The cells the genie turned wild.
+	/// <summary>
+	/// The cells the genie turned wild.
+	/// </summary>
 	public class GenieSideExperienceWin : ISideExperienceWin
 	{
 		public GenieSideExperienceWin(List<GenieSideExperienceSymbolData> symbolsData)

@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A colour as hue, saturation and brightness (each 0..1) with alpha, made from and turned back into an RGB
-	// Color.
+	/// <summary>
+	/// A colour as hue, saturation and brightness (each 0..1) with alpha, made from and turned back into an RGB
+	/// Color.
+	/// </summary>
 	public struct HSBColor
 	{
 		public float h;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// The hot road bar at the position its result data names: its count as a spin starts, and the
-	// free spins won just before the scatter is shown.
+	/// <summary>
+	/// The hot road bar at the position its result data names: its count as a spin starts, and the
+	/// free spins won just before the scatter is shown.
+	/// </summary>
 	public class HotRoadExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

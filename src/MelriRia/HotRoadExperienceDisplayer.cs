@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Component on the hot road machine: it keeps the bar collection target, and a hot road win
-	// ends once shown.
+	/// <summary>
+	/// Component on the hot road machine: it keeps the bar collection target, and a hot road win
+	/// ends once shown.
+	/// </summary>
 	public class HotRoadExperienceDisplayer : MonoBehaviour, ISideExperienceDisplayer
 	{
 		private int m_BarCollectionTarget;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The hot road bar at its win position: the bar's count and the free spins won.
+	/// <summary>
+	/// The hot road bar at its win position: the bar's count and the free spins won.
+	/// </summary>
 	public class HotRoadExperienceWin : ISideExperienceWin
 	{
 		public HotRoadExperienceWin(HotRoadExperienceResultData resultData)

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A line effect that travels along points, one segment per given time, and reports its end.
+	/// <summary>
+	/// A line effect that travels along points, one segment per given time, and reports its end.
+	/// </summary>
 	public interface IAnimatedLineDrawer
 	{
 		event AnimationComplete onAnimationComplete;

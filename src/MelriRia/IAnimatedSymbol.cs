@@ -3,6 +3,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// An animation placed over a symbol, which plays for the symbol animation events.
+	/// </summary>
 	public interface IAnimatedSymbol
 	{
 		GameObject AnimationGameObject { get; set; }

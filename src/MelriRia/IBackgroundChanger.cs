@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// The machine background's free-spins look: changed when free spins start, restored after.
+	/// <summary>
+	/// The machine background's free-spins look: changed when free spins start, restored after.
+	/// </summary>
 	public interface IBackgroundChanger
 	{
 		void ChangeBackground();

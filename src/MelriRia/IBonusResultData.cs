@@ -1,5 +1,7 @@
 namespace MelriRia {
-	// Data a bonus game is set up with before it starts; Type tells which kind it is.
+	/// <summary>
+	/// Data a bonus game is set up with before it starts; Type tells which kind it is.
+	/// </summary>
 	public interface IBonusResultData {
 		eBonusResultDataType Type { get; }
 	}

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A trail challenge's progress rule: each spin hook may add to accumulated; the challenge is
-	// complete once accumulated reaches its target.
+	/// <summary>
+	/// A trail challenge's progress rule: each spin hook may add to accumulated; the challenge is
+	/// complete once accumulated reaches its target.
+	/// </summary>
 	public interface IChallenge
 	{
 		int accumulated { get; set; }

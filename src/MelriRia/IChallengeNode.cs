@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A node on the trail map holding three challenges (bronze, silver, gold).
+	/// <summary>
+	/// A node on the trail map holding three challenges (bronze, silver, gold).
+	/// </summary>
 	public interface IChallengeNode
 	{
 		string[] GetChallengeIds();

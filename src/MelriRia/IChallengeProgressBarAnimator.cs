@@ -2,8 +2,10 @@ using System.Collections;
 
 namespace MelriRia
 {
-	// The challenge bar on a machine: set up from the challenge's saved progress, then animated to
-	// each win's new total; currentAccumlated is the total the bar shows now.
+	/// <summary>
+	/// The challenge bar on a machine: set up from the challenge's saved progress, then animated to
+	/// each win's new total; currentAccumlated is the total the bar shows now.
+	/// </summary>
 	public interface IChallengeProgressBarAnimator
 	{
 		int currentAccumlated { get; }

@@ -2,7 +2,9 @@ using System;
 
 namespace MelriRia
 {
-	// The screen shown when a challenge milestone is completed.
+	/// <summary>
+	/// The screen shown when a challenge milestone is completed.
+	/// </summary>
 	public interface IChallengeWinScreen
 	{
 		Action onBalanceRefresh { get; set; }

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A chapter of the trail map: its challenge nodes, unlocked when the chapter before it is
-	// complete.
+	/// <summary>
+	/// A chapter of the trail map: its challenge nodes, unlocked when the chapter before it is
+	/// complete.
+	/// </summary>
 	public interface IChapter
 	{
 		int GetChapterIndex();

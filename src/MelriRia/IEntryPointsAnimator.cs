@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// A machine decoration (lights, frames) that animates at the spin director's display steps.
+	/// <summary>
+	/// A machine decoration (lights, frames) that animates at the spin director's display steps.
+	/// </summary>
 	public interface IEntryPointsAnimator
 	{
 		bool ShouldAnimateOnScatterSpin { get; }

@@ -1,6 +1,8 @@
 namespace MelriRia {
-	// A machine's default sack odds: one in DEFAULT_ODDS_* spins once DEFAULT_SPINS_BETWEEEN_*
-	// spins have passed since the last sack of that kind, and the range of its win.
+	/// <summary>
+	/// A machine's default sack odds: one in DEFAULT_ODDS_* spins once DEFAULT_SPINS_BETWEEEN_*
+	/// spins have passed since the last sack of that kind, and the range of its win.
+	/// </summary>
 	public interface IFlyingSackOdds {
 		int DEFAULT_ODDS_FLYING_SACK { get; }
 		int DEFAULT_SPINS_BETWEEEN_FLYING_SACK { get; }

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Draws the pay lines and win squares over the reels and plays the line-related effects.
+	/// <summary>
+	/// Draws the pay lines and win squares over the reels and plays the line-related effects.
+	/// </summary>
 	public interface ILineAnimator
 	{
 		event Action<WinningSymbolsCombination> onLineShown;

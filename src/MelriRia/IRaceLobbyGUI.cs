@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// A lobby screen that shows the race tab's states.
+	/// <summary>
+	/// A lobby screen that shows the race tab's states.
+	/// </summary>
 	public interface IRaceLobbyGUI
 	{
 		void showRaceNotActive();

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// One win the spin director hands to Machine.onWin; side experience directors may attach their
-	// result data to it.
+	/// <summary>
+	/// One win the spin director hands to Machine.onWin; side experience directors may attach their
+	/// result data to it.
+	/// </summary>
 	public interface IWin {
 		WIN_TYPE getWinType();
 

@@ -4,9 +4,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// What claiming an inbox message does, by its type: a gift or a Facebook gift adds its "amount" of coins
-	// (a Facebook gift also sends a gift back to its "sender_id"), a discount opens the store, an open-machine
-	// message gives its "free_spins" at "bet" on its "stages".
+	/// <summary>
+	/// What claiming an inbox message does, by its type: a gift or a Facebook gift adds its "amount" of coins
+	/// (a Facebook gift also sends a gift back to its "sender_id"), a discount opens the store, an open-machine
+	/// message gives its "free_spins" at "bet" on its "stages".
+	/// </summary>
 	public class InboxAction : IInboxAction
 	{
 		public event Action<int, Vector3> OnAddBalance;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// One entry of the player's inbox as the server sends it: {id, type, title, text, button_text, image, amount, ...}.
+	/// <summary>
+	/// One entry of the player's inbox as the server sends it: {id, type, title, text, button_text, image, amount, ...}.
+	/// </summary>
 	public class InboxMessage
 	{
 		public string id;

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// One message in the inbox list: shows its title, text, button label and image, and reports the claim and
-	// close buttons to the inbox.
+	/// <summary>
+	/// One message in the inbox list: shows its title, text, button label and image, and reports the claim and
+	/// close buttons to the inbox.
+	/// </summary>
 	public class InboxMessageDisplay : MonoBehaviour
 	{
 		public event Action<InboxMessageDisplay> onClaim;

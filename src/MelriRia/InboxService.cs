@@ -4,13 +4,21 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The player's inbox on the game server (gifts, discounts, Facebook gifts, machine gifts). PollInbox refreshes
-	// the held messages from the server's "messages" array; SendRequest claims or deletes one, and a claim's effect
-	// comes out through the service's events.
+	/// <summary>
+	/// The player's inbox on the game server (gifts, discounts, Facebook gifts, machine gifts). PollInbox refreshes
+	/// the held messages from the server's "messages" array; SendRequest claims or deletes one, and a claim's effect
+	/// comes out through the service's events.
+	/// </summary>
 	public class InboxService
 	{
+		/// <summary>
+		/// What a request does to a message: claims or deletes it.
+		/// </summary>
 		public enum REQUEST_TYPE { CLAIM, DELETE }
 
+		/// <summary>
+		/// Why a claim failed: the server refused the action, or the request failed.
+		/// </summary>
 		public enum CLAIM_FAILURE_STATES { BAD_ACTION, CONNECTION_ERROR }
 
 		private const string URL = "inbox.php";

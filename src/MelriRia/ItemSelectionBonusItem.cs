@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// An item the player can pick in an item selection bonus; an IItemSelectionAnimationComponent
-	// animates the picked item with its result.
+	/// <summary>
+	/// An item the player can pick in an item selection bonus; an IItemSelectionAnimationComponent
+	/// animates the picked item with its result.
+	/// </summary>
 	public class ItemSelectionBonusItem : MonoBehaviour
 	{
 	}

@@ -1,6 +1,8 @@
 namespace MelriRia {
-	// The machine's own jackpot (MachineData.Jackpot): three or more jackpot symbols win all of it
-	// when the bet per line reaches the eligibility minimum.
+	/// <summary>
+	/// The machine's own jackpot (MachineData.Jackpot): three or more jackpot symbols win all of it
+	/// when the bet per line reaches the eligibility minimum.
+	/// </summary>
 	public class Jackpot : IJackpot {
 		public const int MATCHES_FOR_JACKPOT = 3;
 

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// A jackpot won on a spin, with its kind and whether the jackpot screen is shown.
+	/// <summary>
+	/// A jackpot won on a spin, with its kind and whether the jackpot screen is shown.
+	/// </summary>
 	public class JackpotWin : IWin {
 		private long winAmount;
 

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the cells the jumping wilds landed on this spin.
+	/// <summary>
+	/// Before the lines, the cells the jumping wilds landed on this spin.
+	/// </summary>
 	public class JumpingWildsSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

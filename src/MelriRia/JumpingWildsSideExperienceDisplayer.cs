@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Plays the jumping wilds' spin-end jump and the symbols' transform through the machine's IJumpingWildsSideExperienceAnimationController.
+	/// <summary>
+	/// Plays the jumping wilds' spin-end jump and the symbols' transform through the machine's IJumpingWildsSideExperienceAnimationController.
+	/// </summary>
 	public class JumpingWildsSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		public static readonly string ANIMATION_CONTROLLER_PREFAB_NAME = "JumpingWildsExperience";

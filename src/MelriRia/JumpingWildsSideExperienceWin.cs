@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The cells that turned into jumping wilds this spin; it pays nothing itself.
+	/// <summary>
+	/// The cells that turned into jumping wilds this spin; it pays nothing itself.
+	/// </summary>
 	public class JumpingWildsSideExperienceWin : ISideExperienceWin
 	{
 		public JumpingWildsSideExperienceWin(List<JumpingWildsSideExperienceSymbolData> symbols)

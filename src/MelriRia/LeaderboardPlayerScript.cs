@@ -3,7 +3,9 @@ using TMPro;
 
 namespace MelriRia
 {
-	// One row of the race leaderboard; the leaderboard fills its parts.
+	/// <summary>
+	/// One row of the race leaderboard; the leaderboard fills its parts.
+	/// </summary>
 	public class LeaderboardPlayerScript : MonoBehaviour
 	{
 		public tk2dSprite frame;

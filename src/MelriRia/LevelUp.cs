@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// The level-up bonus coins of a spin.
+	/// <summary>
+	/// The level-up bonus coins of a spin.
+	/// </summary>
 	public class LevelUp : IWin {
 		private long winAmount;
 

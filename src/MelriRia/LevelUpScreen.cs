@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The plain level-up screen: shows the new level and its coin bonus; the close button closes the screen and
-	// then calls back.
+	/// <summary>
+	/// The plain level-up screen: shows the new level and its coin bonus; the close button closes the screen and
+	/// then calls back.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class LevelUpScreen : AbstarctLevelUpScreen
 	{

@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Splits a bonus score into a given number of picks: each pick is a whole number of steps (at
-	// least one), chosen at random, and the picks add up to the score (a remainder below one step
-	// goes to the last pick). A score of fewer steps than picks gives one pick per step.
+	/// <summary>
+	/// Splits a bonus score into a given number of picks: each pick is a whole number of steps (at
+	/// least one), chosen at random, and the picks add up to the score (a remainder below one step
+	/// goes to the last pick). A score of fewer steps than picks gives one pick per step.
+	/// </summary>
 	public class LimitedLengthBonusResultsGenerator
 	{
 		public List<BonusResultEntry> GenerateBonusResults(int totalScore, int numberOfEntries, int step)

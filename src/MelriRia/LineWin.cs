@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// A pay-line (or ways) win of a spin.
+	/// <summary>
+	/// A pay-line (or ways) win of a spin.
+	/// </summary>
 	public class LineWin : IWin {
 		private long winAmount;
 

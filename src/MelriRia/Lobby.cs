@@ -4,15 +4,20 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The lobby stage. Its object holds the LobbyStageSettings and one ILobbyExtension; its GUI is a child.
-	// It answers every GUI action: machines are unlocked by level, downloaded and entered through the
-	// StageOpener; the store, collect, settings, contact us, more games and fan page open from here.
+	/// <summary>
+	/// The lobby stage. Its object holds the LobbyStageSettings and one ILobbyExtension; its GUI is a child.
+	/// It answers every GUI action: machines are unlocked by level, downloaded and entered through the
+	/// StageOpener; the store, collect, settings, contact us, more games and fan page open from here.
+	/// </summary>
 	public class Lobby : AbstractStage
 	{
 		public static readonly string STAGE_UNLOCKED_STRING = "STAGE_UNLOCKED_";
 
 		private const string FAN_PAGE_URL = "https://fanpage.example/getfanpage.php";
 
+		/// <summary>
+		/// Whether a machine was added to or removed from the player's favourites.
+		/// </summary>
 		public enum eFavoriteMachineAction
 		{
 			AddedMachineToFavorites,

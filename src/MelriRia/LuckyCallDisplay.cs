@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows the lucky call screen with the win and ends the win when the screen closes.
+	/// <summary>
+	/// Shows the lucky call screen with the win and ends the win when the screen closes.
+	/// </summary>
 	public class LuckyCallDisplay : SideExperienceDisplayerBase
 	{
 		private Player m_Player;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A lucky call: the coins it pays.
+	/// <summary>
+	/// A lucky call: the coins it pays.
+	/// </summary>
 	public class LuckyCallWin : ISideExperienceWin
 	{
 		public LuckyCallWin(long winAmount)

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Plays the machine's first-time intro once: on the initial state it opens the intro animator
-	// prefab and, when it completes, records that the player saw it. It claims no win.
+	/// <summary>
+	/// Plays the machine's first-time intro once: on the initial state it opens the intro animator
+	/// prefab and, when it completes, records that the player saw it. It claims no win.
+	/// </summary>
 	public class MachineFirstTimeExperience : SideExperienceDisplayerBase
 	{
 		public static readonly string PREFAB_NAME = "MachineFirstTimeExperience";

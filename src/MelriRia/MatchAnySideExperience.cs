@@ -3,10 +3,12 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Before wins are calculated, regular wilds (their number drawn from the wild weights: index + 1)
-	// land on random regular cells with the wild odds; once the cooldown has passed, the special
-	// (dragon) wild lands instead with the genie odds and brings the largest number. Regular wilds
-	// that would leave the spin losing are only kept with the lose odds.
+	/// <summary>
+	/// Before wins are calculated, regular wilds (their number drawn from the wild weights: index + 1)
+	/// land on random regular cells with the wild odds; once the cooldown has passed, the special
+	/// (dragon) wild lands instead with the genie odds and brings the largest number. Regular wilds
+	/// that would leave the spin losing are only kept with the lose odds.
+	/// </summary>
 	public class MatchAnySideExperience : ISideExperience
 	{
 		private SpinResultsCalcualtor m_Calculator;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the wilds that landed on the cells this spin.
+	/// <summary>
+	/// Before the lines, the wilds that landed on the cells this spin.
+	/// </summary>
 	public class MatchAnySideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

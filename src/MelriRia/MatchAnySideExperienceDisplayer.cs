@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows a match-any win through the machine's MatchAnyAnimationController.
+	/// <summary>
+	/// Shows a match-any win through the machine's MatchAnyAnimationController.
+	/// </summary>
 	public class MatchAnySideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private MatchAnyAnimationController m_AnimationController;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// Server odds for match any (type MATCH_ANY_EXPERIENCE); each field present ("loseOdds",
-	// "wildOdds", "genieOdds", "genieCooldown", "wildsWeights") overrides the configured value.
+	/// <summary>
+	/// Server odds for match any (type MATCH_ANY_EXPERIENCE); each field present ("loseOdds",
+	/// "wildOdds", "genieOdds", "genieCooldown", "wildsWeights") overrides the configured value.
+	/// </summary>
 	public class MatchAnySideExperienceOdds : ISideExperienceOdds
 	{
 		public MatchAnySideExperienceOdds(SideExperiencesConfiguration configuration)

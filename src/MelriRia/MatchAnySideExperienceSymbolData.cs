@@ -1,7 +1,13 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A cell a match-any wild landed on, with what it showed before.
+	/// </summary>
 	public class MatchAnySideExperienceSymbolData : ISideExperienceSymbolData
 	{
+		/// <summary>
+		/// A regular wild or the special (dragon) wild.
+		/// </summary>
 		public enum matchExperienceType
 		{
 			REGULAR_WILD,

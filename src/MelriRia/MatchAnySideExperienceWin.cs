@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The wilds that landed on the cells, regular or special.
+	/// <summary>
+	/// The wilds that landed on the cells, regular or special.
+	/// </summary>
 	public class MatchAnySideExperienceWin : ISideExperienceWin
 	{
 		public MatchAnySideExperienceWin(List<MatchAnySideExperienceSymbolData> symbolsData)

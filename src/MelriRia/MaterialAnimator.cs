@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Plays a one-shot animation of a float property of this object's material (e.g. a shine
-	// sweeping across a title), from one value to another over a duration.
+	/// <summary>
+	/// Plays a one-shot animation of a float property of this object's material (e.g. a shine
+	/// sweeping across a title), from one value to another over a duration.
+	/// </summary>
 	public class MaterialAnimator : MonoBehaviour
 	{
 		public string propertyName = "_ShineLocation";

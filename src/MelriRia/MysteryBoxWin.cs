@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// The coins a mystery box symbol paid.
+	/// <summary>
+	/// The coins a mystery box symbol paid.
+	/// </summary>
 	public class MysteryBoxWin : IWin {
 		private long winAmount;
 

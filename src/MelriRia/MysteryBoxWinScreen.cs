@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The mystery box win popup: shows the amount the box gave; collect closes it and then runs
-	// Machine's callback.
+	/// <summary>
+	/// The mystery box win popup: shows the amount the box gave; collect closes it and then runs
+	/// Machine's callback.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class MysteryBoxWinScreen : MonoBehaviour
 	{

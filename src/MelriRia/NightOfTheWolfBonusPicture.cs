@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The big wolf picture shown before the picking bonus; its layers are animated by the displayer.
+	/// <summary>
+	/// The big wolf picture shown before the picking bonus; its layers are animated by the displayer.
+	/// </summary>
 	public class NightOfTheWolfBonusPicture : MonoBehaviour
 	{
 		public GameObject[] layers;

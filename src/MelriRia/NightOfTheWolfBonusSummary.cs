@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The summary screen after a golden treasure pick: the picks' total, the multiplier (its row is
-	// hidden when the multiplier is 0, meaning none applies), the average bet and the coins won.
-	// The caller wires collect.
+	/// <summary>
+	/// The summary screen after a golden treasure pick: the picks' total, the multiplier (its row is
+	/// hidden when the multiplier is 0, meaning none applies), the average bet and the coins won.
+	/// The caller wires collect.
+	/// </summary>
 	public class NightOfTheWolfBonusSummary : MonoBehaviour
 	{
 		public tk2dUIItem collect;

@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The wolf picking bonus: the player makes the given number of picks, each pick reveals a coin
-	// value of the collected bar; then the summary shows the total times the multiplier and its
-	// collect button closes the bonus screen.
+	/// <summary>
+	/// The wolf picking bonus: the player makes the given number of picks, each pick reveals a coin
+	/// value of the collected bar; then the summary shows the total times the multiplier and its
+	/// collect button closes the bonus screen.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class NightOfTheWolfPickingGame : MonoBehaviour
 	{

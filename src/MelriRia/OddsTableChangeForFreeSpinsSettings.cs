@@ -2,6 +2,9 @@ using System;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// The odds tables free spins may be played on.
+	/// </summary>
 	[Serializable]
 	public class OddsTableChangeForFreeSpinsSettings
 	{

@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A spin that wins a scatter draws one of the configured odds tables by weight; the free spins
-	// that follow are drawn from that table (through the odds parser) and their reels show more of
-	// the table's reel symbol. The table is dropped after the last free spin.
+	/// <summary>
+	/// A spin that wins a scatter draws one of the configured odds tables by weight; the free spins
+	/// that follow are drawn from that table (through the odds parser) and their reels show more of
+	/// the table's reel symbol. The table is dropped after the last free spin.
+	/// </summary>
 	public class OddsTableChangeForFreeSpinsSideExperience : ISideExperience
 	{
 		private OddsTableChangeForFreeSpinsSettings m_Settings;

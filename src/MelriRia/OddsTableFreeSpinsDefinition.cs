@@ -2,8 +2,10 @@ using System;
 
 namespace MelriRia
 {
-	// One odds table free spins may be played on: the table's identifier, the item the reels show
-	// more of while it is used, and its weight in the draw when free spins start.
+	/// <summary>
+	/// One odds table free spins may be played on: the table's identifier, the item the reels show
+	/// more of while it is used, and its weight in the draw when free spins start.
+	/// </summary>
 	[Serializable]
 	public class OddsTableFreeSpinsDefinition : IWeightedProperty
 	{

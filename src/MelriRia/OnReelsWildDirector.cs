@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the reels a landed wild spread over this spin, each cell bound to its reel and
-	// symbol.
+	/// <summary>
+	/// Before the lines, the reels a landed wild spread over this spin, each cell bound to its reel and
+	/// symbol.
+	/// </summary>
 	public class OnReelsWildDirector : ISideExperienceDirector
 	{
 		private MelriRia.ReelSystem m_ReelSystem;

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// On a reel whose result turned wild through the on reels wild experience, wilds are weighted as
-	// heavily as all other symbols together in the filler strip, so the reel spins in full of wilds.
+	/// <summary>
+	/// On a reel whose result turned wild through the on reels wild experience, wilds are weighted as
+	/// heavily as all other symbols together in the filler strip, so the reel spins in full of wilds.
+	/// </summary>
 	public class OnReelsWildReelSystem : ISideExperienceReelSystem
 	{
 		public OnReelsWildReelSystem(string machineTag, MachineSettings machineSettings, ReelSystem reelSystem)

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A wild that lands on a reel spreads over the whole reel before wins are calculated, when that
-	// makes the spin pay more; reels are tried from left to right.
+	/// <summary>
+	/// A wild that lands on a reel spreads over the whole reel before wins are calculated, when that
+	/// makes the spin pay more; reels are tried from left to right.
+	/// </summary>
 	public class OnReelsWildSideExperience : ISideExperience
 	{
 		private SpinResultsCalcualtor m_Calculator;

@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A cell of a reel a landed wild spread over, with what it showed before; the view binds symbol and reelObject.
+	/// </summary>
 	public class OnReelsWildSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public string origItemIdentifier;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The reels a landed wild spread over, cell by cell.
+	/// <summary>
+	/// The reels a landed wild spread over, cell by cell.
+	/// </summary>
 	public class OnReelsWildWin : ISideExperienceWin
 	{
 		public OnReelsWildWin(List<OnReelsWildSideExperienceSymbolData> symbolsData)

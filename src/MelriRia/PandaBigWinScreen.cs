@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The Panda big-win screen: the win counts up on the screen, the collect button pops in after two seconds
-	// (a tap on the screen brings it at once) and collecting closes the screen and calls back.
+	/// <summary>
+	/// The Panda big-win screen: the win counts up on the screen, the collect button pops in after two seconds
+	/// (a tap on the screen brings it at once) and collecting closes the screen and calls back.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class PandaBigWinScreen : MonoBehaviour, IBigWinScreen
 	{

@@ -5,8 +5,10 @@ using Facebook.Unity;
 
 namespace MelriRia
 {
-	// The Panda lobby's Facebook corner: a connect button (with the reward offer for a player who never
-	// connected) while logged out, the player's first name once connected.
+	/// <summary>
+	/// The Panda lobby's Facebook corner: a connect button (with the reward offer for a player who never
+	/// connected) while logged out, the player's first name once connected.
+	/// </summary>
 	public class PandaFBGuiComponent : MonoBehaviour
 	{
 		[SerializeField] private GameObject m_ConnectedStateObj;

@@ -2,9 +2,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The Panda level-up screen: the new level, its coin bonus and, when the level raises the max bet, the new
-	// max bet. A tap on the screen brings up the collect button; collect or close closes the screen and calls
-	// back. In auto-spin it collects by itself after a delay.
+	/// <summary>
+	/// The Panda level-up screen: the new level, its coin bonus and, when the level raises the max bet, the new
+	/// max bet. A tap on the screen brings up the collect button; collect or close closes the screen and calls
+	/// back. In auto-spin it collects by itself after a delay.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class PandaLevelUpScreen : AbstarctLevelUpScreen
 	{

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The Panda lobby's news stand: asks the server for the "NEWS_STAND" promotion and, once its picture is
-	// loaded, shows it as a page (an URL to open or a machine to enter); a swipe turns the pages.
+	/// <summary>
+	/// The Panda lobby's news stand: asks the server for the "NEWS_STAND" promotion and, once its picture is
+	/// loaded, shows it as a page (an URL to open or a machine to enter); a swipe turns the pages.
+	/// </summary>
 	public class PandaNewsStand : MonoBehaviour
 	{
 		public const string PLACEMENT = "NEWS_STAND";

@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// One page of the Panda lobby's news stand: shows its promotion's picture; a press runs the promotion's
-	// action. While lockOnSwipe is set (its machine is downloading) the stand doesn't swipe away from it.
+	/// <summary>
+	/// One page of the Panda lobby's news stand: shows its promotion's picture; a press runs the promotion's
+	/// action. While lockOnSwipe is set (its machine is downloading) the stand doesn't swipe away from it.
+	/// </summary>
 	public class PandaNewsStandItem : MonoBehaviour
 	{
 		public tk2dUIItem button;

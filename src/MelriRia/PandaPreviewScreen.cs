@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The preview shown on a Panda machine before play: any of its buttons closes it.
+	/// <summary>
+	/// The preview shown on a Panda machine before play: any of its buttons closes it.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class PandaPreviewScreen : MonoBehaviour
 	{

@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A choice on the Panda machine preview screen; a press reports it.
+	/// <summary>
+	/// A choice on the Panda machine preview screen; a press reports it.
+	/// </summary>
 	public class PandaPreviewScreenButton : MonoBehaviour
 	{
 		public tk2dUIItem m_UiItem;

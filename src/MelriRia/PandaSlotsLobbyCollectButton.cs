@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The Panda lobby's hourly collect button: shows "collect" when the bonus is ready and the time left
-	// otherwise; a press while ready reports OnCollectPress.
+	/// <summary>
+	/// The Panda lobby's hourly collect button: shows "collect" when the bonus is ready and the time left
+	/// otherwise; a press while ready reports OnCollectPress.
+	/// </summary>
 	public class PandaSlotsLobbyCollectButton : MonoBehaviour
 	{
 		public tk2dUIItem button;

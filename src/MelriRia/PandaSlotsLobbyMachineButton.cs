@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A machine's button in the Panda lobby: enters the machine when unlocked, shows its requirements when
-	// locked, marks it as a favourite with its heart button, shows its download, and for a machine with
-	// progressive jackpots the current gold jackpot.
+	/// <summary>
+	/// A machine's button in the Panda lobby: enters the machine when unlocked, shows its requirements when
+	/// locked, marks it as a favourite with its heart button, shows its download, and for a machine with
+	/// progressive jackpots the current gold jackpot.
+	/// </summary>
 	public class PandaSlotsLobbyMachineButton : MonoBehaviour
 	{
 		public tk2dUIItem button;

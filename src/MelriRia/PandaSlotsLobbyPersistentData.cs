@@ -4,9 +4,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Lives on its own object beside the stages, so the Panda lobby finds its last tab and each tab's scroll
-	// position again when the player comes back from a machine. Every tab starts scrolled to the top; the
-	// popular tab opens first.
+	/// <summary>
+	/// Lives on its own object beside the stages, so the Panda lobby finds its last tab and each tab's scroll
+	/// position again when the player comes back from a machine. Every tab starts scrolled to the top; the
+	/// popular tab opens first.
+	/// </summary>
 	public class PandaSlotsLobbyPersistentData : MonoBehaviour
 	{
 		public Dictionary<eTabType, Vector3> tabTypeToContainerPositionDict = new Dictionary<eTabType, Vector3>();

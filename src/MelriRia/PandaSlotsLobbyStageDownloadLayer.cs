@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The download layer over a Panda lobby machine button: a bar clipped to the progress and the percent.
+	/// <summary>
+	/// The download layer over a Panda lobby machine button: a bar clipped to the progress and the percent.
+	/// </summary>
 	public class PandaSlotsLobbyStageDownloadLayer : MonoBehaviour
 	{
 		[SerializeField] private tk2dClippedSprite progressBar;

@@ -4,9 +4,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The lobby's tab source, a part of the lobby object: all machines (by required level), the player's
-	// recent and favourite machines, the race's machines, and the popular ones the server names (the saved
-	// list until it answers). Every machine takes one small block.
+	/// <summary>
+	/// The lobby's tab source, a part of the lobby object: all machines (by required level), the player's
+	/// recent and favourite machines, the race's machines, and the popular ones the server names (the saved
+	/// list until it answers). Every machine takes one small block.
+	/// </summary>
 	public class PandaSlotsLobbyTabProvider : MonoBehaviour, ITabProvider
 	{
 		private const string POPULAR_MACHINES_REQUEST = "getpopularmachines.php";
@@ -93,7 +95,6 @@ namespace MelriRia
 			m_Preferences.setPopularMachines(m_PopularMachines);
 		}
 
-		// Every machine in the all tab is a configured machine bundle, so none of them is coming soon.
 		public int getNumOfComingSoonMachinesForAllTab()
 		{
 			return 0;

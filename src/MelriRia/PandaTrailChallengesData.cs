@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// A Panda trail challenge as its screens show it: the machine it is played on, its milestones
-	// with their reward factors, its minimum bet, and the progress saved in the trail's data.
+	/// <summary>
+	/// A Panda trail challenge as its screens show it: the machine it is played on, its milestones
+	/// with their reward factors, its minimum bet, and the progress saved in the trail's data.
+	/// </summary>
 	public class PandaTrailChallengesData
 	{
 		public string challengeId;

@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The challenge's board on the Panda trail screens: the player's saved progress toward the
-	// challenge's final target, and a Facebook connect button to play against friends.
+	/// <summary>
+	/// The challenge's board on the Panda trail screens: the player's saved progress toward the
+	/// challenge's final target, and a Facebook connect button to play against friends.
+	/// </summary>
 	public class PandaTrailLeaderBoard : MonoBehaviour
 	{
 		public TextMeshPro progressText;

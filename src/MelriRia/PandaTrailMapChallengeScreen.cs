@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The challenge's screen opened from the Panda trail map or the machine's challenge bar: its
-	// board and a main button whose action the opener sets.
+	/// <summary>
+	/// The challenge's screen opened from the Panda trail map or the machine's challenge bar: its
+	/// board and a main button whose action the opener sets.
+	/// </summary>
 	public class PandaTrailMapChallengeScreen : MonoBehaviour
 	{
 		public Action onMainButtonClick;

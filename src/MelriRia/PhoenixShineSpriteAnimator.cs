@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Sweeps a shine across the phoenix sprite by moving the shine texture offset once.
+	/// <summary>
+	/// Sweeps a shine across the phoenix sprite by moving the shine texture offset once.
+	/// </summary>
 	public class PhoenixShineSpriteAnimator : MonoBehaviour
 	{
 		public SpriteRenderer shineSprite;

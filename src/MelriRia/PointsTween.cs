@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The "+points" text shown where a bill was caught: it rises and fades out, then removes itself.
+	/// <summary>
+	/// The "+points" text shown where a bill was caught: it rises and fades out, then removes itself.
+	/// </summary>
 	public class PointsTween : MonoBehaviour
 	{
 		public TextMeshPro m_Points;

@@ -1,7 +1,9 @@
 namespace MelriRia {
-	// The player's bronze/silver/gold progressive jackpots of a machine. Each kind is won by its
-	// number of jackpot symbols (the highest kind the count reaches) when the bet per line reaches
-	// its minimum; with a bet multiplier the amount grows with the bet.
+	/// <summary>
+	/// The player's bronze/silver/gold progressive jackpots of a machine. Each kind is won by its
+	/// number of jackpot symbols (the highest kind the count reaches) when the bet per line reaches
+	/// its minimum; with a bet multiplier the amount grows with the bet.
+	/// </summary>
 	public class ProgressiveJackpot : IJackpot {
 		private ProgressiveJackpotConfiguration configuration;
 		private IPlayer player;

@@ -2,9 +2,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Jackpot component of a machine with bronze, silver and gold progressive jackpots. Machine keeps
-	// their values itself (rise per tick, reset on a win, eligibility per bet, through the player and
-	// the GUI's setProgressiveJackpotAmount/Status); this component only shows the jackpots' GUI.
+	/// <summary>
+	/// Jackpot component of a machine with bronze, silver and gold progressive jackpots. Machine keeps
+	/// their values itself (rise per tick, reset on a win, eligibility per bet, through the player and
+	/// the GUI's setProgressiveJackpotAmount/Status); this component only shows the jackpots' GUI.
+	/// </summary>
 	public class ProgressiveJackpotMachineComponent : IJackpotMachineComponent
 	{
 		public GameObject jackpotMachineGUIObjet { get; set; }

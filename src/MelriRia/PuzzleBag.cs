@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The puzzle bag screen: it opens and closes over the machine, holds the collected pieces by
-	// item id, and shows the complete-puzzle reward until its button is pressed.
+	/// <summary>
+	/// The puzzle bag screen: it opens and closes over the machine, holds the collected pieces by
+	/// item id, and shows the complete-puzzle reward until its button is pressed.
+	/// </summary>
 	public class PuzzleBag : MonoBehaviour
 	{
 		public static readonly string PUZZLE_BAG_RESOURCE_REQUEST_TAG = "PuzzleBag";

@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The frame inside the puzzle bag: instructions, the atlas of the current puzzle, a flash when
-	// a piece lands, and the complete picture.
+	/// <summary>
+	/// The frame inside the puzzle bag: instructions, the atlas of the current puzzle, a flash when
+	/// a piece lands, and the complete picture.
+	/// </summary>
 	public class PuzzleFrame : MonoBehaviour
 	{
 		public GameObject instructions;

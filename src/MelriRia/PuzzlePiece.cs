@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A puzzle piece shown on a reel: it flashes, its background fades, and puzzlePieceObject is the
-	// part that flies into the bag.
+	/// <summary>
+	/// A puzzle piece shown on a reel: it flashes, its background fades, and puzzlePieceObject is the
+	/// part that flies into the bag.
+	/// </summary>
 	public class PuzzlePiece : MonoBehaviour
 	{
 		public GameObject puzzlePieceObject;

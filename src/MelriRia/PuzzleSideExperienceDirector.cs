@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the puzzle piece that landed on a cell this spin (at most one a spin), with
-	// the reward when it completed the puzzle.
+	/// <summary>
+	/// Before the lines, the puzzle piece that landed on a cell this spin (at most one a spin), with
+	/// the reward when it completed the puzzle.
+	/// </summary>
 	public class PuzzleSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

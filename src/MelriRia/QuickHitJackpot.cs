@@ -1,7 +1,9 @@
 namespace MelriRia {
-	// The player's quick-hit jackpots (3 to 9 symbols) of the machine whose quick-hit data the
-	// player has loaded. The kind with the highest count reached wins when the bet per line
-	// reaches its minimum; a bet multiplier multiplies its amount.
+	/// <summary>
+	/// The player's quick-hit jackpots (3 to 9 symbols) of the machine whose quick-hit data the
+	/// player has loaded. The kind with the highest count reached wins when the bet per line
+	/// reaches its minimum; a bet multiplier multiplies its amount.
+	/// </summary>
 	public class QuickHitJackpot : IJackpot {
 		private QuickHitJackpotConfiguration configuration;
 		private IPlayer player;

@@ -3,11 +3,13 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Jackpot component of a quick-hit machine: the 3- to 9-symbol jackpots the machine's
-	// configuration lists. They start at their initial values the first time the machine is
-	// played, rise by their rise per tick every rise interval, are kept by the player, and the one
-	// won goes back to its initial value. Each shows on the jackpot GUI's child named after its
-	// jackpot type (e.g. "QUICK_HIT_JACKPOT_5"), multiplied by its bet multiplier.
+	/// <summary>
+	/// Jackpot component of a quick-hit machine: the 3- to 9-symbol jackpots the machine's
+	/// configuration lists. They start at their initial values the first time the machine is
+	/// played, rise by their rise per tick every rise interval, are kept by the player, and the one
+	/// won goes back to its initial value. Each shows on the jackpot GUI's child named after its
+	/// jackpot type (e.g. "QUICK_HIT_JACKPOT_5"), multiplied by its bet multiplier.
+	/// </summary>
 	public class QuickHitJackpotMachineComponent : IJackpotMachineComponent
 	{
 		private Player player;

@@ -4,12 +4,17 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The running race of the lobby (the "RaceManager" prefab): whether it is on, the bet range
-	// that counts, what it scores, and the player's score so far. While the race runs it counts its
-	// time down, polls the leaderboard from the server (sending the player's score), ranks the
-	// player among the others, and ends the race when the time is up.
+	/// <summary>
+	/// The running race of the lobby (the "RaceManager" prefab): whether it is on, the bet range
+	/// that counts, what it scores, and the player's score so far. While the race runs it counts its
+	/// time down, polls the leaderboard from the server (sending the player's score), ranks the
+	/// player among the others, and ends the race when the time is up.
+	/// </summary>
 	public class RaceManager : MonoBehaviour
 	{
+		/// <summary>
+		/// One row of the race leaderboard: the player's id, name and score, and whether it is this player.
+		/// </summary>
 		public class PlayerInLeaderBoard
 		{
 			public string playerID;
@@ -18,6 +23,9 @@ namespace MelriRia
 			public bool isThisTheActualPlayer;
 		}
 
+		/// <summary>
+		/// A leaderboard player's picture and country picture.
+		/// </summary>
 		public class PlayerPictures
 		{
 			public Sprite currentSprite;

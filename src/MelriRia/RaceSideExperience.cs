@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Scores the player's spins for the running race: each ended spin whose total bet is within the
-	// race's bet range adds to the player's race score by the race's type (coins won, bonuses,
-	// scatters, winning spins or big/mega/ultra wins counted, or the highest single win).
+	/// <summary>
+	/// Scores the player's spins for the running race: each ended spin whose total bet is within the
+	/// race's bet range adds to the player's race score by the race's type (coins won, bonuses,
+	/// scatters, winning spins or big/mega/ultra wins counted, or the highest single win).
+	/// </summary>
 	public class RaceSideExperience : ISideExperience
 	{
 		private RaceManager m_RaceManager;

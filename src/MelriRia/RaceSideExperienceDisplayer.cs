@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Joins a machine to the running race: it claims no win, it keeps the race manager and player
-	// so the race's screens can be queued through addScreenToScreenLaunchingQueue.
+	/// <summary>
+	/// Joins a machine to the running race: it claims no win, it keeps the race manager and player
+	/// so the race's screens can be queued through addScreenToScreenLaunchingQueue.
+	/// </summary>
 	public class RaceSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private RaceManager m_RaceManager;

@@ -3,12 +3,14 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A spin wins respins by chance or by landing a triggering symbol of a respin configuration
-	// (drawn by weight). Its first reel then shows the configuration's respin symbol and a weighted
-	// number of respins follows, drawn from the configuration's odds table. Respin symbols hold their
-	// cells through the respins (new ones that land are held too) and on the last respin turn into
-	// symbolToTurnInto before the wins are counted. Each respin carries the respins left; a spin that
-	// is followed by a respin has hasRespin set.
+	/// <summary>
+	/// A spin wins respins by chance or by landing a triggering symbol of a respin configuration
+	/// (drawn by weight). Its first reel then shows the configuration's respin symbol and a weighted
+	/// number of respins follows, drawn from the configuration's odds table. Respin symbols hold their
+	/// cells through the respins (new ones that land are held too) and on the last respin turn into
+	/// symbolToTurnInto before the wins are counted. Each respin carries the respins left; a spin that
+	/// is followed by a respin has hasRespin set.
+	/// </summary>
 	public class RespinSideExperience : ISideExperience
 	{
 		private RespinSymbolConfiguration[] m_SymbolConfigs;

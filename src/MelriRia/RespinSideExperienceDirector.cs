@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines of a spin of a respin run, the held respin cells (bound to the reels' symbols)
-	// and the respins left. With disableLinesDuringRespin the lines do not cycle at the end of a spin
-	// that a respin follows.
+	/// <summary>
+	/// Before the lines of a spin of a respin run, the held respin cells (bound to the reels' symbols)
+	/// and the respins left. With disableLinesDuringRespin the lines do not cycle at the end of a spin
+	/// that a respin follows.
+	/// </summary>
 	public class RespinSideExperienceDirector : ISideExperienceDirector
 	{
 		private MelriRia.ReelSystem m_ReelSystem;

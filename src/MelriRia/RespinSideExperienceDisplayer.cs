@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Runs a respin win through the machine's IRespinAnimator: the first respin runs the experience's
-	// start, a later one gives control back after a delay, the last one runs the end animation.
+	/// <summary>
+	/// Runs a respin win through the machine's IRespinAnimator: the first respin runs the experience's
+	/// start, a later one gives control back after a delay, the last one runs the end animation.
+	/// </summary>
 	public class RespinSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private IRespinAnimator m_Animator;

@@ -1,8 +1,10 @@
 namespace MelriRia
 {
-	// Chance of a spin winning respins (machine value until the server sends
-	// {"type":"RESPIN_EXPERIENCE", "odds":f}); during the respins getOddsIdentifier names the
-	// respin's odds table.
+	/// <summary>
+	/// Chance of a spin winning respins (machine value until the server sends
+	/// {"type":"RESPIN_EXPERIENCE", "odds":f}); during the respins getOddsIdentifier names the
+	/// respin's odds table.
+	/// </summary>
 	public class RespinSideExperienceOdds : ISideExperienceOdds
 	{
 		public float odds { get; private set; }

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// A cell holding the respin symbol: set on the spin that won the respins, held during them, and
-	// turned into symbolToTurnInto on the last one. The view binds symbol.
+	/// <summary>
+	/// A cell holding the respin symbol: set on the spin that won the respins, held during them, and
+	/// turned into symbolToTurnInto on the last one. The view binds symbol.
+	/// </summary>
 	public class RespinSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public int column;

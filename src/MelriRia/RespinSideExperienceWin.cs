@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// A spin of a respin run: its respin cells and the respins left; the coins are paid by the lines.
+	/// <summary>
+	/// A spin of a respin run: its respin cells and the respins left; the coins are paid by the lines.
+	/// </summary>
 	public class RespinSideExperienceWin : ISideExperienceWin
 	{
 		private List<RespinSideExperienceSymbolData> m_SymbolsData;

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// As a respin starts, the respins left.
+	/// <summary>
+	/// As a respin starts, the respins left.
+	/// </summary>
 	public class RespinsLeftDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

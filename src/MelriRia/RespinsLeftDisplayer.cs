@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows how many respins are left through the machine's IRespinsLeftIndicationAnimator.
+	/// <summary>
+	/// Shows how many respins are left through the machine's IRespinsLeftIndicationAnimator.
+	/// </summary>
 	public class RespinsLeftDisplayer : SideExperienceDisplayerBase
 	{
 		private IRespinsLeftIndicationAnimator m_Animator;

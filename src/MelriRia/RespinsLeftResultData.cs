@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Put on each respin: how many respins are left counting this one, and whether it is the first.
+	/// <summary>
+	/// Put on each respin: how many respins are left counting this one, and whether it is the first.
+	/// </summary>
 	public class RespinsLeftResultData : ISideExperienceResultData
 	{
 		public RespinsLeftResultData(int numOfRespinsLeft, bool isFirstRespin)

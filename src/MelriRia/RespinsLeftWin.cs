@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The respins left, shown as a respin starts.
+	/// <summary>
+	/// The respins left, shown as a respin starts.
+	/// </summary>
 	public class RespinsLeftWin : ISideExperienceWin
 	{
 		public RespinsLeftWin(RespinsLeftResultData resultData)

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The "+N free spins" animation shown over the free-spins counter on a retrigger; it removes
-	// itself after displayDuration seconds.
+	/// <summary>
+	/// The "+N free spins" animation shown over the free-spins counter on a retrigger; it removes
+	/// itself after displayDuration seconds.
+	/// </summary>
 	public class RetriggerAnimationScreen : MonoBehaviour
 	{
 		public GameObject freeSpinsTextObject;

@@ -3,16 +3,24 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// When at least minimumSymbolAppearance cells show the collect symbol after calculation, spins a
-	// weighted wheel of rewards: coins (Value times the bet per line) or extra free spins.
+	/// <summary>
+	/// When at least minimumSymbolAppearance cells show the collect symbol after calculation, spins a
+	/// weighted wheel of rewards: coins (Value times the bet per line) or extra free spins.
+	/// </summary>
 	public class RewardFromSymbolSideExperience : ISideExperience
 	{
+		/// <summary>
+		/// What a wheel reward gives: coins or free spins.
+		/// </summary>
 		public enum RewardType
 		{
 			COINS,
 			FREE_SPINS,
 		}
 
+		/// <summary>
+		/// One reward of the wheel: its type, value and weight.
+		/// </summary>
 		[Serializable]
 		public class RewardProperty : IWeightedProperty
 		{

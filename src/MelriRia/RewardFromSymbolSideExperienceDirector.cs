@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// After the lines, the reward wheel the collect symbols spun and what it gave.
+	/// <summary>
+	/// After the lines, the reward wheel the collect symbols spun and what it gave.
+	/// </summary>
 	public class RewardFromSymbolSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

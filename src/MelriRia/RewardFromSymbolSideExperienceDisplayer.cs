@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Spins the pay wheel of a reward-from-symbol win through the machine's IRewardFromSymbolAnimator.
+	/// <summary>
+	/// Spins the pay wheel of a reward-from-symbol win through the machine's IRewardFromSymbolAnimator.
+	/// </summary>
 	public class RewardFromSymbolSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private IRewardFromSymbolAnimator m_Animator;

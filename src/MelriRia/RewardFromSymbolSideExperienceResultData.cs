@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// The reward wheel a spin spun: the reward drawn and its index, all the rewards, the bet and the coins paid.
+	/// </summary>
 	public class RewardFromSymbolSideExperienceResultData : ISideExperienceResultData
 	{
 		public RewardFromSymbolSideExperience.RewardProperty m_Reward;

@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A collect symbol cell that spun the reward wheel; the view binds Symbol.
+	/// </summary>
 	public class RewardFromSymbolSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public RewardFromSymbolSideExperienceSymbolData(string itemIdentifier, int symbolIdentifier)

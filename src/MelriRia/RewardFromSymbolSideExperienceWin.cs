@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The reward wheel the collect symbols spun: the cells, the wheel's rewards, the one drawn and
-	// the coins it pays (free spins pay none here).
+	/// <summary>
+	/// The reward wheel the collect symbols spun: the cells, the wheel's rewards, the one drawn and
+	/// the coins it pays (free spins pay none here).
+	/// </summary>
 	public class RewardFromSymbolSideExperienceWin : ISideExperienceWin
 	{
 		public RewardFromSymbolSideExperienceWin(RewardFromSymbolSideExperienceResultData resultData, List<RewardFromSymbolSideExperienceSymbolData> symbolsData)

@@ -3,12 +3,17 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// When the trigger symbol lands it stays on its cells and a follow-up spin is queued; that spin
-	// draws a weighted reward: coins (Value times the total bet), a win multiplier for that spin,
-	// or Value respins with the trigger still held, after which another reward is drawn.
+	/// <summary>
+	/// When the trigger symbol lands it stays on its cells and a follow-up spin is queued; that spin
+	/// draws a weighted reward: coins (Value times the total bet), a win multiplier for that spin,
+	/// or Value respins with the trigger still held, after which another reward is drawn.
+	/// </summary>
 	public class RewardOnTriggerSideExperience : ISideExperience
 	{
-		// XmlType keeps the serialized name apart from RewardFromSymbolSideExperience.RewardType.
+		/// <summary>
+		/// Kind of a drawn reward. XmlType keeps the serialized name apart from
+		/// RewardFromSymbolSideExperience.RewardType.
+		/// </summary>
 		[System.Xml.Serialization.XmlType("RewardOnTriggerRewardType")]
 		public enum RewardType
 		{
@@ -17,6 +22,9 @@ namespace MelriRia
 			RESPINS,
 		}
 
+		/// <summary>
+		/// One reward a trigger may draw: its type, value and weight.
+		/// </summary>
 		[Serializable]
 		public class RewardItem : IWeightedProperty
 		{

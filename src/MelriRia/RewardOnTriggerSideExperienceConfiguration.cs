@@ -2,6 +2,9 @@ using System;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// A machine's reward-on-trigger settings: whether it has the experience, the trigger symbol, how many must land, and the rewards.
+	/// </summary>
 	[Serializable]
 	public class RewardOnTriggerSideExperienceConfiguration
 	{

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// After the lines, the trigger symbol held on its cells, or the reward its follow-up spin drew.
+	/// <summary>
+	/// After the lines, the trigger symbol held on its cells, or the reward its follow-up spin drew.
+	/// </summary>
 	public class RewardOnTriggerSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

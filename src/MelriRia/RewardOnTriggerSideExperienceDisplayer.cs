@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shows the reward of a reward-on-trigger win through the machine's IRerwardOnTriggerAnimationController.
+	/// <summary>
+	/// Shows the reward of a reward-on-trigger win through the machine's IRerwardOnTriggerAnimationController.
+	/// </summary>
 	public class RewardOnTriggerSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private IRerwardOnTriggerAnimationController m_AnimationController;

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// A reward-on-trigger spin: whether the trigger just landed, the reward drawn, its amount and the held cells.
+	/// </summary>
 	public class RewardOnTriggerSideExperienceResultData : ISideExperienceResultData
 	{
 		public RewardOnTriggerSideExperienceResultData(bool experienceTriggeredForFirstTime, RewardOnTriggerSideExperience.RewardItem reward,

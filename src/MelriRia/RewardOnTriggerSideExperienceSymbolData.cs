@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A cell the trigger symbol is held on.
+	/// </summary>
 	public class RewardOnTriggerSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public RewardOnTriggerSideExperienceSymbolData(int reelIndex, int rowIndex)

@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The trigger symbol's reward: on the trigger spin only the held cells, then the reward drawn.
-	// RewardAmount is what the view shows (for a win multiplier, the whole multiplied win); the
-	// win amount is what the reward adds to the spin's wins.
+	/// <summary>
+	/// The trigger symbol's reward: on the trigger spin only the held cells, then the reward drawn.
+	/// RewardAmount is what the view shows (for a win multiplier, the whole multiplied win); the
+	/// win amount is what the reward adds to the spin's wins.
+	/// </summary>
 	public class RewardOnTriggerSideExperienceWin : ISideExperienceWin
 	{
 		public RewardOnTriggerSideExperienceWin(RewardOnTriggerSideExperienceResultData resultData)

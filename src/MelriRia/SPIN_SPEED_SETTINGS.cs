@@ -1,5 +1,7 @@
 namespace MelriRia {
-	// Reel speed chosen by the player.
+	/// <summary>
+	/// Reel speed chosen by the player.
+	/// </summary>
 	public enum SPIN_SPEED_SETTINGS {
 		DEFAULT,
 		QUICK

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 
 namespace MelriRia {
-	// A scatter win; its amount is the number of free spins awarded. A scatter screen may add
-	// free spins to it or take some away before Machine books them.
+	/// <summary>
+	/// A scatter win; its amount is the number of free spins awarded. A scatter screen may add
+	/// free spins to it or take some away before Machine books them.
+	/// </summary>
 	public class ScatterWin : IWin {
 		private long freeSpins;
 

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Makes the free-spins win screen: the one the scatter scene Machine loaded, or one built from
-	// the machine's scatter screen prefab. The screen calls onComplete when it closes.
+	/// <summary>
+	/// Makes the free-spins win screen: the one the scatter scene Machine loaded, or one built from
+	/// the machine's scatter screen prefab. The screen calls onComplete when it closes.
+	/// </summary>
 	public static class ScatterWinScreenFactory
 	{
 		public static void Create(MachineSettings machineSettings, IWin win, GameObject parent, Action onComplete, bool isAutoSpin)

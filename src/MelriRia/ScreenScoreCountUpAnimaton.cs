@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Counts a screen's score text up from zero to score over countDuration once the screen starts.
+	/// <summary>
+	/// Counts a screen's score text up from zero to score over countDuration once the screen starts.
+	/// </summary>
 	public class ScreenScoreCountUpAnimaton : MonoBehaviour
 	{
 		public GameObject scoreTextObject;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// The second strike of a spin that would have lost: its board runs just before the scatter when
-	// the spin also won one, otherwise when the spin ends.
+	/// <summary>
+	/// The second strike of a spin that would have lost: its board runs just before the scatter when
+	/// the spin also won one, otherwise when the spin ends.
+	/// </summary>
 	public class SecondStrikeDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

@@ -1,8 +1,10 @@
 namespace MelriRia
 {
-	// A second strike: the symbol the board stopped on (SecondStrikeSideExperience.LOSING_SYMBOL_TYPE
-	// when it missed), the other symbols placed on the board, and the cells that turned into the
-	// winning symbol.
+	/// <summary>
+	/// A second strike: the symbol the board stopped on (SecondStrikeSideExperience.LOSING_SYMBOL_TYPE
+	/// when it missed), the other symbols placed on the board, and the cells that turned into the
+	/// winning symbol.
+	/// </summary>
 	public class SecondStrikeResultData : ISideExperienceResultData
 	{
 		public SecondStrikeResultData(int winningSymbol, int[] otherSymbols, SecondStrikeSymbolData[] symbolData)

@@ -3,11 +3,13 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A paid spin that would win nothing sometimes gets a second strike: a board of the machine's
-	// paying symbols is rolled, and half of the time it stops on one of them (else on
-	// LOSING_SYMBOL_TYPE). The winning symbol then fills MIN_WIN_COUNT to MAX_WIN_COUNT reels of the
-	// first pay line before the wins are counted, so the line pays. After the count the cells show
-	// their drawn symbols again: the view turns them as the board's symbols fly to them.
+	/// <summary>
+	/// A paid spin that would win nothing sometimes gets a second strike: a board of the machine's
+	/// paying symbols is rolled, and half of the time it stops on one of them (else on
+	/// LOSING_SYMBOL_TYPE). The winning symbol then fills MIN_WIN_COUNT to MAX_WIN_COUNT reels of the
+	/// first pay line before the wins are counted, so the line pays. After the count the cells show
+	/// their drawn symbols again: the view turns them as the board's symbols fly to them.
+	/// </summary>
 	public class SecondStrikeSideExperience : ISideExperience
 	{
 		public static readonly int LOSING_SYMBOL_TYPE = -1;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// A cell the second strike turned into the winning symbol, with what it showed before; the view
-	// binds symbol.
+	/// <summary>
+	/// A cell the second strike turned into the winning symbol, with what it showed before; the view
+	/// binds symbol.
+	/// </summary>
 	public class SecondStrikeSymbolData : ISideExperienceSymbolData
 	{
 		public int column;

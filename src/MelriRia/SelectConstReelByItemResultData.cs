@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// Progress of the collected items during free spins: this spin's count, the total, the reel set
-	// reached (-1 none yet) and, on the last free spin, the items the view animates.
+	/// <summary>
+	/// Progress of the collected items during free spins: this spin's count, the total, the reel set
+	/// reached (-1 none yet) and, on the last free spin, the items the view animates.
+	/// </summary>
 	public class SelectConstReelByItemResultData : ISideExperienceResultData
 	{
 		public int collectedThisSpin;

@@ -2,10 +2,12 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// During free spins the collect items (e.g. WILD_DIAMOND) that land are counted; each threshold
-	// reached switches the constant reels to the next reel set (ThresholdsToChangeReelTag pair with
-	// ReelTags), kept until the free spins end. The last free spin names the items of the reached
-	// sets to animate, and the machine's own reels come back.
+	/// <summary>
+	/// During free spins the collect items (e.g. WILD_DIAMOND) that land are counted; each threshold
+	/// reached switches the constant reels to the next reel set (ThresholdsToChangeReelTag pair with
+	/// ReelTags), kept until the free spins end. The last free spin names the items of the reached
+	/// sets to animate, and the machine's own reels come back.
+	/// </summary>
 	public class SelectConstReelByItemSideExperience : ISideExperience
 	{
 		private SelectConstReelValues m_Values;

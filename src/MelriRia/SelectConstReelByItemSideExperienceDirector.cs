@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Before the lines of a free spin, the items collected and the reel set reached.
+	/// <summary>
+	/// Before the lines of a free spin, the items collected and the reel set reached.
+	/// </summary>
 	public class SelectConstReelByItemSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Places the prefab of the select-const-reel item collect bar on the machine; its win has no animation of its own and ends at once, the reels already show the result.
+	/// <summary>
+	/// Places the prefab of the select-const-reel item collect bar on the machine; its win has no animation of its own and ends at once, the reels already show the result.
+	/// </summary>
 	public class SelectConstReelByItemSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private GameObject m_ExperienceObject;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The free spins' collected items and the reel set they reached.
+	/// <summary>
+	/// The free spins' collected items and the reel set they reached.
+	/// </summary>
 	public class SelectConstReelByItemSideExperienceWin : ISideExperienceWin
 	{
 		public SelectConstReelByItemSideExperienceWin(SelectConstReelByItemResultData resultData)

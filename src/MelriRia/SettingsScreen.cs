@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Opens the settings screen of a stage from its "SettingsScreen" prefab.
+	/// <summary>
+	/// Opens the settings screen of a stage from its "SettingsScreen" prefab.
+	/// </summary>
 	public static class SettingsScreen
 	{
 		public static ISettingsScreen Create(string resourceRequestTag, string deviceId, GameObject parent, IPlayer player, bool hasWhatsNewButton)

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// What the side-experience directors read from a spin: the cells' data of one experience, and its
-	// result data.
+	/// <summary>
+	/// What the side-experience directors read from a spin: the cells' data of one experience, and its
+	/// result data.
+	/// </summary>
 	public static class SideExperienceDataFinder
 	{
 		public static List<T> getSymbolsData<T>(ISpinResult spinResult, SideExperienceDataType type) where T : class, ISideExperienceSymbolData

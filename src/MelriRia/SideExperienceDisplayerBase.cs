@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Shared part of the displayers that show one side-win type: a win is claimed when it is a side
-	// experience win of that type, and each claimed win reaches onWinEnd exactly once.
+	/// <summary>
+	/// Shared part of the displayers that show one side-win type: a win is claimed when it is a side
+	/// experience win of that type, and each claimed win reaches onWinEnd exactly once.
+	/// </summary>
 	public abstract class SideExperienceDisplayerBase : ISideExperienceDisplayer
 	{
 		public Action<GameObject, Action<Screen>> addScreenToScreenLaunchingQueue { get; set; }

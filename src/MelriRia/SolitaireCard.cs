@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// A playing card of the solitaire bonus: colour, suit and value.
+	/// <summary>
+	/// A playing card of the solitaire bonus: colour, suit and value.
+	/// </summary>
 	public class SolitaireCard
 	{
 		public SolitaireCard(eCardsColor color, eCardsSuit suit, eCardValue value)

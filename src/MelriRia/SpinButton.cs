@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The machine's spin button: its pressable item and its caption (SPIN / STOP).
+	/// <summary>
+	/// The machine's spin button: its pressable item and its caption (SPIN / STOP).
+	/// </summary>
 	public class SpinButton : MonoBehaviour
 	{
 		public tk2dUIItem UIButton;

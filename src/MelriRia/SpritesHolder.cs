@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Holds the sprites and particle systems of one animated piece so controllers can reach them.
+	/// <summary>
+	/// Holds the sprites and particle systems of one animated piece so controllers can reach them.
+	/// </summary>
 	public class SpritesHolder : MonoBehaviour
 	{
 		public tk2dSprite[] sprites;

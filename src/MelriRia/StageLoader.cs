@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The "StageLoader" prefab's script: covers the screen while AppEnvironment replaces the stage (downloading
-	// a lobby's bundle first when needed), then fades out, reports that its animation is done and goes away.
+	/// <summary>
+	/// The "StageLoader" prefab's script: covers the screen while AppEnvironment replaces the stage (downloading
+	/// a lobby's bundle first when needed), then fades out, reports that its animation is done and goes away.
+	/// </summary>
 	public class StageLoader : MonoBehaviour, IStageLoader
 	{
 		[SerializeField] private float fadeOutTime = 0.5f;

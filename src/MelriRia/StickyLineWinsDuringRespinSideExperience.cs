@@ -3,10 +3,12 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A wild landing in the middle cell wins numOfRespins respins. The middle wild and the cells of
-	// the spin's line wins stick, and so do the cells of every line won during the respins. While
-	// the wins are counted a stuck cell (other than a wild) counts as the non-paying symbol, so a
-	// line already paid does not pay again; after the count it shows its symbol again.
+	/// <summary>
+	/// A wild landing in the middle cell wins numOfRespins respins. The middle wild and the cells of
+	/// the spin's line wins stick, and so do the cells of every line won during the respins. While
+	/// the wins are counted a stuck cell (other than a wild) counts as the non-paying symbol, so a
+	/// line already paid does not pay again; after the count it shows its symbol again.
+	/// </summary>
 	public class StickyLineWinsDuringRespinSideExperience : ISideExperience
 	{
 		private StickyLineWinsDuringRespinSideExperienceConfiguration m_Configuration;

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Extra graphics over a sticky symbol; endAnimation stops its particles and fades its sprites.
+	/// <summary>
+	/// Extra graphics over a sticky symbol; endAnimation stops its particles and fades its sprites.
+	/// </summary>
 	public class StickySymbolSideExperienceAdditionalGraphicsScript : MonoBehaviour
 	{
 		public float fadeDuration = 0.5f;

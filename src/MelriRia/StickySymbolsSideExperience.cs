@@ -3,12 +3,14 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// During a run of respins (from the spin that wins them) and, when runStickyOnScatters, of free
-	// spins (from the spin that wins the scatter when stickyOnFirstScatterSpin, else from the first
-	// free spin), the listed sticky symbols that land hold their cells until the run ends. With
-	// shouldChangeSymbolsIdentifierDurnigStickyExperience a held cell counts as a wild. Each held cell
-	// carries a StickySymbolsSideExperienceSymbolData (new or held); on the run's last spin they all
-	// end the experience with the run's wins, which the result data also carries.
+	/// <summary>
+	/// During a run of respins (from the spin that wins them) and, when runStickyOnScatters, of free
+	/// spins (from the spin that wins the scatter when stickyOnFirstScatterSpin, else from the first
+	/// free spin), the listed sticky symbols that land hold their cells until the run ends. With
+	/// shouldChangeSymbolsIdentifierDurnigStickyExperience a held cell counts as a wild. Each held cell
+	/// carries a StickySymbolsSideExperienceSymbolData (new or held); on the run's last spin they all
+	/// end the experience with the run's wins, which the result data also carries.
+	/// </summary>
 	public class StickySymbolsSideExperience : ISideExperience, IOrderableSideExperience
 	{
 		private SideExperiencesConfiguration m_Configuration;

@@ -2,9 +2,11 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines of a spin of a sticky run, the held cells (bound to the reels' symbols) and the
-	// run's state. With stickySymbolsDisableBigWin a spin inside the run shows no big win of its own:
-	// the run's wins are shown together on its last spin.
+	/// <summary>
+	/// Before the lines of a spin of a sticky run, the held cells (bound to the reels' symbols) and the
+	/// run's state. With stickySymbolsDisableBigWin a spin inside the run shows no big win of its own:
+	/// the run's wins are shown together on its last spin.
+	/// </summary>
 	public class StickySymbolsSideExperienceDirector : ISideExperienceDirector
 	{
 		private MelriRia.ReelSystem m_ReelSystem;

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Makes the sticky symbols of a win stick through the machine's IStickySymbolAnimator.
+	/// <summary>
+	/// Makes the sticky symbols of a win stick through the machine's IStickySymbolAnimator.
+	/// </summary>
 	public class StickySymbolsSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private IStickySymbolAnimator m_Animator;

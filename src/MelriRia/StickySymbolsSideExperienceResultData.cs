@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// State of a sticky run after a spin: whether it was the run's last spin and the line wins of the
-	// run so far.
+	/// <summary>
+	/// State of a sticky run after a spin: whether it was the run's last spin and the line wins of the
+	/// run so far.
+	/// </summary>
 	public class StickySymbolsSideExperienceResultData : ISideExperienceResultData
 	{
 		public bool lastSpin;

@@ -1,8 +1,10 @@
 namespace MelriRia
 {
-	// A sticky cell of a spin: newly stuck (shouldBecomeSticky) or held from an earlier spin
-	// (shouldChangeSymbolForAnimation). On the last spin of the run every held cell has
-	// shouldEndExperience and the run's line wins in winAmount. The view binds symbol and reelObject.
+	/// <summary>
+	/// A sticky cell of a spin: newly stuck (shouldBecomeSticky) or held from an earlier spin
+	/// (shouldChangeSymbolForAnimation). On the last spin of the run every held cell has
+	/// shouldEndExperience and the run's line wins in winAmount. The view binds symbol and reelObject.
+	/// </summary>
 	public class StickySymbolsSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public int column;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The sticky cells of a spin and the run's state; the run's coins are paid by the lines.
+	/// <summary>
+	/// The sticky cells of a spin and the run's state; the run's coins are paid by the lines.
+	/// </summary>
 	public class StickySymbolsSideExperienceWin : ISideExperienceWin
 	{
 		private List<StickySymbolsSideExperienceSymbolData> m_SymbolsData;

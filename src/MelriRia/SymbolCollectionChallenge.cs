@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Counts the challenge's symbol on the visible reels, and on the symbols a cascade drops in;
-	// each counted cell is marked for the bar's collect animation.
+	/// <summary>
+	/// Counts the challenge's symbol on the visible reels, and on the symbols a cascade drops in;
+	/// each counted cell is marked for the bar's collect animation.
+	/// </summary>
 	public class SymbolCollectionChallenge : AbstractChallenge
 	{
 		public SymbolCollectionChallenge(ChallengeConstructorData challengeData) : base(challengeData.target, new ChallengeProgressionData())

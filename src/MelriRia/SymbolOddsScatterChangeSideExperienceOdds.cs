@@ -1,8 +1,10 @@
 namespace MelriRia
 {
-	// Weights of the symbols a scatter may pick (index i is symbol i) and the odds the picked symbol
-	// gets during the free spins; machine values until the server sends
-	// {"type":"SYMBOL_ODDS_SCATTER_CHANGE", "oddsPerSymbol":[...], "oddsIncreaseForChosenSymbol":n}.
+	/// <summary>
+	/// Weights of the symbols a scatter may pick (index i is symbol i) and the odds the picked symbol
+	/// gets during the free spins; machine values until the server sends
+	/// {"type":"SYMBOL_ODDS_SCATTER_CHANGE", "oddsPerSymbol":[...], "oddsIncreaseForChosenSymbol":n}.
+	/// </summary>
 	public class SymbolOddsScatterChangeSideExperienceOdds : ISideExperienceOdds
 	{
 		public int[] oddsPerSymbol { get; private set; }

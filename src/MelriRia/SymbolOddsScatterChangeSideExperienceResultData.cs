@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// The symbol a scatter picked (counted from 1) and the odds it gets during the free spins.
+	/// <summary>
+	/// The symbol a scatter picked (counted from 1) and the odds it gets during the free spins.
+	/// </summary>
 	public class SymbolOddsScatterChangeSideExperienceResultData : ISideExperienceResultData
 	{
 		public int ChosenSymbol { get; set; }

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// Put on each reel's first cell during the free spins so the reel strip shows more of the chosen
-	// symbol (an OddsData.SYMBOLS value).
+	/// <summary>
+	/// Put on each reel's first cell during the free spins so the reel strip shows more of the chosen
+	/// symbol (an OddsData.SYMBOLS value).
+	/// </summary>
 	public class SymbolOddsScatterChangeSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public int ChosenSymbol { get; private set; }

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Sets how often items fill a reel's spinning strip: each item listed in the reel's
-	// SymbolPopulationOddsSymbolData gets the odds given there.
+	/// <summary>
+	/// Sets how often items fill a reel's spinning strip: each item listed in the reel's
+	/// SymbolPopulationOddsSymbolData gets the odds given there.
+	/// </summary>
 	public class SymbolPopulationOddsReelSystem : ISideExperienceReelSystem
 	{
 		public void ModifySymbolDimensionsBeforeGeneration(List<SymbolDimensions> symbolDimensions, ResultSymbolData[] results)

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Put on a reel's first result cell to give the items of the list their odds on that reel's
-	// spinning strip (SymbolPopulationOddsReelSystem).
+	/// <summary>
+	/// Put on a reel's first result cell to give the items of the list their odds on that reel's
+	/// spinning strip (SymbolPopulationOddsReelSystem).
+	/// </summary>
 	public class SymbolPopulationOddsSymbolData : ISideExperienceSymbolData
 	{
 		public SymbolPopulationOddsSymbolData(List<SymbolPopulationOddsSideExperienceConfiguration.SymbolPopulationOdds> populationOdds)

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The symbol side bar's instructions screen; its close button closes the screen.
+	/// <summary>
+	/// The symbol side bar's instructions screen; its close button closes the screen.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class SymbolSideBarInstructionScreen : MonoBehaviour
 	{

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// After the lines, the collected symbols and the bar's new state; when the bar is full the win pays
-	// its reward.
+	/// <summary>
+	/// After the lines, the collected symbols and the bar's new state; when the bar is full the win pays
+	/// its reward.
+	/// </summary>
 	public class SymbolSideBarSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

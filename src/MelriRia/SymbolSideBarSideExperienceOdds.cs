@@ -1,8 +1,10 @@
 namespace MelriRia
 {
-	// Share of the bet each collected symbol adds to the bar's reward, and how many symbols fill the
-	// bar; machine values until the server sends
-	// {"type":"SYMBOL_SIDE_BAR_EXPERIENCE", "totalBetModifier":f, "goal":n}.
+	/// <summary>
+	/// Share of the bet each collected symbol adds to the bar's reward, and how many symbols fill the
+	/// bar; machine values until the server sends
+	/// {"type":"SYMBOL_SIDE_BAR_EXPERIENCE", "totalBetModifier":f, "goal":n}.
+	/// </summary>
 	public class SymbolSideBarSideExperienceOdds : ISideExperienceOdds
 	{
 		public float totalBetModifier { get; private set; }

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The side bar's state after a spin, the cells that added to it and the reward paid when it filled.
+	/// <summary>
+	/// The side bar's state after a spin, the cells that added to it and the reward paid when it filled.
+	/// </summary>
 	public class SymbolSideBarSideExperienceWin : ISideExperienceWin
 	{
 		private long m_WinAmount;

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Swaps one symbol: the old sprite fades out while the new one fades in, with its sound.
+	/// <summary>
+	/// Swaps one symbol: the old sprite fades out while the new one fades in, with its sound.
+	/// </summary>
 	public class SymbolSwappingSingularAnimationScript : MonoBehaviour
 	{
 		public SpriteRenderer fromSprite;

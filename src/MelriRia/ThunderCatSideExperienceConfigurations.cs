@@ -2,6 +2,9 @@ using System;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// A machine's thunder cat settings: whether it has the experience, its weighted feature symbols and the non-paying symbol.
+	/// </summary>
 	[Serializable]
 	public class ThunderCatSideExperienceConfigurations
 	{

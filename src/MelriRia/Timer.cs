@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A countdown on its host's object: after StartTimer it counts game time down, calls
-	// OnSecondUpdate each whole second and OnFinish once when it reaches zero.
+	/// <summary>
+	/// A countdown on its host's object: after StartTimer it counts game time down, calls
+	/// OnSecondUpdate each whole second and OnFinish once when it reaches zero.
+	/// </summary>
 	public class Timer : MonoBehaviour
 	{
 		public Action<Timer> OnSecondUpdate;

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines: the shuffled cells, the centre cell and the cells turning sticky. The
-	// parameterless one is the empty win shown after the lines of a spin that queued a shuffle.
+	/// <summary>
+	/// Before the lines: the shuffled cells, the centre cell and the cells turning sticky. The
+	/// parameterless one is the empty win shown after the lines of a spin that queued a shuffle.
+	/// </summary>
 	public class TornadoSlotsSideExperienceWin : ISideExperienceWin
 	{
 		private long m_WinAmount;

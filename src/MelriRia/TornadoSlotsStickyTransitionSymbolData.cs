@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Marks a lightning cell that turned into its sticky version; the view binds symbol.
+	/// <summary>
+	/// Marks a lightning cell that turned into its sticky version; the view binds symbol.
+	/// </summary>
 	public class TornadoSlotsStickyTransitionSymbolData : ISideExperienceSymbolData
 	{
 		public Symbol symbol;

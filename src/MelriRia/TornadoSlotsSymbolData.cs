@@ -2,9 +2,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A cell of a tornado spin: what it showed before the shuffle and what it held when drawn.
-	// shouldRunSymbolShuffleExperience is true on the shuffle spins and false on the spin that queues
-	// them. The view binds symbol and the flying copy swappingSymbol.
+	/// <summary>
+	/// A cell of a tornado spin: what it showed before the shuffle and what it held when drawn.
+	/// shouldRunSymbolShuffleExperience is true on the shuffle spins and false on the spin that queues
+	/// them. The view binds symbol and the flying copy swappingSymbol.
+	/// </summary>
 	public class TornadoSlotsSymbolData : ISideExperienceSymbolData
 	{
 		public int originalSymbolIdentifier;

@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// The trigger event a reel state raised on a spin.
+	/// </summary>
 	public class TriggerResultData : ISideExperienceResultData
 	{
 		public TriggerResultData(string trigger)

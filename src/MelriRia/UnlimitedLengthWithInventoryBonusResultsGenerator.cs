@@ -3,11 +3,13 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Splits a bonus score into as many entries as it takes, drawn at random from the given values.
-	// GenerateBonusResult plays boards: each board holds one of each value (the inventory); when no
-	// value left on the board fits the rest of the score, an AGAIN entry starts a new full board.
-	// GenerateBonusResultWithRepetitions draws any value any number of times and gives numbers only.
-	// The values add up to the score; a rest smaller than every value is given as a last entry.
+	/// <summary>
+	/// Splits a bonus score into as many entries as it takes, drawn at random from the given values.
+	/// GenerateBonusResult plays boards: each board holds one of each value (the inventory); when no
+	/// value left on the board fits the rest of the score, an AGAIN entry starts a new full board.
+	/// GenerateBonusResultWithRepetitions draws any value any number of times and gives numbers only.
+	/// The values add up to the score; a rest smaller than every value is given as a last entry.
+	/// </summary>
 	public class UnlimitedLengthWithInventoryBonusResultsGenerator
 	{
 		public List<BonusResultEntry> GenerateBonusResult(int totalScore, List<int> values)

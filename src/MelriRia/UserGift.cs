@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Stage data of a free-spins gift from the inbox: the machine opens with the gifted spins at the
-	// gift's bet.
+	/// <summary>
+	/// Stage data of a free-spins gift from the inbox: the machine opens with the gifted spins at the
+	/// gift's bet.
+	/// </summary>
 	public class UserGift : IStageData
 	{
 		public int freeSpins;

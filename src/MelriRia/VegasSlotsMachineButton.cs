@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A machine's tile in the Vegas free-spins machine picker: its sprite is named after the machine, and a
-	// press reports the machine.
+	/// <summary>
+	/// A machine's tile in the Vegas free-spins machine picker: its sprite is named after the machine, and a
+	/// press reports the machine.
+	/// </summary>
 	public class VegasSlotsMachineButton : MonoBehaviour
 	{
 		public tk2dUIItem button;

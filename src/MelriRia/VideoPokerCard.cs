@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// A playing card of the video poker bonus, as its deck (IVideoPokerDeck) deals it.
+	/// <summary>
+	/// A playing card of the video poker bonus, as its deck (IVideoPokerDeck) deals it.
+	/// </summary>
 	public class VideoPokerCard
 	{
 		public VideoPokerCard(eCardsSuit suit, eCardValue value)

@@ -2,9 +2,14 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Plays the volcano's eruption and shakes through its Animator triggers, one trigger a type.
+	/// <summary>
+	/// Plays the volcano's eruption and shakes through its Animator triggers, one trigger a type.
+	/// </summary>
 	public class VolcanoAnimationController : MonoBehaviour
 	{
+		/// <summary>
+		/// The volcano's animations; each but NONE is an Animator trigger.
+		/// </summary>
 		public enum AnimationType { NONE, ERUPTION, SHAKE_SMALL, SHAKE_BIG }
 
 		public Animator animator;

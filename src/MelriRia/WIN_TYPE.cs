@@ -1,5 +1,7 @@
 namespace MelriRia {
-	// What a win shown by the spin director is; Machine.onWin switches on it.
+	/// <summary>
+	/// What a win shown by the spin director is; Machine.onWin switches on it.
+	/// </summary>
 	public enum WIN_TYPE {
 		LINE,
 		SCATTER,

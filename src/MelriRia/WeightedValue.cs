@@ -2,6 +2,9 @@ using System;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// A value with its weight in a weighted draw.
+	/// </summary>
 	[Serializable]
 	public class WeightedValue : IWeightedProperty
 	{

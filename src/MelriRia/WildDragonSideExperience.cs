@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Before wins are calculated a dragon may burn symbols into wilds: with the experience display
-	// odds each regular symbol turns wild with the symbol replace odds (free-spin values in free
-	// spins); otherwise, with the build-up odds, a single random symbol is burnt.
+	/// <summary>
+	/// Before wins are calculated a dragon may burn symbols into wilds: with the experience display
+	/// odds each regular symbol turns wild with the symbol replace odds (free-spin values in free
+	/// spins); otherwise, with the build-up odds, a single random symbol is burnt.
+	/// </summary>
 	public class WildDragonSideExperience : ISideExperience
 	{
 		private WildDragonValues m_Values;

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Burns the wild dragon's symbols into wilds through the machine's WildDragonAnimationController: the build-up run when the win has build-up symbols, otherwise the burn.
+	/// <summary>
+	/// Burns the wild dragon's symbols into wilds through the machine's WildDragonAnimationController: the build-up run when the win has build-up symbols, otherwise the burn.
+	/// </summary>
 	public class WildDragonSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private WildDragonAnimationController m_AnimationController;

@@ -1,7 +1,9 @@
 namespace MelriRia
 {
-	// Server odds for the wild dragon (type WILD_DRAGON_EXPERIENCE); each field present overrides the
-	// machine's configured WildDragonValues.
+	/// <summary>
+	/// Server odds for the wild dragon (type WILD_DRAGON_EXPERIENCE); each field present overrides the
+	/// machine's configured WildDragonValues.
+	/// </summary>
 	public class WildDragonSideExperienceOdds : ISideExperienceOdds
 	{
 		public WildDragonSideExperienceOdds(WildDragonValues values)

@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A cell the wild dragon burnt into a wild (or a build-up cell), with what it showed before; the view binds symbol.
+	/// </summary>
 	public class WildDragonSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public string origItemIdentifier;

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
+	/// <summary>
+	/// The cells the wild dragon burnt into wilds, and the win of the spin.
+	/// </summary>
 	public class WildDragonSideExperienceWin : IWin, ISideExperienceWin
 	{
 		private long winAmount;

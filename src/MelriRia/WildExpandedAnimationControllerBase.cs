@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Base of the expanded-wild animations: a machine's controller expands the win's wilds and calls
-	// onCompletion; the other steps do nothing unless a controller has something to set or clean.
+	/// <summary>
+	/// Base of the expanded-wild animations: a machine's controller expands the win's wilds and calls
+	/// onCompletion; the other steps do nothing unless a controller has something to set or clean.
+	/// </summary>
 	public abstract class WildExpandedAnimationControllerBase : MonoBehaviour
 	{
 		public abstract void RunExpandedWildsAnimation(List<WildExpandedSideExperienceSymbolData> symbolsList, Action onCompletion);

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the columns the wilds expanded over this spin.
+	/// <summary>
+	/// Before the lines, the columns the wilds expanded over this spin.
+	/// </summary>
 	public class WildExpandedSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Expands the wilds of an expanded-wilds win through the machine's WildExpandedAnimationControllerBase.
+	/// <summary>
+	/// Expands the wilds of an expanded-wilds win through the machine's WildExpandedAnimationControllerBase.
+	/// </summary>
 	public class WildExpandedSideExperienceDisplayer : SideExperienceDisplayerBase
 	{
 		private WildExpandedAnimationControllerBase m_AnimationController;

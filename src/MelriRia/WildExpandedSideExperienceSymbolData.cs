@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A cell of a column an expanding wild covered, with what it showed before; isMiddle marks the column's middle cell.
+	/// </summary>
 	public class WildExpandedSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public string origItemIdentifier;

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The cells the expanding wilds covered, with what each showed before.
+	/// <summary>
+	/// The cells the expanding wilds covered, with what each showed before.
+	/// </summary>
 	public class WildExpandedSideExperienceWin : ISideExperienceWin
 	{
 		public WildExpandedSideExperienceWin(List<WildExpandedSideExperienceSymbolData> symbolsData)

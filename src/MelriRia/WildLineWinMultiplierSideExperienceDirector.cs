@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// Before the lines, the multiplier wilds on the reels this spin.
+	/// <summary>
+	/// Before the lines, the multiplier wilds on the reels this spin.
+	/// </summary>
 	public class WildLineWinMultiplierSideExperienceDirector : ISideExperienceDirector
 	{
 		public IWin getExperienceWinBeforeLineDisplay(ISpinResult spinResult)

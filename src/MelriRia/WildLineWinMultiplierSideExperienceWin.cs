@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace MelriRia
 {
-	// The multiplier wilds on the reels; the line wins through them are already multiplied.
+	/// <summary>
+	/// The multiplier wilds on the reels; the line wins through them are already multiplied.
+	/// </summary>
 	public class WildLineWinMultiplierSideExperienceWin : ISideExperienceWin
 	{
 		public WildLineWinMultiplierSideExperienceWin(List<WildWinLineMultiplierSideExperienceSymbolData> symbolsData)

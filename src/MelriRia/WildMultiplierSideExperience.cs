@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Gives the target symbols (wilds by default) a weighted multiplier, one shared by all of them or
-	// one each, only in free spins when so configured. Line wins through them are multiplied (by the
-	// product of their multipliers) and the extra is paid as this experience's reward.
+	/// <summary>
+	/// Gives the target symbols (wilds by default) a weighted multiplier, one shared by all of them or
+	/// one each, only in free spins when so configured. Line wins through them are multiplied (by the
+	/// product of their multipliers) and the extra is paid as this experience's reward.
+	/// </summary>
 	public class WildMultiplierSideExperience : ISideExperience
 	{
 		private WildMultiplierSideExperienceConfiguration m_Configuration;

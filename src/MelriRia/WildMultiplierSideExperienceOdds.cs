@@ -1,8 +1,10 @@
 namespace MelriRia
 {
-	// Server odds for the wild multiplier (type WILD_MULTIPLIER_EXPERIENCE): the arrays
-	// "multiplierValues" and "multiplierWeights", of equal length, replace the configured weighted
-	// multipliers.
+	/// <summary>
+	/// Server odds for the wild multiplier (type WILD_MULTIPLIER_EXPERIENCE): the arrays
+	/// "multiplierValues" and "multiplierWeights", of equal length, replace the configured weighted
+	/// multipliers.
+	/// </summary>
 	public class WildMultiplierSideExperienceOdds : ISideExperienceOdds
 	{
 		public WildMultiplierSideExperienceOdds(WeightedValue[] multiplierValues)

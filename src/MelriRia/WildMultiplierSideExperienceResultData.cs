@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// The shared multiplier of a spin and the extra it added to the line wins.
+	/// </summary>
 	public class WildMultiplierSideExperienceResultData : ISideExperienceResultData
 	{
 		public WildMultiplierSideExperienceResultData(long sharedMultiplier, long addedWinAmount)

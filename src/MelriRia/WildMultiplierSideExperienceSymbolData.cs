@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A target symbol cell and its multiplier; the view binds symbol and reelObject.
+	/// </summary>
 	public class WildMultiplierSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public int multiplier;

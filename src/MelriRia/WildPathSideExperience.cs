@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Each wild path (compass) symbol on the reels points in one of eight directions, picked at
-	// random among those that lead onto the reels, and up to five cells along that line turn wild
-	// before wins are calculated; special symbols on the path are passed over.
+	/// <summary>
+	/// Each wild path (compass) symbol on the reels points in one of eight directions, picked at
+	/// random among those that lead onto the reels, and up to five cells along that line turn wild
+	/// before wins are calculated; special symbols on the path are passed over.
+	/// </summary>
 	public class WildPathSideExperience : ISideExperience
 	{
 		private const int MAX_PATH_LENGTH = 5;

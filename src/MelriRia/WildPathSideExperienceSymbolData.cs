@@ -3,10 +3,15 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Marks either the compass (wild path) symbol, with the direction it points in (degrees clockwise
-	// from up) and the cells along its path, or a cell on a path that turned wild.
+	/// <summary>
+	/// Marks either the compass (wild path) symbol, with the direction it points in (degrees clockwise
+	/// from up) and the cells along its path, or a cell on a path that turned wild.
+	/// </summary>
 	public class WildPathSideExperienceSymbolData : ISideExperienceSymbolData
 	{
+		/// <summary>
+		/// A cell on the path and whether it turns wild.
+		/// </summary>
 		public class WildSwapVector
 		{
 			public Vector2 columnAndRow;

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// The glow of a wild-path wild: shows itself and plays its sprite animation and particles.
+	/// <summary>
+	/// The glow of a wild-path wild: shows itself and plays its sprite animation and particles.
+	/// </summary>
 	public class WildSymbolWildPathScript : MonoBehaviour
 	{
 		public tk2dSpriteAnimator glowAnimator;

@@ -3,10 +3,12 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Multiplier wilds, known by item identifier, carry a fixed or weighted multiplier (a weighted one
-	// renames the cell for its sprite). A wild cell may first become one of them with its population
-	// odds (percent). Each line win through them is multiplied by the first one on the line, or by
-	// all of them when so configured, and the extra is paid as this experience's reward.
+	/// <summary>
+	/// Multiplier wilds, known by item identifier, carry a fixed or weighted multiplier (a weighted one
+	/// renames the cell for its sprite). A wild cell may first become one of them with its population
+	/// odds (percent). Each line win through them is multiplied by the first one on the line, or by
+	/// all of them when so configured, and the extra is paid as this experience's reward.
+	/// </summary>
 	public class WildWinLineMultiplierSideExperience : ISideExperience
 	{
 		private List<WildLineWinMultiplierSideExperienceConfiguration.WildMultiplier> m_WildMultipliers;

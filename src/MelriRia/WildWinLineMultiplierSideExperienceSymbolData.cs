@@ -1,5 +1,8 @@
 namespace MelriRia
 {
+	/// <summary>
+	/// A multiplier wild cell and its multiplier, with what it showed before; the view binds symbol.
+	/// </summary>
 	public class WildWinLineMultiplierSideExperienceSymbolData : ISideExperienceSymbolData
 	{
 		public int multiplier;

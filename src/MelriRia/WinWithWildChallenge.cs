@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Counts winning spins with a wild on the visible reels.
+	/// <summary>
+	/// Counts winning spins with a wild on the visible reels.
+	/// </summary>
 	public class WinWithWildChallenge : AbstractChallenge
 	{
 		public WinWithWildChallenge(ChallengeConstructorData challengeData) : base(challengeData.target, new ChallengeProgressionData())

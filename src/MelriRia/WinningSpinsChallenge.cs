@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Counts winning spins.
+	/// <summary>
+	/// Counts winning spins.
+	/// </summary>
 	public class WinningSpinsChallenge : AbstractChallenge
 	{
 		public WinningSpinsChallenge(ChallengeConstructorData challengeData) : base(challengeData.target, new ChallengeProgressionData())

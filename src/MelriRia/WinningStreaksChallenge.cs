@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Progress is the longest run of winning spins in a row; a losing spin starts the run again.
+	/// <summary>
+	/// Progress is the longest run of winning spins in a row; a losing spin starts the run again.
+	/// </summary>
 	public class WinningStreaksChallenge : AbstractChallenge
 	{
 		private int m_Streak;

@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// A machine's button in the Wonderland lobby: enters the machine when unlocked, shows its lock layer with
-	// the requirements when locked, and shows the machine's download.
+	/// <summary>
+	/// A machine's button in the Wonderland lobby: enters the machine when unlocked, shows its lock layer with
+	/// the requirements when locked, and shows the machine's download.
+	/// </summary>
 	public class WonderlandSlotsMachineButton : MonoBehaviour
 	{
 		public tk2dUIItem button;

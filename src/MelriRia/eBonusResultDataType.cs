@@ -1,5 +1,7 @@
 namespace MelriRia {
-	// Kind of the data a bonus game is set up with.
+	/// <summary>
+	/// Kind of the data a bonus game is set up with.
+	/// </summary>
 	public enum eBonusResultDataType {
 		FRENZY_BONUS_RESULT_DATA
 	}

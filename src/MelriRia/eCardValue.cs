@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// Value of a playing card: ACE to KING are 1 to 13, NONE (0) is below the ace.
+	/// <summary>
+	/// Value of a playing card: ACE to KING are 1 to 13, NONE (0) is below the ace.
+	/// </summary>
 	public enum eCardValue
 	{
 		NONE = 0,

@@ -1,7 +1,7 @@
 namespace MelriRia
 {
     /// <summary>
-    /// Trail lock is based on level, balance or both.
+    /// Trail lock is based on level, balance, both, or loyalty.
     /// </summary>
     public enum ePandaLockType
     {

@@ -1,6 +1,8 @@
 namespace MelriRia
 {
-	// The points of a spin's display sequence where the spin director can hold for pause keys.
+	/// <summary>
+	/// The points of a spin's display sequence where the spin director can hold for pause keys.
+	/// </summary>
 	public enum ePauseSpotPosition
 	{
 		DISPLAY_WIN_START,

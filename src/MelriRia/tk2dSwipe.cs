@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia
 {
-	// Tells a left or right swipe: a press that moves sideways at least minSwipeDistance pixels before it is
-	// let go, more sideways than up or down.
+	/// <summary>
+	/// Tells a left or right swipe: a press that moves sideways at least minSwipeDistance pixels before it is
+	/// let go, more sideways than up or down.
+	/// </summary>
 	public class tk2dSwipe : MonoBehaviour, ISwipeDetection
 	{
 		[SerializeField] private float minSwipeDistance = 50f;

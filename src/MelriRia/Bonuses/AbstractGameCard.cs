@@ -4,9 +4,11 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// A card of the six-card bonus as the board sees it: it raises onCardTouch when touched, can be
-	// made touchable or not, and turns back face down with displayReset (a card that was not
-	// revealed has nothing to turn and does not call back).
+	/// <summary>
+	/// A card of the six-card bonus as the board sees it: it raises onCardTouch when touched, can be
+	/// made touchable or not, and turns back face down with displayReset (a card that was not
+	/// revealed has nothing to turn and does not call back).
+	/// </summary>
 	public abstract class AbstractGameCard : MonoBehaviour
 	{
 		public EventHandler onCardTouch { get; set; }

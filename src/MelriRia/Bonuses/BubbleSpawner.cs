@@ -7,10 +7,12 @@ using Random = UnityEngine.Random;
 
 namespace MelriRia.Bonuses
 {
-	// Fills the bubble bonus with bubbles: BeginSpawn puts bubblesOnScreen of them below the screen
-	// and each pop asks for a new one. A bubble is drawn from bubblePrefabs (in PREFORDER order) by
-	// the weights below, joined to the controller's list and handed to onBubbleCreated. Pops go on
-	// to the controller; a popped time stopper also pauses the clock for FREEZE_SECONDS.
+	/// <summary>
+	/// Fills the bubble bonus with bubbles: BeginSpawn puts bubblesOnScreen of them below the screen
+	/// and each pop asks for a new one. A bubble is drawn from bubblePrefabs (in PREFORDER order) by
+	/// the weights below, joined to the controller's list and handed to onBubbleCreated. Pops go on
+	/// to the controller; a popped time stopper also pauses the clock for FREEZE_SECONDS.
+	/// </summary>
 	public class BubbleSpawner : MonoBehaviour
 	{
 		private const float FREEZE_SECONDS = 3f;

@@ -1,6 +1,8 @@
 namespace MelriRia.Bonuses
 {
-	// One result of the six-card bonus: the amount a SCORE card adds (0 for AGAIN and END) and its type.
+	/// <summary>
+	/// One result of the six-card bonus: the amount a SCORE card adds (0 for AGAIN and END) and its type.
+	/// </summary>
 	public class CardData
 	{
 		public CardData(int winAmount, CardType type)

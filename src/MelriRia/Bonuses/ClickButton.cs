@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// A button pressed through the skeleton smash bonus's raycast; a press raises clicked.
+	/// <summary>
+	/// A button pressed through the skeleton smash bonus's raycast; a press raises clicked.
+	/// </summary>
 	public class ClickButton : MonoBehaviour, IClickableButton
 	{
 		public System.Action clicked;

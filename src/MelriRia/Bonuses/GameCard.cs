@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// A six-card bonus card: its button raises onCardTouch; startFlip turns it over (the card
-	// narrows to nothing, shows the given face and widens again) and then calls back.
+	/// <summary>
+	/// A six-card bonus card: its button raises onCardTouch; startFlip turns it over (the card
+	/// narrows to nothing, shows the given face and widens again) and then calls back.
+	/// </summary>
 	public class GameCard : AbstractGameCard
 	{
 		private const float HALF_FLIP_DURATION = 0.2f;

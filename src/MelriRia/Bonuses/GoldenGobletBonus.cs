@@ -4,12 +4,14 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// The golden goblet bonus. The rounds are set when it starts: the score is split into a few
-	// winning picks, and numberOfLives poisoned picks are mixed in, the last round always being
-	// poisoned. Each round the poison goes into a goblet, the goblets are shuffled, the queen drinks
-	// and the player picks a goblet (tapping it); the round's outcome is the planned one, whichever
-	// goblet is picked. When the last life is lost (the animation sets shouldEndBonus) the end popup
-	// shows, the screen closes and the score the bonus started with is handed back.
+	/// <summary>
+	/// The golden goblet bonus. The rounds are set when it starts: the score is split into a few
+	/// winning picks, and numberOfLives poisoned picks are mixed in, the last round always being
+	/// poisoned. Each round the poison goes into a goblet, the goblets are shuffled, the queen drinks
+	/// and the player picks a goblet (tapping it); the round's outcome is the planned one, whichever
+	/// goblet is picked. When the last life is lost (the animation sets shouldEndBonus) the end popup
+	/// shows, the screen closes and the score the bonus started with is handed back.
+	/// </summary>
 	[RequireComponent(typeof(Screen))]
 	public class GoldenGobletBonus : AbstractBonus
 	{

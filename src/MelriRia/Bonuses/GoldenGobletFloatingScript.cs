@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// Bobs a lifted goblet up and down around where it was lifted to, until disableFloatation,
-	// which sets it back down where it stood before it was lifted.
+	/// <summary>
+	/// Bobs a lifted goblet up and down around where it was lifted to, until disableFloatation,
+	/// which sets it back down where it stood before it was lifted.
+	/// </summary>
 	public class GoldenGobletFloatingScript : MonoBehaviour
 	{
 		public float amplitude = 5f;

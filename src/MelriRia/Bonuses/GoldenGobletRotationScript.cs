@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// Sways a lifted goblet from side to side until disableRotation, which turns it back upright.
+	/// <summary>
+	/// Sways a lifted goblet from side to side until disableRotation, which turns it back upright.
+	/// </summary>
 	public class GoldenGobletRotationScript : MonoBehaviour
 	{
 		public float maxAngle = 8f;

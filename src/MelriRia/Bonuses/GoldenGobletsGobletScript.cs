@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// Holds a goblet's glow, which the golden goblet animation lights when the goblet is chosen.
+	/// <summary>
+	/// Holds a goblet's glow, which the golden goblet animation lights when the goblet is chosen.
+	/// </summary>
 	public class GoldenGobletsGobletScript : MonoBehaviour
 	{
 		public SpriteRenderer glowSprite;

@@ -1,6 +1,8 @@
 namespace MelriRia.Bonuses
 {
-	// An object the skeleton smash bonus hits with its raycast: Clicked is its press.
+	/// <summary>
+	/// An object the skeleton smash bonus hits with its raycast: Clicked is its press.
+	/// </summary>
 	public interface IClickableButton
 	{
 		void Clicked();

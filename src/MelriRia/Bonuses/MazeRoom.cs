@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// A room of the maze bonus. OpenChest shows the prize of the room's chest; once the room has
-	// shown it, it calls onTouchChest, which hands the prize on through chestOpened.
+	/// <summary>
+	/// A room of the maze bonus. OpenChest shows the prize of the room's chest; once the room has
+	/// shown it, it calls onTouchChest, which hands the prize on through chestOpened.
+	/// </summary>
 	public class MazeRoom : MonoBehaviour
 	{
 		public Action<int> chestOpened;

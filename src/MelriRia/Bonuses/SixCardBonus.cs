@@ -323,7 +323,7 @@ namespace MelriRia.Bonuses  {
 			var bonusResult = generator.GenerateBonusResult(scoreAmount, scores);
 			
 			var bonusGameResult = new Queue<CardData>();
-			// Only Number entries and the Again enum value are kept; any other entry is skipped.
+			// Only Value entries and the AGAIN enum value are kept; any other entry is skipped.
 			for(var i = 0; i < bonusResult.Count; i++) {
 				var bonusResultEntry = bonusResult[i];
 				if(bonusResultEntry.EntryType == BonusEntryType.Value)  {

@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// Puts the skeletons of the skeleton smash bonus in their holes: each skeleton is made from the
-	// prefab as a child of its hole, set to rise to the prefab's position in the hole, handed to
-	// itemGenerated and then started rising and ducking.
+	/// <summary>
+	/// Puts the skeletons of the skeleton smash bonus in their holes: each skeleton is made from the
+	/// prefab as a child of its hole, set to rise to the prefab's position in the hole, handed to
+	/// itemGenerated and then started rising and ducking.
+	/// </summary>
 	public class SkeletonSpawner : MonoBehaviour
 	{
 		public System.Action<GameObject> itemGenerated;

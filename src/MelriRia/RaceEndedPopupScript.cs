@@ -3,7 +3,9 @@ using TMPro;
 
 namespace MelriRia
 {
-	// Popup at a race's end: shows the player's final rank and score; the close button closes it.
+	/// <summary>
+	/// Popup at a race's end: shows the player's final rank and score; the close button closes it.
+	/// </summary>
 	public class RaceEndedPopupScript : MonoBehaviour
 	{
 		public tk2dUIItem m_CloseButton;

@@ -1,13 +1,18 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace MelriRia
 {
-	// The running race of the lobby (the "RaceManager" prefab): whether it is on, the bet range
-	// that counts, what it scores, and the player's score so far. While the race runs it counts its
-	// time down, polls the leaderboard from the server (sending the player's score), ranks the
-	// player among the others, and ends the race when the time is up.
+	/// <summary>
+	/// The running race of the lobby (the "RaceManager" prefab): whether it is on, the bet range
+	/// that counts, what it scores, and the player's score so far. It polls the leaderboard from the
+	/// server (sending the player's score); a race the reply names starts when none runs, with the
+	/// race-started popup. While the race runs it counts its time down, ranks the player among the
+	/// others, and ends the race when the time is up, with the race-ended popup.
+	/// </summary>
 	public class RaceManager : MonoBehaviour
 	{
 		public class PlayerInLeaderBoard
@@ -43,6 +48,7 @@ namespace MelriRia
 
 		private List<PlayerInLeaderBoard> m_OtherPlayers = new List<PlayerInLeaderBoard>();
 		private int m_PlayerRank;
+		private string m_RaceId;
 
 		// Set when a poll moved the player to another rank, until the leaderboard has refocused.
 		public bool playerRankWasUpdated { get; private set; }
@@ -72,6 +78,11 @@ namespace MelriRia
 			{
 				raceTimeLeft = 0f;
 				isRaceEnabled = false;
+				GameObject popupPrefab = ResourceManager.sharedManager.LoadPrefab("RaceEndedPopup");
+				if (popupPrefab != null)
+				{
+					((GameObject)Instantiate(popupPrefab)).GetComponent<RaceEndedPopupScript>().Show(this);
+				}
 			}
 		}
 
@@ -95,14 +106,20 @@ namespace MelriRia
 			return leaderboard;
 		}
 
-		// Takes the others' entries of a "raceleaderboard" reply ({"success":true,"leaderboard":
-		// [{"id","name","score"}]}) and ranks the player among them.
+		// Takes a "raceleaderboard" reply ({"success":true,"race":{...},"leaderboard":[{"id","name",
+		// "score"}]}): the race it names starts when none runs and it is not the one that ran last;
+		// then the others' entries rank the player among them.
 		public void setLeaderboard(JSONObject response)
 		{
 			isRaceConnected = response.hasFieldOfType("success", JSONObject.Type.BOOL) && response.GetField("success").b;
 			if (!isRaceConnected)
 			{
 				return;
+			}
+			JSONObject race = response.GetField("race");
+			if (!isRaceEnabled && race != null && race.GetField("id").str != m_RaceId)
+			{
+				startRace(race);
 			}
 			m_OtherPlayers.Clear();
 			JSONObject leaderboard = response.GetField("leaderboard");
@@ -125,21 +142,42 @@ namespace MelriRia
 			}
 		}
 
+		// A race of the reply ({"id","title","description","type","min_bet","max_bet","prize_pool",
+		// "prizes":[...],"machines":[...],"time_left" in seconds}): the player starts it from nothing.
+		private void startRace(JSONObject race)
+		{
+			m_RaceId = race.GetField("id").str;
+			raceTitle = race.GetField("title").str;
+			raceDescription = race.GetField("description").str;
+			raceType = (ePandaRaceType)Enum.Parse(typeof(ePandaRaceType), race.GetField("type").str);
+			minimalRaceBet = (long)race.GetField("min_bet").n;
+			maximalRaceBet = (long)race.GetField("max_bet").n;
+			prizePool = (long)race.GetField("prize_pool").n;
+			prizesArray = race.GetField("prizes").list.Select(prize => (long)prize.n).ToArray();
+			raceMachines.Clear();
+			raceMachines.AddRange(race.GetField("machines").list.Select(machine => machine.str));
+			raceTimeLeft = (float)race.GetField("time_left").n;
+			playerScore = 0;
+			isRaceEnabled = true;
+			GameObject popupPrefab = ResourceManager.sharedManager.LoadPrefab("RaceStartedPopup");
+			if (popupPrefab != null)
+			{
+				((GameObject)Instantiate(popupPrefab)).GetComponent<RaceStartedPopupScript>().Show(this);
+			}
+		}
+
 		private IEnumerator pollLeaderboard()
 		{
 			while (true)
 			{
-				if (isRaceEnabled)
-				{
-					ServerRequest request = ServerRequest.createRequest();
-					request.addField("score", playerScore.ToString());
-					request.addField("race_type", raceType.ToString());
-					request.sendRequest("raceleaderboard.php", delegate(ServerResponse response) {
-						setLeaderboard(new JSONObject(response.text));
-					}, delegate(ServerResponse response) {
-						isRaceConnected = false;
-					});
-				}
+				ServerRequest request = ServerRequest.createRequest();
+				request.addField("score", playerScore.ToString());
+				request.addField("race_type", raceType.ToString());
+				request.sendRequest("raceleaderboard.php", delegate(ServerResponse response) {
+					setLeaderboard(new JSONObject(response.text));
+				}, delegate(ServerResponse response) {
+					isRaceConnected = false;
+				});
 				yield return new WaitForSeconds(POLL_INTERVAL);
 			}
 		}

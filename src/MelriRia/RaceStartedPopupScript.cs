@@ -3,8 +3,10 @@ using TMPro;
 
 namespace MelriRia
 {
-	// Popup telling the player a race has started: shows the race's title, description and prize
-	// pool; the close button closes it.
+	/// <summary>
+	/// Popup telling the player a race has started: shows the race's title, description and prize
+	/// pool; the close button closes it.
+	/// </summary>
 	public class RaceStartedPopupScript : MonoBehaviour
 	{
 		public tk2dUIItem m_CloseButton;

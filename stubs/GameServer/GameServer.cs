@@ -84,7 +84,7 @@ namespace StandIns
                 ["inbox"] = r => new JsonObject { ["messages"] = new JsonArray(), ["success"] = true }, // claims and deletes succeed
                 ["getodds"] = r => new JsonObject { ["success"] = true },
                 ["trailplayerinformation"] = r => new JsonObject { ["success"] = true },
-                ["raceleaderboard"] = r => new JsonObject { ["success"] = true, ["leaderboard"] = new JsonArray() },
+                ["raceleaderboard"] = r => new JsonObject { ["success"] = true, ["race"] = Race(), ["leaderboard"] = new JsonArray() },
                 ["getlobbybanners"] = Empty,
                 ["getpopularmachines"] = r => new JsonObject { ["machines"] = new JsonArray() },
                 ["reportevent"] = Empty,
@@ -109,6 +109,16 @@ namespace StandIns
         }
 
         static JsonNode Empty(ReceivedRequest r) { return new JsonObject(); }
+
+        // The one race: an hour of the most coins won on one of the game's shipped machines, with a prize for each of the first three places.
+        static JsonNode Race()
+        {
+            return new JsonObject
+            {
+                ["id"] = "race", ["title"] = "Race", ["description"] = "Win the most coins", ["type"] = "COLLECT_COINS", ["min_bet"] = 0, ["max_bet"] = 0,
+                ["prize_pool"] = 1000000, ["prizes"] = new JsonArray(500000, 300000, 200000), ["machines"] = new JsonArray("arabianpandaslots"), ["time_left"] = 3600,
+            };
+        }
 
         async Task Serve()
         {

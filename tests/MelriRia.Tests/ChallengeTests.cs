@@ -1,12 +1,14 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 using static MelriRia.Tests.MachineFixture;
 
 namespace MelriRia.Tests
 {
 	// Challenges advancing by their type, a milestone paid and saved by ChallengeManager and read
-	// back by the trail, and a race ranking the player against the server's leaderboard.
+	// back by the trail, and a race from the server's reply ranking the player, then ending with its popups.
 	public class ChallengeTests : StartTest
 	{
 		const string Plain = "NORMAL_1 NORMAL_2 NORMAL_3 NORMAL_4 NORMAL_5";
@@ -104,32 +106,50 @@ namespace MelriRia.Tests
 			Assert.Null(new ChallengeSavedStateController(null).GetChallengeState("other"));
 		}
 
+		// A race popup's prefab at its Resources path: the popup script with its close button and texts.
+		static void PopupPrefab<T>(string path) where T : Component
+		{
+			T popup = Prefab(path).AddComponent<T>();
+			foreach (FieldInfo field in typeof(T).GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+			{
+				var child = new GameObject(field.Name);
+				child.transform.SetParent(popup.transform, false);
+				field.SetValue(popup, child.AddComponent(field.FieldType));
+			}
+		}
+
 		[Fact]
 		public void ARaceRanksThePlayerFromTheServerAndEndsOnTime()
 		{
 			StartGame();
 			Settle();
-			server.SetReply("raceleaderboard", "{\"success\":true,\"leaderboard\":[{\"id\":\"a\",\"name\":\"Ann\",\"score\":500},{\"id\":\"b\",\"name\":\"Bo\",\"score\":300},{\"id\":\"c\",\"name\":\"Cy\",\"score\":100}]}");
+			PopupPrefab<RaceStartedPopupScript>("RaceStartedPopup");
+			PopupPrefab<RaceEndedPopupScript>("RaceEndedPopup");
+			server.SetReply("raceleaderboard", "{\"success\":true,\"race\":{\"id\":\"r1\",\"title\":\"Spring race\",\"description\":\"Most coins\",\"type\":\"HIGHEST_WIN\",\"min_bet\":100,\"max_bet\":0,\"prize_pool\":5000,\"prizes\":[3000,2000],\"machines\":[\"m1\"],\"time_left\":5}," +
+				"\"leaderboard\":[{\"id\":\"a\",\"name\":\"Ann\",\"score\":500},{\"id\":\"b\",\"name\":\"Bo\",\"score\":300},{\"id\":\"c\",\"name\":\"Cy\",\"score\":0}]}");
 			RaceManager race = new GameObject("RaceManager").AddComponent<RaceManager>();
-			race.isRaceEnabled = true;
-			race.raceTimeLeft = 5f;
-			race.playerScore = 300;
-			Assert.True(RunUntil(() => race.playerRankWasUpdated));
+			Assert.True(RunUntil(() => race.isRaceEnabled));
 			Assert.True(race.isRaceConnected);
-			Assert.Equal(new[] { "a", RaceManager.PLAYER_ID, "b", "c" }, race.getSortedLeaderBoardDesc().Select(entry => entry.playerID));
-			Assert.Equal("300", server.Received("raceleaderboard").First()["score"]);
-
-			race.ResetRankForNetPoll();
-			race.playerScore = 600;
-			race.setLeaderboard(new JSONObject("{\"success\":true,\"leaderboard\":[{\"id\":\"a\",\"name\":\"Ann\",\"score\":500}]}"));
-			Assert.True(race.playerRankWasUpdated);
-			Assert.Equal(RaceManager.PLAYER_ID, race.getSortedLeaderBoardDesc()[0].playerID);
-			race.setLeaderboard(new JSONObject("{\"success\":false}"));
-			Assert.False(race.isRaceConnected);
+			Assert.Equal((ePandaRaceType.HIGHEST_WIN, 100L), (race.raceType, race.minimalRaceBet));
+			Assert.Equal(new[] { "m1" }, race.raceMachines);
+			Assert.Equal("Spring race", Object.FindObjectOfType<RaceStartedPopupScript>().titleText.text);
+			// On equal scores the player ranks first.
+			Assert.Equal(new[] { "a", "b", RaceManager.PLAYER_ID, "c" }, race.getSortedLeaderBoardDesc().Select(entry => entry.playerID));
 
 			EngineLoop.RunSeconds(6f);
 			Assert.False(race.isRaceEnabled);
 			Assert.Equal("00:00:00", race.formattedRaceTime);
+			Assert.Equal("3", Object.FindObjectOfType<RaceEndedPopupScript>().rankText.text);
+
+			// The next polls name the race that ran: it doesn't start again. A refused poll leaves the race unconnected.
+			EngineLoop.RunSeconds(10f);
+			Settle();
+			Assert.False(race.isRaceEnabled);
+			Assert.Single(Object.FindObjectsOfType<RaceStartedPopupScript>());
+			server.SetReply("raceleaderboard", "{\"success\":false}");
+			EngineLoop.RunSeconds(10f);
+			Settle();
+			Assert.False(race.isRaceConnected);
 		}
 	}
 }

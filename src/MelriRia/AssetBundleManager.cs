@@ -7,9 +7,8 @@ namespace MelriRia
 {
 	/// <summary>
 	/// Keeps the asset bundles the stages need. A bundle of version 0 lives in Resources and is
-	/// never downloaded; a higher version has to be downloaded, and each download reports progress
-	/// and completion per bundle, then per stage. No download source for bundles is configured in
-	/// this build, so every download ends in DownloadFailed.
+	/// never downloaded; a higher version is downloaded from the bundle host with its version, and
+	/// each download reports progress and completion per bundle, then per stage.
 	/// </summary>
 	public class AssetBundleManager : MonoBehaviour
 	{
@@ -36,6 +35,8 @@ namespace MelriRia
 		public event Action<string, float> onDownloadProgressChange;
 
 		public Dictionary<string, LoadedAssetBundle> loadedAssetBundles = new Dictionary<string, LoadedAssetBundle>();
+
+		private const string bundleHost = "https://cdn.example/bundles/";
 
 		private Dictionary<string, AssetBundleDownloadProcess> downloads = new Dictionary<string, AssetBundleDownloadProcess>();
 		private Player player;
@@ -225,12 +226,30 @@ namespace MelriRia
 			return process;
 		}
 
+		/// <summary>
+		/// Reports the download's progress each frame until it is answered; a bundle that arrives is
+		/// kept in loadedAssetBundles.
+		/// </summary>
 		private IEnumerator download(AssetBundleDownloadProcess process)
 		{
-			process.setProgress(0f);
-			yield return null;
+			int version = GameConfig.data.getStageConfiguration(process.assetBundleName).getVersion();
+			WWW www = WWW.LoadFromCacheOrDownload(bundleHost + process.assetBundleName, version);
+			while (!www.isDone)
+			{
+				process.setProgress(www.progress);
+				yield return null;
+			}
 			downloads.Remove(process.assetBundleName);
-			LogManager.sharedManager.LogWarnning("No download source for asset bundle " + process.assetBundleName);
+			if (string.IsNullOrEmpty(www.error) && www.assetBundle != null)
+			{
+				LoadedAssetBundle loaded = new LoadedAssetBundle();
+				loaded.bundle = www.assetBundle;
+				loadedAssetBundles[process.assetBundleName] = loaded;
+				process.setProgress(1f);
+				process.reportSuccess(false);
+				yield break;
+			}
+			LogManager.sharedManager.LogWarnning("Download of asset bundle " + process.assetBundleName + " failed: " + www.error);
 			AnalyticsManager.sharedManager().reportEvent("ASSET_BUNDLE_DOWNLOAD_FAILED", Reporter.makeStandardReportWithParameters(player, new Dictionary<string, string> { { "bundle", process.assetBundleName } }));
 			process.reportFailure(false);
 		}

@@ -251,5 +251,25 @@ namespace MelriRia.Tests
 			Assert.Equal(new[] { "m5" }, player.lobbyPlayerPrefrenceData.getFavoriteMachines());
 			Assert.Equal("m5", player.lobbyPlayerPrefrenceData.getRecentMachinesPlayed().First());
 		}
+
+		// ---- Bundle downloads ----
+
+		// A pressed machine's bundle is asked of the server: its refusal fails the download, an answer brings the bundle.
+		[Fact]
+		public void ABundleDownloadFailsOrArrivesByTheServersAnswer()
+		{
+			OpenLobby();
+			var results = new List<AssetBundleManager.DownloadCompletionResult>();
+			AssetBundleManager.instance.onDownloadCompleted += (stage, info) => results.Add(info.result);
+			AbstractLobbyGUI gui = UnityEngine.Object.FindObjectOfType<AbstractLobbyGUI>();
+			gui.OnMachinePress("mdl");
+			Assert.True(RunUntil(() => results.Count > 0));
+			Assert.Equal(AssetBundleManager.DownloadCompletionResult.DownloadFailed, results[0]);
+			Assert.Single(server.Received("bundles/mdl"));
+
+			server.SetReply("bundles/mdl", "bundle");
+			gui.OnMachinePress("mdl");
+			Assert.True(RunUntil(() => AssetBundleManager.instance.isAssetBundleLoaded("mdl")));
+		}
 	}
 }

@@ -11,7 +11,15 @@ public abstract class AbstractSpinService {
 	protected IOddsService oddService;
 	protected List<ISideExperience> sideExperiences = new List<ISideExperience>();
 
+	/// <summary>
+	/// The service is built before the machine hands it the player, so the side experiences that
+	/// pay or save for the player take it here.
+	/// </summary>
 	public virtual void setPlayer(IPlayer player) {
 		this.player = player;
+		foreach (ISideExperience sideExperience in sideExperiences) {
+			if (sideExperience is ChallengeManager) ((ChallengeManager)sideExperience).setPlayer(player);
+			if (sideExperience is LuckyCallExperience) ((LuckyCallExperience)sideExperience).setPlayer(player);
+		}
 	}
 }

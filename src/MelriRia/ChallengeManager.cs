@@ -37,6 +37,11 @@ namespace MelriRia
 		private const float ADVENTURE_MODE_SILVER_CHALLENGE_REWARD_PERCENTAGE = 0.3f;
 		private const float ADVENTURE_MODE_GOLD_CHALLENGE_REWARD_PERCENTAGE = 0.5f;
 
+		public void setPlayer(IPlayer player)
+		{
+			m_Player = player;
+		}
+
 		public ChallengeManager(ChallengeConstructorData challengeData, string machineTag, IPlayer player)
 		{
 			m_Player = player;

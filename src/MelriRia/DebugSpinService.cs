@@ -40,6 +40,7 @@ namespace MelriRia
 
         public DebugSpinService(MachineSettings machineSettings, IMachineData machineData) : base(machineSettings, machineData)
         {
+            heightConfig = machineSettings.HEIGHT_CONFIGURATION;
         }
 
         public void setScatterDebug(bool isEnabled)
@@ -175,9 +176,7 @@ namespace MelriRia
                         List<SymbolOddsData> symbolOdds = new List<SymbolOddsData>();
                         foreach (var symbolOd in od.odds)
                         {
-                            // heightConfig is never assigned in this class, so it holds whatever
-                            // value it has when this line runs; symbols without a dimension entry
-                            // are skipped.
+                            // Symbols without a dimension entry are skipped.
                             SymbolDimensions sd = heightConfig.getSymbolDimensionByItemId(symbolOd.itemIdentifier);
                             if (sd != null && sd.IsOfType(OddsData.SYMBOLS.SCATTER))
                             {

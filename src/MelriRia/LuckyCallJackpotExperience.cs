@@ -28,6 +28,11 @@ namespace MelriRia
 			m_Odds = new LuckyCallOdds();
 		}
 
+		public void setPlayer(IPlayer player)
+		{
+			m_Player = player;
+		}
+
 		public void onMachineExit () {}
 		public void onApplicationPause (bool isApplicationPaused) {}
 		public bool shouldChangeBet (long bet, FOLLOW_UP_SPIN_TYPE followUpSpinType) { return false; }

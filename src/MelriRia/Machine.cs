@@ -1100,17 +1100,19 @@ namespace MelriRia
       }
 
       #region load spinService
+      // The services read the stage data (a race or a challenge) when they are built.
+      machineSettings.data.instanceStageData.stageData = stageData;
       if (machineSettings.MACHINE_TYPE == MachineType.CASCADE)
       {
-        spinService = new CascadingSpinService(machineSettings, machineData);
+        spinService = Debug.isDebugBuild ? new DebugCascadingSpinService(machineSettings, machineData) : new CascadingSpinService(machineSettings, machineData);
       }
       else if (machineSettings.MACHINE_TYPE == MachineType.COMPOSITE)
       {
-        spinService = new CompositeSpinService(machineSettings, machineData);
+        spinService = Debug.isDebugBuild ? new DebugCompositeSpinService(machineSettings, machineData) : new CompositeSpinService(machineSettings, machineData);
       }
       else
       {
-        spinService = new SpinService(machineSettings, machineData);
+        spinService = Debug.isDebugBuild ? new DebugSpinService(machineSettings, machineData) : new SpinService(machineSettings, machineData);
       }
       #endregion
 
@@ -1202,6 +1204,11 @@ namespace MelriRia
       machineGUI.onAutoSpin += onAutoSpin;
       machineGUI.onAutoSpinStopped += StopAutoSpin;
       machineGUI.onMoreCoinsPressed += openFreeCoinsPromotionScreen;
+
+      if (Debug.isDebugBuild)
+      {
+        debugMenu = DebugMenu.Create((IDebugSpinService)spinService, player, closeBonusScreen, machineSettings, machineGUI);
+      }
 
       if (machineSettings.data.jackpotConfiguration.hasProgressiveJackpots)
       {
@@ -1326,7 +1333,6 @@ namespace MelriRia
       dataPack.stageData = stageData;
 
       sideExperienceManager.initialize(machineView, machineSettings, dataPack);
-      machineSettings.data.instanceStageData.stageData = stageData;
       handleStageData(machineSettings.data.instanceStageData.stageData);
 
       if (emptyResultSet != null)

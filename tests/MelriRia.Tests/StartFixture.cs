@@ -82,11 +82,11 @@ namespace MelriRia.Tests
 		}
 
 		// A prefab that Resources.Load finds at the path: inactive in the scene, as an asset is, until Instantiate copies it.
-		protected static GameObject Prefab(string resourcePath)
+		protected static GameObject Prefab(string resourcePath, GameObject prefab = null)
 		{
 			var shelf = new GameObject("prefabs");
 			shelf.SetActive(false);
-			var prefab = new GameObject(resourcePath.Replace('/', '-'));
+			prefab = prefab ?? new GameObject(resourcePath.Replace('/', '-'));
 			prefab.transform.parent = shelf.transform;
 			var loaded = (Dictionary<(string, Type), UnityEngine.Object>)typeof(Resources).GetField("s_Loaded", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			loaded[(resourcePath, typeof(GameObject))] = prefab;

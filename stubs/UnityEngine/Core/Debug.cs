@@ -6,6 +6,16 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
+		// A development build: the setting UNITY_DEBUG_BUILD (1 or true).
+		public static bool isDebugBuild
+		{
+			get
+			{
+				var value = System.Environment.GetEnvironmentVariable("UNITY_DEBUG_BUILD");
+				return value == "1" || string.Equals(value, "true", System.StringComparison.OrdinalIgnoreCase);
+			}
+		}
+
 		public static void Log(object message)
 		{
 			Write(LogType.Log, message, null);

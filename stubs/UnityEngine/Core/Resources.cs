@@ -37,6 +37,10 @@ namespace UnityEngine
 			var key = (path, systemTypeInstance);
 			if (s_Loaded.TryGetValue(key, out var cached) && cached != null)
 				return cached;
+			// Load(path) without a type finds whatever asset is at the path.
+			foreach (var loaded in s_Loaded)
+				if (loaded.Key.Item1 == path && loaded.Value != null && systemTypeInstance.IsInstanceOfType(loaded.Value))
+					return loaded.Value;
 			Object result = null;
 			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				result = LoadText(path);

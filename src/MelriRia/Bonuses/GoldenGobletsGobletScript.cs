@@ -2,9 +2,11 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// Holds a goblet's glow, which the golden goblet animation lights when the goblet is chosen.
-	public class GoldenGobletsGobletScript : MonoBehaviour
-	{
-		public SpriteRenderer glowSprite;
-	}
+    /// <summary>
+    /// Holds a goblet's glow, which the golden goblet animation lights when the goblet is chosen.
+    /// </summary>
+    public class GoldenGobletsGobletScript : MonoBehaviour
+    {
+        public SpriteRenderer glowSprite;
+    }
 }

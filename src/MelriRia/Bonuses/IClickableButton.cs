@@ -1,8 +1,10 @@
 namespace MelriRia.Bonuses
 {
-	// An object the skeleton smash bonus hits with its raycast: Clicked is its press.
-	public interface IClickableButton
-	{
-		void Clicked();
-	}
+    /// <summary>
+    /// An object the skeleton smash bonus hits with its raycast: Clicked is its press.
+    /// </summary>
+    public interface IClickableButton
+    {
+        void Clicked();
+    }
 }

@@ -3,25 +3,27 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-	// A room of the maze bonus. OpenChest shows the prize of the room's chest; once the room has
-	// shown it, it calls onTouchChest, which hands the prize on through chestOpened.
-	public class MazeRoom : MonoBehaviour
-	{
-		public Action<int> chestOpened;
+    /// <summary>
+    /// A room of the maze bonus. OpenChest shows the prize of the room's chest; once the room has
+    /// shown it, it calls onTouchChest, which hands the prize on through chestOpened.
+    /// </summary>
+    public class MazeRoom : MonoBehaviour
+    {
+        public Action<int> chestOpened;
 
-		private int m_ChestScore;
+        private int m_ChestScore;
 
-		public virtual void OpenChest(int score)
-		{
-			m_ChestScore = score;
-		}
+        public virtual void OpenChest(int score)
+        {
+            m_ChestScore = score;
+        }
 
-		protected void onTouchChest()
-		{
-			if (chestOpened != null)
-			{
-				chestOpened(m_ChestScore);
-			}
-		}
-	}
+        protected void onTouchChest()
+        {
+            if (chestOpened != null)
+            {
+                chestOpened(m_ChestScore);
+            }
+        }
+    }
 }

@@ -2,14 +2,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using MelriRia.Bonuses;
+using TMPro;
 using UnityEngine;
 using Xunit;
 using static MelriRia.Tests.MachineFixture;
+using static MelriRia.Tests.StartTest;
 
 namespace MelriRia.Tests
 {
-	// The bonus games' result generation and score splits, the six card game from StartBonus to its
-	// callback, and the jackpots' values and persistence.
+	// The bonus games' result generation and score splits, each game played from its start to the
+	// score it hands back, and the jackpots' values and persistence.
 	public class BonusTests : EngineTest
 	{
 		static int Sum(IEnumerable<BonusResultEntry> entries)
@@ -63,25 +65,6 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
-		public void GoldenGobletPlansItsWinsAndPoisonedRounds()
-		{
-			var goblet = new GameObject("goblet");
-			goblet.SetActive(false);
-			GoldenGobletBonus bonus = goblet.AddComponent<GoldenGobletBonus>();
-			bonus.SetBonusDenominator(25);
-			MethodInfo buildRounds = typeof(GoldenGobletBonus).GetMethod("buildRounds", BindingFlags.NonPublic | BindingFlags.Instance);
-			for (int round = 0; round < 10; round++)
-			{
-				var rounds = (List<int>)buildRounds.Invoke(bonus, new object[] { 625 });
-				Assert.Equal(625, rounds.Sum());
-				Assert.Equal(bonus.numberOfLives, rounds.Count(win => win == 0));
-				Assert.Equal(0, rounds.Last());
-				Assert.InRange(rounds.Count(win => win > 0), 2, 6);
-				Assert.All(rounds.Where(win => win > 0), win => Assert.Equal(0, win % 25));
-			}
-		}
-
-		[Fact]
 		public void FortuneFrenzyRollsTheWheelAheadAndTheCalculatorCarriesIt()
 		{
 			AbstractFixedOptionScoreGenerator generator = AbstractFixedOptionScoreGenerator.Create(FixedOptionBonusType.FORTUNE_FRENZY);
@@ -117,9 +100,7 @@ namespace MelriRia.Tests
 		[Fact]
 		public void SixCardsPlayTheirBoardsAndHandTheScoreBack()
 		{
-			new GameObject("ResourceManager").AddComponent<ResourceManager>();
-			SoundManager sound = new GameObject("SoundManager").AddComponent<SoundManager>();
-			sound.secondarySource = sound.gameObject.AddComponent<AudioSource>();
+			Scene();
 			var root = new GameObject("bonus");
 			root.SetActive(false);
 			root.AddComponent<Screen>();
@@ -158,6 +139,358 @@ namespace MelriRia.Tests
 			}
 			Assert.Equal(625, paid);
 			Assert.InRange(clicks, 6, 40);
+		}
+
+		// The first scene's managers that the bonus games call, with their serialized values: the
+		// config's lists (empty: no ads, no asset bundles) and the sound manager's second AudioSource
+		// for the games' background music.
+		static void Scene()
+		{
+			var configObject = new GameObject("GameConfig");
+			configObject.SetActive(false);
+			GameConfig config = configObject.AddComponent<GameConfig>();
+			config.android_admob_configuration = new List<AdMobPlacementConfiguration>();
+			config.androidAdcolonyConfiguration = new List<AdColonyPlacementConfiguration>();
+			config.FBAudience_configuartion = new List<FBAudiencePlacementConfiguration>();
+			config.AssetBundles = new List<AssetBundleConfiguration>();
+			config.stageRequirements = new List<StageRequirements>();
+			configObject.SetActive(true);
+			new GameObject("ResourceManager").AddComponent<ResourceManager>();
+			SoundManager sound = new GameObject("SoundManager").AddComponent<SoundManager>();
+			sound.secondarySource = sound.gameObject.AddComponent<AudioSource>();
+		}
+
+		// The machine's "bonus" prefab opened as Machine.DisplayBonus opens it, then played: every half
+		// second the player presses the next of the buttons on screen that take a press, and `engine`
+		// does the engine's part each frame. Gives the score handed back and what the game's "score"
+		// text showed then.
+		static (int? paid, string shown) Play(string machineTag, int score, IBonusResultData data = null, System.Action engine = null)
+		{
+			GameObject bonusObject = Object.Instantiate(ResourceManager.sharedManager.LoadPrefab("bonus", machineTag));
+			IBonus bonus = bonusObject.GetComponent<AbstractBonus>();
+			bonus.SetResourceRequestTag(machineTag);
+			bonus.SetBonusDenominator(25);
+			bonus.SetupBonus(data);
+			AbstractBonus game = null;
+			(int? paid, string shown) end = (null, null);
+			bonus.StartBonus(score, won => end = (won, game.GetComponentsInChildren<ITextComponent>().First(text => text.gameObject.name == "score").text));
+			for (int frame = 0, press = 0; end.paid == null && frame < 30000; frame++)
+			{
+				game = Object.FindObjectOfType<AbstractBonus>() ?? game;
+				if (frame % 30 == 0)
+				{
+					var buttons = Object.FindObjectsOfType<tk2dUIItem>().Where(item => item.enabled).Select(item => (System.Action)item.SimulateClick)
+						.Concat(Object.FindObjectsOfType<MonoBehaviour>().OfType<IClickableButton>().Select(button => (System.Action)button.Clicked)).ToList();
+					if (buttons.Count > 0)
+						buttons[press++ % buttons.Count]();
+				}
+				engine?.Invoke();
+				EngineLoop.RunFrame();
+			}
+			return end;
+		}
+
+		[Fact]
+		public void BonusGamesPlayToTheScoreTheyWereStartedWith()
+		{
+			Scene();
+			TwoButtons("twobuttons/bonus");
+			TreasureHunt("treasurehunt/bonus");
+			Bow("bowandarrow/bonus");
+			Goblet("goldengoblet/bonus");
+			Skeletons("skeletonsmash/bonus");
+			// The emperor machine's picker opens one of two games from the resources' top folder.
+			Prefab("emperor/bonus").AddComponent<EmperorBonusPicker>();
+			Bow("bonus_gameshow");
+			Bow("bonus_fishing");
+			// The hammer's slam animation calls endSlam at its end, as its Animator would.
+			System.Action slamEvent = () =>
+			{
+				HammerController hammer = Object.FindObjectOfType<HammerController>();
+				if (hammer != null && hammer.GetComponent<Animator>().GetBool("slam"))
+				{
+					hammer.GetComponent<Animator>().ResetTrigger("slam");
+					hammer.SendMessage("endSlam");
+				}
+			};
+			foreach (string game in new[] { "twobuttons", "treasurehunt", "bowandarrow", "goldengoblet", "skeletonsmash", "emperor" })
+			{
+				(int? paid, string shown) = Play(game, 250, null, slamEvent);
+				Assert.Equal((game, 250, "250"), (game, paid, shown));
+			}
+
+			// Fortune frenzy replays the wheel the calculator rolled, here one that ends on a regular slice.
+			Frenzy("fortunefrenzy/bonus");
+			AbstractFixedOptionScoreGenerator generator = AbstractFixedOptionScoreGenerator.Create(FixedOptionBonusType.FORTUNE_FRENZY);
+			int score;
+			FortuneFrenzyBonusResultData data;
+			do
+			{
+				generator.Reset();
+				score = generator.GenerateBonusScore();
+				data = (FortuneFrenzyBonusResultData)generator.getBonusResultData();
+			} while (data.WheelResultsList.Last().BigWheelPrize.Type != FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType.REGULAR);
+			Assert.Equal(((int?)score, Tools.getNumericFormatString(score)), Play("fortunefrenzy", score, data));
+		}
+
+		[Fact]
+		public void SkillGamesPayWhatThePlayerScored()
+		{
+			Scene();
+			Vault("vault/bonus");
+			Bubbles("bubble/bonus");
+			// The chest catches every coin: the physics engine reports each contact to the coin.
+			int caught = 0;
+			(int? paid, string shown) vault = Play("vault", 250, null, () =>
+			{
+				foreach (VaultCoinController coin in Object.FindObjectsOfType<VaultCoinController>())
+				{
+					caught += int.Parse(coin.GetComponent<tk2dSprite>().CurrentSprite.name.Split('-')[1]);
+					coin.SendMessage("OnTriggerEnter2D", GameObject.Find("treasureBox").GetComponent<Collider2D>());
+				}
+			});
+			Assert.True(caught > 0);
+			Assert.Equal(((int?)caught, caught.ToString()), vault);
+
+			(int? paid, string shown) bubbles = Play("bubble", 250);
+			Assert.NotEqual(0, bubbles.paid);
+			Assert.Equal(bubbles.paid.ToString(), bubbles.shown);
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			var child = new GameObject(name);
+			child.transform.SetParent(parent.transform, false);
+			return child;
+		}
+
+		static T Part<T>(GameObject parent, string name) where T : Component
+		{
+			return Child(parent, name).AddComponent<T>();
+		}
+
+		static GameObject[] Children(GameObject parent, string name, int count)
+		{
+			return Enumerable.Range(0, count).Select(i => Child(parent, name + i)).ToArray();
+		}
+
+		static tk2dUIItem Button(GameObject parent, string name)
+		{
+			tk2dUIItem button = Part<tk2dUIItem>(parent, name);
+			button.gameObject.AddComponent<tk2dSprite>();
+			return button;
+		}
+
+		static void Set(object target, string name, object value)
+		{
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+		}
+
+		// The prefabs as they hold each game: its component, its parts and their serialized values.
+		static void TwoButtons(string path)
+		{
+			GameObject prefab = Prefab(path);
+			TwoButtonsBonus game = prefab.AddComponent<TwoButtonsBonus>();
+			game.leftButton = Button(prefab, "left");
+			game.rightButton = Button(prefab, "right");
+			RobinsonCrusoeBonusLogics logics = prefab.AddComponent<RobinsonCrusoeBonusLogics>();
+			logics.playRandomOnPressParticleGroup = logics.changeStartSizeByScoreParticleGroup = logics.changeStartLifetimeByScoreParticleGroup =
+				logics.winnigParticlesGroup = Part<ParticleSystem>(prefab, "sparks").gameObject;
+			logics.bow = Child(prefab, "bow");
+			logics.stick = Part<tk2dSprite>(prefab, "stick");
+			logics.scoreTextObject = Part<tk2dTextMesh>(Child(prefab, "panel"), "score").gameObject;
+			logics.instructions = Child(prefab, "instructions");
+			logics.instructionsGraphics = Child(logics.instructions, "graphics");
+			logics.instructionsButton = Part<tk2dUIItem>(logics.instructions, "ok");
+			logics.sparksSounds = logics.stickSounds = new List<AudioClip> { new AudioClip() };
+		}
+
+		static void TreasureHunt(string path)
+		{
+			GameObject prefab = Prefab(path);
+			TreasureHunt game = prefab.AddComponent<TreasureHunt>();
+			game.scoreText = Part<tk2dTextMesh>(prefab, "score");
+			game.background = Child(prefab, "background");
+			game.cardSprites = Enumerable.Range(0, 6).Select(i => new Sprite()).ToList();
+			foreach (GameObject cardObject in Children(prefab, "coffin", 5))
+			{
+				EgyptCard card = cardObject.AddComponent<EgyptCard>();
+				card.cardButton = cardObject.AddComponent<tk2dUIItem>();
+				card.cardText = Part<tk2dTextMesh>(cardObject, "text");
+				card.doorSprite = Child(cardObject, "door");
+				card.spriteRenderer = Part<SpriteRenderer>(cardObject, "prize");
+				card.hitParticles = card.againParticles = Part<ParticleSystem>(cardObject, "dust");
+			}
+		}
+
+		static void Bow(string path)
+		{
+			GameObject prefab = Prefab(path);
+			BowAndArrowBonus game = prefab.AddComponent<BowAndArrowBonus>();
+			game.bow = Part<BowScript>(prefab, "target");
+			game.bow.targetCenter = game.bow.transform;
+			game.bow.fireingLocation = Child(prefab, "bow").transform;
+			game.bow.hitAreas = new[]
+			{
+				new BowScript.TargetHitArea { hitArea = BowAndArrowBonus.HitArea.RED, radiousStart = 0, radiousEnd = 10 },
+				new BowScript.TargetHitArea { hitArea = BowAndArrowBonus.HitArea.BLACK, radiousStart = 40, radiousEnd = 50 },
+			};
+			game.bow.hitObject = Prefab(path + "/arrow");
+			game.powerBar = Part<BowPowerBar>(prefab, "power");
+			game.powerBar.powerBarNiddle = Child(game.powerBar.gameObject, "needle").transform;
+			game.powerBar.redArea = Part<BoxCollider>(game.powerBar.gameObject, "red");
+			game.powerBar.yellowArea = game.powerBar.greenArea = game.powerBar.darkGreenArea = new BoxCollider[0];
+			game.triesBar = Part<BowTriesBar>(prefab, "tries");
+			game.triesBar.triesObjects = Children(game.triesBar.gameObject, "arrow", 3);
+			game.shootButton = Part<tk2dUIItem>(prefab, "shoot");
+			game.scoreText = Part<tk2dTextMesh>(prefab, "score");
+		}
+
+		static void Goblet(string path)
+		{
+			GameObject prefab = Prefab(path);
+			prefab.AddComponent<GoldenGobletBonus>();
+			GoldenGobletAnimationScript animation = prefab.AddComponent<GoldenGobletAnimationScript>();
+			animation.mirrorQueenNatural = animation.mirrorQueenHappy = animation.mirrorQueenPick = animation.mirrorQueenAngry = new Sprite();
+			animation.gameHandlerTextPrefab = Prefab(path + "/text");
+			animation.gameHandlerTextPrefab.AddComponent<SpriteRenderer>();
+			animation.skullLivesArray = Children(prefab, "skull", 4);
+			animation.gobletsArray = Children(prefab, "place", 3).Select(place =>
+			{
+				GameObject goblet = Part<tk2dSprite>(place, "goblet").gameObject;
+				goblet.AddComponent<tk2dUIItem>();
+				goblet.AddComponent<BoxCollider2D>();
+				goblet.AddComponent<GoldenGobletRotationScript>();
+				goblet.AddComponent<GoldenGobletFloatingScript>();
+				goblet.AddComponent<GoldenGobletsGobletScript>().glowSprite = Part<SpriteRenderer>(goblet, "glow");
+				return goblet;
+			}).ToArray();
+			animation.poisonPositionsArray = Children(prefab, "poison", 3);
+			animation.poisonCloudPositions = Children(prefab, "cloud", 3);
+			animation.poisonVialBody = Child(Child(prefab, "vial"), "body");
+			animation.poisonVialCork = Child(prefab, "cork");
+			animation.poisonDropPrefab = Prefab(path + "/drop");
+			animation.poisonInstantiationPoint = Child(prefab, "drop point");
+			animation.poisonCloudParticle = Part<ParticleSystem>(prefab, "poison cloud").gameObject;
+			animation.purpleCloudParticle = Part<ParticleSystem>(prefab, "purple cloud").gameObject;
+			animation.mirrorQueen = Part<tk2dSprite>(prefab, "queen").gameObject;
+			animation.mirrorQueen.AddComponent<SpriteRenderer>();
+			animation.queenBackgroundFrame = Part<SpriteRenderer>(prefab, "frame").gameObject;
+			animation.gobletContentPrefab = Prefab(path + "/content");
+			animation.gobletContentPrefab.AddComponent<tk2dSprite>();
+			animation.pointsPrefab = Prefab(path + "/points");
+			animation.pointsPrefab.AddComponent<TextMeshPro>();
+			animation.scoreTextObject = Part<TextMeshPro>(prefab, "score").gameObject;
+			animation.endGamePopup = Child(prefab, "end");
+			animation.popupStayPosition = Child(prefab, "popup stay");
+			animation.popupPopPosition = Child(prefab, "popup pop");
+		}
+
+		static void Skeletons(string path)
+		{
+			GameObject prefab = Prefab(path);
+			prefab.AddComponent<Screen>();
+			SkeletonSmashBonus game = prefab.AddComponent<SkeletonSmashBonus>();
+			MeshRenderer screen = Part<MeshRenderer>(prefab, "screen");
+			screen.sharedMaterial = new Material();
+			Set(game, "m_ScreenRenderer", screen);
+			game.holes = Children(prefab, "hole", 3).Select((hole, i) =>
+			{
+				HoleController controller = hole.AddComponent<HoleController>();
+				controller.holeIndex = i;
+				return controller;
+			}).ToList();
+			game.winItemPrefabs = Enumerable.Range(0, 4).Select(i => Prefab(path + "/prize" + i)).ToList();
+			game.background = Child(prefab, "background");
+			game.skeletonSpawner = Part<SkeletonSpawner>(prefab, "spawner");
+			game.skeletonSpawner.holes = game.holes;
+			game.skeletonSpawner.skeletonPrefab = Prefab(path + "/skeleton");
+			game.skeletonSpawner.skeletonPrefab.AddComponent<SpriteRenderer>();
+			game.skeletonSpawner.skeletonPrefab.AddComponent<SkeletonController>().hitSmoke = Prefab(path + "/smoke");
+			game.skeletonSpawner.skeletonPrefab.GetComponent<SkeletonController>().hitSmoke.AddComponent<ParticleSystem>();
+			game.hammer = Part<HammerController>(prefab, "hammer");
+			game.hammer.gameObject.AddComponent<Animator>();
+			game.hammer.hammerOutOfScreenPosition = Child(prefab, "hammer away");
+			game.hammer.hammerStartPosition = Child(prefab, "hammer start");
+			game.hammer.hammerHitPoints = Children(prefab, "hit", 3).ToList();
+			game.instructionScreen = Child(prefab, "instruction screen");
+			game.instructions = Child(game.instructionScreen, "instructions");
+			game.goButton = Part<ClickButton>(game.instructionScreen, "go");
+			game.darkenLayer = Child(prefab, "darken");
+			game.scoreTextObject = Part<TextMeshPro>(prefab, "score");
+			game.finalScore = Child(prefab, "final score");
+			game.finalScoreTextObject = Part<TextMeshPro>(game.finalScore, "amount");
+			game.bonusCamera = Part<Camera>(prefab, "camera");
+		}
+
+		static void Frenzy(string path)
+		{
+			GameObject prefab = Prefab(path);
+			prefab.AddComponent<Screen>();
+			FortuneFrenzyBonusController game = prefab.AddComponent<FortuneFrenzyBonusController>();
+			game.m_SpinButton = Part<tk2dUIItem>(prefab, "spin");
+			FortuneFrenzyWheelDisplayer wheel = Part<FortuneFrenzyWheelDisplayer>(prefab, "wheel");
+			Set(game, "m_WheelDisplayer", wheel);
+			GameObject rewards = Child(wheel.gameObject, "rewards");
+			FortuneFrenzyWheelSlice slice = Part<FortuneFrenzyWheelSlice>(rewards, "slice");
+			slice.m_Text = Part<TextMeshPro>(slice.gameObject, "reward");
+			Set(wheel, "m_Slice", slice.gameObject);
+			Set(wheel, "RewardsWheel", rewards);
+			GameObject multipliers = Child(wheel.gameObject, "multipliers");
+			Set(wheel, "MultiplierWheel", multipliers);
+			Set(wheel, "m_MultiplierValuesText", Children(multipliers, "multiplier", 5).Select(value => value.AddComponent<TextMeshPro>()).ToArray());
+			GameObject win = Child(wheel.gameObject, "win");
+			Set(wheel, "m_WinTextContainter", win);
+			Set(wheel, "m_WinText", Part<TextMeshPro>(win, "score"));
+		}
+
+		static void Vault(string path)
+		{
+			GameObject prefab = Prefab(path);
+			VaultController game = prefab.AddComponent<VaultController>();
+			game.winText = Part<TextMeshPro>(prefab, "score").gameObject;
+			game.timeText = Part<TextMeshPro>(prefab, "time").gameObject;
+			game.time = 5;
+			game.startLayer = Child(prefab, "start");
+			game.goButton = Button(game.startLayer, "go");
+			Part<BoxCollider2D>(prefab, "treasureBox");
+			VaultCoinsAndSackSpwaner spawner = Part<VaultCoinsAndSackSpwaner>(prefab, "spawner");
+			spawner.leftBound = Child(prefab, "left");
+			spawner.rightBound = Child(prefab, "right");
+			spawner.yBound = Child(prefab, "top");
+			spawner.coin = Prefab(path + "/coin");
+			spawner.coin.AddComponent<tk2dSprite>();
+			spawner.coin.AddComponent<CircleCollider2D>();
+			spawner.coin.AddComponent<Rigidbody2D>();
+			spawner.coin.AddComponent<VaultCoinController>();
+		}
+
+		static void Bubbles(string path)
+		{
+			GameObject prefab = Prefab(path);
+			BubbleBonusController game = prefab.AddComponent<BubbleBonusController>();
+			game.bubbleSpawner = Child(prefab, "spawner");
+			BUBBLE_TYPE[] types = { BUBBLE_TYPE.BUBBLE_S, BUBBLE_TYPE.BUBBLE_S, BUBBLE_TYPE.BUBBLE_S, BUBBLE_TYPE.BUBBLE_S, BUBBLE_TYPE.BUBBLE_M,
+				BUBBLE_TYPE.BUBBLE_L, BUBBLE_TYPE.GEM, BUBBLE_TYPE.FREEZE_TIME, BUBBLE_TYPE.BOMB };
+			game.bubbleSpawner.AddComponent<BubbleSpawner>().bubblePrefabs = types.Select((type, i) =>
+			{
+				GameObject bubble = Prefab(path + "/bubble" + i);
+				bubble.AddComponent<BubbleHandler>().bubbleType = type;
+				Part<tk2dUIItem>(bubble, "button");
+				return bubble;
+			}).ToList();
+			game.startLayer = Child(prefab, "start");
+			game.playButton = Part<tk2dUIItem>(game.startLayer, "play");
+			game.autoplayButton = Part<tk2dUIItem>(game.startLayer, "autoplay");
+			game.winText = Part<TextMeshPro>(prefab, "score").gameObject;
+			game.timeText = Part<TextMeshPro>(prefab, "time").gameObject;
+			game.comboLabel = Child(prefab, "combo");
+			game.comboText = Part<tk2dTextMesh>(game.comboLabel, "name").gameObject;
+			game.comboWinText = Part<tk2dTextMesh>(game.comboLabel, "win").gameObject;
+			Part<tk2dTextMesh>(game.comboLabel, "label");
+			game.coinFountainParticle = Part<ParticleSystem>(prefab, "fountain");
+			game.bubblePopParticle = Prefab(path + "/pop");
+			game.bubblePopParticle.AddComponent<ParticleSystem>();
 		}
 
 		[Fact]

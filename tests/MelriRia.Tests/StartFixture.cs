@@ -82,7 +82,7 @@ namespace MelriRia.Tests
 		}
 
 		// A prefab that Resources.Load finds at the path: inactive in the scene, as an asset is, until Instantiate copies it.
-		protected static GameObject Prefab(string resourcePath)
+		protected internal static GameObject Prefab(string resourcePath)
 		{
 			var shelf = new GameObject("prefabs");
 			shelf.SetActive(false);

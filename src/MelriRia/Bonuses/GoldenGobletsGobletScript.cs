@@ -2,6 +2,7 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
+<<<<<<< HEAD
 	/// <summary>
 	/// Holds a goblet's glow, which the golden goblet animation lights when the goblet is chosen.
 	/// </summary>
@@ -9,4 +10,13 @@ namespace MelriRia.Bonuses
 	{
 		public SpriteRenderer glowSprite;
 	}
+=======
+    /// <summary>
+    /// Holds a goblet's glow, which the golden goblet animation lights when the goblet is chosen.
+    /// </summary>
+    public class GoldenGobletsGobletScript : MonoBehaviour
+    {
+        public SpriteRenderer glowSprite;
+    }
+>>>>>>> bonus
 }

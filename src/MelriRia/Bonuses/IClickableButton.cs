@@ -1,5 +1,6 @@
 namespace MelriRia.Bonuses
 {
+<<<<<<< HEAD
 	/// <summary>
 	/// An object the skeleton smash bonus hits with its raycast: Clicked is its press.
 	/// </summary>
@@ -7,4 +8,13 @@ namespace MelriRia.Bonuses
 	{
 		void Clicked();
 	}
+=======
+    /// <summary>
+    /// An object the skeleton smash bonus hits with its raycast: Clicked is its press.
+    /// </summary>
+    public interface IClickableButton
+    {
+        void Clicked();
+    }
+>>>>>>> bonus
 }

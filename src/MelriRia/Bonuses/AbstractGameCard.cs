@@ -4,18 +4,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// A card of the six-card bonus as the board sees it: it raises onCardTouch when touched, can be
-	/// made touchable or not, and turns back face down with displayReset (a card that was not
-	/// revealed has nothing to turn and does not call back).
-	/// </summary>
-	public abstract class AbstractGameCard : MonoBehaviour
-	{
-		public EventHandler onCardTouch { get; set; }
-		public List<Sprite> sprites { get; set; }
-		public bool wasRevealed { get; set; }
-=======
     /// <summary>
     /// A card of the six-card bonus as the board sees it: it raises onCardTouch when touched, can be
     /// made touchable or not, and turns back face down with displayReset (a card that was not
@@ -26,7 +14,6 @@ namespace MelriRia.Bonuses
         public EventHandler onCardTouch { get; set; }
         public List<Sprite> sprites { get; set; }
         public bool wasRevealed { get; set; }
->>>>>>> bonus
 
         public abstract void Enable();
         public abstract void Disable();

@@ -3,18 +3,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// A bubble of the bubble bonus. It rises until tapped (its button, or bubbleClick from auto
-	/// play) or until it leaves the top of the screen, and then reports the pop once: state 1 for a
-	/// plain bubble (scores its size), 2 for a gem or bomb (scores and counts to its combo), 3 for a
-	/// time stopper (counts to its combo, no score), 0 for a bubble that floated away.
-	/// </summary>
-	public class BubbleHandler : MonoBehaviour
-	{
-		public BUBBLE_TYPE bubbleType;
-		public float riseSpeed = 120f;
-=======
     /// <summary>
     /// A bubble of the bubble bonus. It rises until tapped (its button, or bubbleClick from auto
     /// play) or until it leaves the top of the screen, and then reports the pop once: state 1 for a
@@ -25,7 +13,6 @@ namespace MelriRia.Bonuses
     {
         public BUBBLE_TYPE bubbleType;
         public float riseSpeed = 120f;
->>>>>>> bonus
 
         private float m_TopY;
         private Action<BubbleHandler, int> m_OnPop;

@@ -7,19 +7,6 @@ using Random = UnityEngine.Random;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// Fills the bubble bonus with bubbles: BeginSpawn puts bubblesOnScreen of them below the screen
-	/// and each pop asks for a new one. A bubble is drawn from bubblePrefabs (in PREFORDER order) by
-	/// the weights below, joined to the controller's list and handed to onBubbleCreated. Pops go on
-	/// to the controller; a popped time stopper also pauses the clock for FREEZE_SECONDS.
-	/// </summary>
-	public class BubbleSpawner : MonoBehaviour
-	{
-		private const float FREEZE_SECONDS = 3f;
-		// Per PREFORDER: four small bubbles, medium, big, gem, sand clock, bomb.
-		private static readonly int[] BUBBLE_WEIGHTS = { 10, 10, 10, 10, 8, 6, 2, 2, 3 };
-=======
     /// <summary>
     /// Fills the bubble bonus with bubbles: BeginSpawn puts bubblesOnScreen of them below the screen
     /// and each pop asks for a new one. A bubble is drawn from bubblePrefabs (in PREFORDER order) by
@@ -31,7 +18,6 @@ namespace MelriRia.Bonuses
         private const float FREEZE_SECONDS = 3f;
         // Per PREFORDER: four small bubbles, medium, big, gem, sand clock, bomb.
         private static readonly int[] BUBBLE_WEIGHTS = { 10, 10, 10, 10, 8, 6, 2, 2, 3 };
->>>>>>> bonus
 
         public static BubbleSpawner instance;
 

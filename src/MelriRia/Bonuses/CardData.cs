@@ -1,17 +1,5 @@
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// One result of the six-card bonus: the amount a SCORE card adds (0 for AGAIN and END) and its type.
-	/// </summary>
-	public class CardData
-	{
-		public CardData(int winAmount, CardType type)
-		{
-			this.winAmount = winAmount;
-			this.type = type;
-		}
-=======
     /// <summary>
     /// One result of the six-card bonus: the amount a SCORE card adds (0 for AGAIN and END) and its type.
     /// </summary>
@@ -22,7 +10,6 @@ namespace MelriRia.Bonuses
             this.winAmount = winAmount;
             this.type = type;
         }
->>>>>>> bonus
 
         public int winAmount { get; private set; }
         public CardType type { get; private set; }

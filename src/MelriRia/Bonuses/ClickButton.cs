@@ -2,21 +2,12 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// A button pressed through the skeleton smash bonus's raycast; a press raises clicked.
-	/// </summary>
-	public class ClickButton : MonoBehaviour, IClickableButton
-	{
-		public System.Action clicked;
-=======
     /// <summary>
     /// A button pressed through the skeleton smash bonus's raycast; a press raises clicked.
     /// </summary>
     public class ClickButton : MonoBehaviour, IClickableButton
     {
         public System.Action clicked;
->>>>>>> bonus
 
         public void Clicked()
         {

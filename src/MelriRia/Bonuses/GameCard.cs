@@ -3,15 +3,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// A six-card bonus card: its button raises onCardTouch; startFlip turns it over (the card
-	/// narrows to nothing, shows the given face and widens again) and then calls back.
-	/// </summary>
-	public class GameCard : AbstractGameCard
-	{
-		private const float HALF_FLIP_DURATION = 0.2f;
-=======
     /// <summary>
     /// A six-card bonus card: its button raises onCardTouch; startFlip turns it over (the card
     /// narrows to nothing, shows the given face and widens again) and then calls back.
@@ -19,7 +10,6 @@ namespace MelriRia.Bonuses
     public class GameCard : AbstractGameCard
     {
         private const float HALF_FLIP_DURATION = 0.2f;
->>>>>>> bonus
 
         public tk2dUIItem cardButton;
         public SpriteRenderer spriteRenderer;

@@ -4,21 +4,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// The golden goblet bonus. The rounds are set when it starts: the score is split into a few
-	/// winning picks, and numberOfLives poisoned picks are mixed in, the last round always being
-	/// poisoned. Each round the poison goes into a goblet, the goblets are shuffled, the queen drinks
-	/// and the player picks a goblet (tapping it); the round's outcome is the planned one, whichever
-	/// goblet is picked. When the last life is lost (the animation sets shouldEndBonus) the end popup
-	/// shows, the screen closes and the score the bonus started with is handed back.
-	/// </summary>
-	[RequireComponent(typeof(Screen))]
-	public class GoldenGobletBonus : AbstractBonus
-	{
-		private const int MIN_WINNING_PICKS = 2;
-		private const int MAX_WINNING_PICKS = 6;
-=======
     /// <summary>
     /// The golden goblet bonus. The rounds are set when it starts: the score is split into a few
     /// winning picks, and numberOfLives poisoned picks are mixed in, the last round always being
@@ -32,7 +17,6 @@ namespace MelriRia.Bonuses
     {
         private const int MIN_WINNING_PICKS = 2;
         private const int MAX_WINNING_PICKS = 6;
->>>>>>> bonus
 
         public int numberOfLives = 4;
 

@@ -3,16 +3,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// Bobs a lifted goblet up and down around where it was lifted to, until disableFloatation,
-	/// which sets it back down where it stood before it was lifted.
-	/// </summary>
-	public class GoldenGobletFloatingScript : MonoBehaviour
-	{
-		public float amplitude = 5f;
-		public float speed = 3f;
-=======
     /// <summary>
     /// Bobs a lifted goblet up and down around where it was lifted to, until disableFloatation,
     /// which sets it back down where it stood before it was lifted.
@@ -21,7 +11,6 @@ namespace MelriRia.Bonuses
     {
         public float amplitude = 5f;
         public float speed = 3f;
->>>>>>> bonus
 
         private Vector3 m_RestPosition;
         private bool m_IsFloating;

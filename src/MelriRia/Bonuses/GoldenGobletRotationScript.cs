@@ -3,15 +3,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// Sways a lifted goblet from side to side until disableRotation, which turns it back upright.
-	/// </summary>
-	public class GoldenGobletRotationScript : MonoBehaviour
-	{
-		public float maxAngle = 8f;
-		public float speed = 4f;
-=======
     /// <summary>
     /// Sways a lifted goblet from side to side until disableRotation, which turns it back upright.
     /// </summary>
@@ -19,7 +10,6 @@ namespace MelriRia.Bonuses
     {
         public float maxAngle = 8f;
         public float speed = 4f;
->>>>>>> bonus
 
         private Quaternion m_RestRotation;
         private bool m_IsRotating;

@@ -2,15 +2,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// Holds a goblet's glow, which the golden goblet animation lights when the goblet is chosen.
-	/// </summary>
-	public class GoldenGobletsGobletScript : MonoBehaviour
-	{
-		public SpriteRenderer glowSprite;
-	}
-=======
     /// <summary>
     /// Holds a goblet's glow, which the golden goblet animation lights when the goblet is chosen.
     /// </summary>
@@ -18,5 +9,4 @@ namespace MelriRia.Bonuses
     {
         public SpriteRenderer glowSprite;
     }
->>>>>>> bonus
 }

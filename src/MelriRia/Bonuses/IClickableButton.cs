@@ -1,14 +1,5 @@
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// An object the skeleton smash bonus hits with its raycast: Clicked is its press.
-	/// </summary>
-	public interface IClickableButton
-	{
-		void Clicked();
-	}
-=======
     /// <summary>
     /// An object the skeleton smash bonus hits with its raycast: Clicked is its press.
     /// </summary>
@@ -16,5 +7,4 @@ namespace MelriRia.Bonuses
     {
         void Clicked();
     }
->>>>>>> bonus
 }

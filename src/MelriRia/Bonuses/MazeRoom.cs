@@ -3,15 +3,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// A room of the maze bonus. OpenChest shows the prize of the room's chest; once the room has
-	/// shown it, it calls onTouchChest, which hands the prize on through chestOpened.
-	/// </summary>
-	public class MazeRoom : MonoBehaviour
-	{
-		public Action<int> chestOpened;
-=======
     /// <summary>
     /// A room of the maze bonus. OpenChest shows the prize of the room's chest; once the room has
     /// shown it, it calls onTouchChest, which hands the prize on through chestOpened.
@@ -19,7 +10,6 @@ namespace MelriRia.Bonuses
     public class MazeRoom : MonoBehaviour
     {
         public Action<int> chestOpened;
->>>>>>> bonus
 
         private int m_ChestScore;
 

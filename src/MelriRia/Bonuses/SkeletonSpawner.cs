@@ -3,16 +3,6 @@ using UnityEngine;
 
 namespace MelriRia.Bonuses
 {
-<<<<<<< HEAD
-	/// <summary>
-	/// Puts the skeletons of the skeleton smash bonus in their holes: each skeleton is made from the
-	/// prefab as a child of its hole, set to rise to the prefab's position in the hole, handed to
-	/// itemGenerated and then started rising and ducking.
-	/// </summary>
-	public class SkeletonSpawner : MonoBehaviour
-	{
-		public System.Action<GameObject> itemGenerated;
-=======
     /// <summary>
     /// Puts the skeletons of the skeleton smash bonus in their holes: each skeleton is made from the
     /// prefab as a child of its hole, set to rise to the prefab's position in the hole, handed to
@@ -21,7 +11,6 @@ namespace MelriRia.Bonuses
     public class SkeletonSpawner : MonoBehaviour
     {
         public System.Action<GameObject> itemGenerated;
->>>>>>> bonus
 
         public List<HoleController> holes;
         public GameObject skeletonPrefab;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,16 +27,13 @@ namespace MelriRia.Tests
 			Child(Prefab("Prefabs/Effect/SparkelsOnScatter"), "sparkles").AddComponent<ParticleSystem>();
 			GameObject levelUp = Prefab(tag + "/LevelUpScreen");
 			levelUp.AddComponent<Screen>();
-			LevelUpScreen levelUpScreen = levelUp.AddComponent<LevelUpScreen>();
-			levelUpScreen.closeButton = Child(levelUp, "close").AddComponent<tk2dUIItem>();
-			Serialized(levelUpScreen, "m_LevelTextObject", Label(levelUp, "level"));
-			Serialized(levelUpScreen, "m_BonusTextObject", Label(levelUp, "bonus"));
+			Parts(levelUp.AddComponent<LevelUpScreen>());
 
 			GameObject stage = Prefab(tag + "/stage");
 			stage.AddComponent<MachineSettings>().MACHINE_TAG = tag;
 			stage.AddComponent<MachineStageSettings>();
 			Machine prefabMachine = stage.AddComponent<Machine>();
-			prefabMachine.machineGUI = BuildGUI(Child(stage, "Menu"));
+			prefabMachine.machineGUI = Parts(Child(stage, "Menu").AddComponent<MachineGUI>());
 			GameObject reels = Child(stage, "Reels");
 			for (int reel = 1; reel <= settings.GetMachineTableDimensions().numOfColumns; reel++)
 				Child(reels, "Reel" + reel).AddComponent<Reel>().reelNumber = reel;
@@ -52,30 +50,26 @@ namespace MelriRia.Tests
 			return machine;
 		}
 
-		static MachineGUI BuildGUI(GameObject menu)
+		// A prefab's parts: each serialized reference the component leaves empty gets a child of that name holding
+		// the referenced component (a GameObject a text label); the game's own components get their parts too.
+		protected internal static T Parts<T>(T component) where T : Component
 		{
-			MachineGUI gui = menu.AddComponent<MachineGUI>();
-			gui.spinButton = Child(menu, "spin").AddComponent<SpinButton>();
-			gui.spinButton.UIButton = gui.spinButton.gameObject.AddComponent<tk2dUIItem>();
-			gui.spinButton.buttonText = Child(gui.spinButton.gameObject, "label").AddComponent<tk2dTextMesh>();
-			gui.betUpButton = Child(menu, "bet up").AddComponent<tk2dUIItem>();
-			gui.betDownButton = Child(menu, "bet down").AddComponent<tk2dUIItem>();
-			gui.moreGamesButton = Child(menu, "more games").AddComponent<tk2dUIItem>();
-			gui.betLabel = Child(menu, "bet").AddComponent<tk2dTextMesh>();
-			gui.totalBetLabel = Child(menu, "total bet").AddComponent<tk2dTextMesh>();
-			gui.balanceLabelObject = Label(menu, "balance");
-			gui.winLabelObject = Label(menu, "win");
-			gui.premiumBalanceLabelObject = Label(menu, "premium balance");
-			gui.levelLabelObject = Label(menu, "level");
-			gui.scoreProgressBar = Child(menu, "score").AddComponent<tk2dUIProgressBar>();
-			return gui;
-		}
-
-		static GameObject Label(GameObject parent, string name)
-		{
-			GameObject label = Child(parent, name);
-			label.AddComponent<tk2dTextMesh>();
-			return label;
+			for (Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type part = field.FieldType;
+					bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsDefined(typeof(HideInInspector)) && !field.IsNotSerialized;
+					if (!serialized || field.GetValue(component) as UnityEngine.Object != null || !(part == typeof(GameObject) || typeof(Component).IsAssignableFrom(part) && !part.IsAbstract))
+						continue;
+					GameObject child = Child(component.gameObject, field.Name);
+					if (part == typeof(GameObject))
+						child.AddComponent<tk2dTextMesh>();
+					Component added = part == typeof(GameObject) ? null : part == typeof(Transform) ? child.transform : child.AddComponent(part);
+					field.SetValue(component, (object)added ?? child);
+					if (added != null && part.Assembly == component.GetType().Assembly && part != component.GetType())
+						Parts(added);
+				}
+			return component;
 		}
 
 		// A value the prefab holds in a private serialized field.

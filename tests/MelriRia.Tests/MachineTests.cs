@@ -46,8 +46,8 @@ namespace MelriRia.Tests
 				long bonus = 0;
 				if (levelUp != null)
 				{
-					Assert.Equal(2, Shown(levelUp.transform.Find("level").gameObject));
-					bonus = Shown(levelUp.transform.Find("bonus").gameObject);
+					Assert.Equal(2, Shown(levelUp.transform.Find("m_LevelTextObject").gameObject));
+					bonus = Shown(levelUp.transform.Find("m_BonusTextObject").gameObject);
 					levelUp.closeButton.SimulateClick();
 					levelBonus += bonus;
 				}

@@ -67,7 +67,7 @@ namespace MelriRia
 		/// </summary>
 		public bool shouldChangeBet(long bet, FOLLOW_UP_SPIN_TYPE followUpSpinType)
 		{
-			if (followUpSpinType == FOLLOW_UP_SPIN_TYPE.NORMAL)
+			if (followUpSpinType == FOLLOW_UP_SPIN_TYPE.NONE)
 			{
 				 m_BetSum += bet;
 				 m_NumberOfSpins++;

@@ -84,7 +84,7 @@ namespace MelriRia
 			// and always lands inside a weight band.
 			int spinResult = UnityEngine.Random.Range(0, totalWeight);
 			int tempWeight = 0;
-			for (int i = 0; i < totalWeight; i++)
+			for (int i = 0; i < weightedValues.Length; i++)
 			{
 				tempWeight += weightedValues[i].weight;
 				if (spinResult < tempWeight) { return weightedValues[i].value; }

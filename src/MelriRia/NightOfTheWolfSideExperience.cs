@@ -161,10 +161,8 @@ namespace MelriRia
 			// spin can push past 100, and the extra is discarded at the reset.
 			if (this.barProgression >= 100)
 			{
-				// Rounds the float bar value up to a whole number: 37.4 becomes 37.4 + (1 - 0.4) =
-				// 38. When the value is below 1 the cast to long is 0, and the modulo then uses a
-				// zero divisor.
-				this.spinReward = (long)(this.collectedBarValue + (1 - this.collectedBarValue % (long)(this.collectedBarValue)));
+				// Rounds the float bar value up to a whole number: 37.4 becomes 38, and 38 stays 38.
+				this.spinReward = (long)Mathf.Ceil(this.collectedBarValue);
 				this.pickingMultiplier = getPickingMultiplier();
 				this.numberOfPicks = getNumberOfPicks();
 				AnalyticsManager.sharedManager().reportEventWithStandardParameters("BAR_COMPLETED"

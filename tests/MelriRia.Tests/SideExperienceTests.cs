@@ -52,14 +52,14 @@ namespace MelriRia.Tests
 			base.Dispose();
 		}
 
-		// A shipped machine's settings as its prefab holds them with an experience turned on, and the service
-		// Machine.Start builds on them (the tester's debug kind, whose grid the debug menu can force), player set.
+		// Machine.Start: the service built on the machine's settings, then its player.
 		T Service<T>(T service) where T : ISpinService
 		{
 			service.setPlayer(player);
 			return service;
 		}
 
+		// A shipped machine's settings as its prefab holds them, with an experience turned on.
 		static MachineSettings Prefab(string tag, Action<MachineSettings, SideExperiencesConfiguration> prefab)
 		{
 			MachineSettings settings = Settings(tag);
@@ -67,6 +67,7 @@ namespace MelriRia.Tests
 			return settings;
 		}
 
+		// The line machine's service: the tester's debug kind, whose grid the debug menu can force.
 		DebugSpinService Line(Action<MachineSettings, SideExperiencesConfiguration> prefab)
 		{
 			MachineSettings settings = Prefab("arabianpandaslots", prefab);
@@ -107,8 +108,9 @@ namespace MelriRia.Tests
 			int polls = server.Received("getodds").Count;
 			for (int i = 0; i < 8; i++) Spin(service, Losing);
 			var clock = Stopwatch.StartNew();
-			while (!(server.Received("getodds").Count > polls && GameObject.Find("ServerRequest") == null) && clock.Elapsed < TimeSpan.FromSeconds(20))
+			while (!(server.Received("getodds").Count > polls && GameObject.Find("ServerRequest") == null))
 			{
+				Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "the odds poll was not answered");
 				EngineLoop.RunFrame();
 				Thread.Sleep(5);
 			}
@@ -126,6 +128,15 @@ namespace MelriRia.Tests
 		static void ScatterFreeSpins(MachineSettings settings, int freeSpins) =>
 			settings.payTableData.data.Single(row => row.symbolIdentifier == SYMBOLS.SCATTER).pay[2] = freeSpins;
 
+		// Constant reels as a prefab serializes them: strips the generator stops on.
+		static void ConstantReels(MachineSettings settings)
+		{
+			settings.data.useConstantReel = true;
+			settings.data.serializedConstantReels = true;
+			settings.data.constantReels = new[] { new ConstantReelsDefiniton { reels = Enumerable.Range(0, 5).Select(reel =>
+				new ConstantReelDefiniton { symbols = new[] { "NORMAL_1", "NORMAL_2", "NORMAL_3", "NORMAL_4" } }).ToArray() } };
+		}
+
 		static List<T> Cells<T>(ISpinResult r) => r.resultSet.GetSideExperienceSymbolData().OfType<T>().ToList();
 		static List<T> Results<T>(ISpinResult r) => r.resultSet.GetSideExperiencesResultData().OfType<T>().ToList();
 		static IEnumerable<ResultSymbolData> All(ISpinResult r) => r.resultSet.actualSymbols.SelectMany(reel => reel);
@@ -140,16 +151,17 @@ namespace MelriRia.Tests
 		public void CollectingExperiencesPayWhenTheirSymbolsReachTheGoal()
 		{
 			// Reward from symbol: three of its symbol draw a reward (coins a line, or free spins).
-			var coins = new RewardFromSymbolSideExperience.RewardProperty { type = RewardFromSymbolSideExperience.RewardType.COINS, Value = 20, weight = 1 };
-			var service = Line((s, c) => c.rewardFromSymbolSideExperienceConfiguration = new RewardFromSymbolSideExperienceConfiguration {
-				hasRewardFromSymbolSideExperience = true, minimumSymbolAppearance = 3, symbolToCollectItemIdentifier = "NORMAL_9", rewards = new[] { coins } });
+			Func<RewardFromSymbolSideExperience.RewardType, int, DebugSpinService> rewardFromSymbol = (type, value) => Line((s, c) =>
+				c.rewardFromSymbolSideExperienceConfiguration = new RewardFromSymbolSideExperienceConfiguration { hasRewardFromSymbolSideExperience = true, minimumSymbolAppearance = 3,
+					symbolToCollectItemIdentifier = "NORMAL_9", rewards = new[] { new RewardFromSymbolSideExperience.RewardProperty { type = type, Value = value, weight = 1 } } });
+			var service = rewardFromSymbol(RewardFromSymbolSideExperience.RewardType.COINS, 20);
 			string[] three = { "NORMAL_9 NORMAL_3 NORMAL_6 NORMAL_1 NORMAL_4", "NORMAL_2 NORMAL_9 NORMAL_7 NORMAL_2 NORMAL_6", "NORMAL_3 NORMAL_5 NORMAL_9 NORMAL_3 NORMAL_5" };
 			long before = player.getBalance();
 			SpinResult r = Spin(service, three);
 			Assert.Equal((20 * Bet, 3), (r.sideExperincesWins, Cells<RewardFromSymbolSideExperienceSymbolData>(r).Count));
 			Assert.Equal(before - 200 + 20 * Bet, player.getBalance());
 			Assert.Equal(0, Spin(service, three[0], three[1], Lose2).sideExperincesWins);
-			coins.type = RewardFromSymbolSideExperience.RewardType.FREE_SPINS; coins.Value = 7;
+			service = rewardFromSymbol(RewardFromSymbolSideExperience.RewardType.FREE_SPINS, 7);
 			r = Spin(service, three);
 			Assert.Equal((7, true, 0L), (r.freeSpins, r.hasScatter, r.sideExperincesWins));
 			Assert.Equal(7, service.getCurrentFreeSpins());
@@ -204,7 +216,7 @@ namespace MelriRia.Tests
 				rewards = new[] { new RewardFromSymbolSideExperience.RewardProperty { type = RewardFromSymbolSideExperience.RewardType.FREE_SPINS, Value = 1, weight = 1 } } }; });
 			SpinResult r = Spin(service, Scatter);
 			Assert.Equal((2, 1), (r.freeSpins, Results<HotRoadExperienceResultData>(r).Single().CurrentCollected));
-			Spin(service, Losing); Spin(service);
+			Spin(service, Losing); Spin(service); // its two free spins
 			Force(service, Scatter);
 			r = (SpinResult)service.spin(30, 20, new SpinOptions());
 			Assert.Equal(5, r.freeSpins); // the base spin, one drawn and the super bonus's three more
@@ -871,6 +883,10 @@ namespace MelriRia.Tests
 			CascadingSpinResult r = step(service);
 			Assert.Equal(2, Cells<TeslaSideExperienceSymbolData>(r).Count(d => d.shouldShootParticles));
 			Assert.Equal(1, Cells<TeslaSideExperienceSymbolData>(r).Count(d => d.shouldTurnWild && IsWild(All(r).Single(cell => cell.sideExperiences.Contains(d)))));
+			while (r.hasCascade) r = step(service);
+			Force(service, new[] { grid[0], grid[1], grid[1] });
+			r = step(service); // the charge left spends on the next spin
+			Assert.Equal((0, 1), (Cells<TeslaSideExperienceSymbolData>(r).Count(d => d.shouldShootParticles), Cells<TeslaSideExperienceSymbolData>(r).Count(d => d.shouldTurnWild)));
 
 			// Dragon chili: a reel showing a jackpot symbol cascades whole, as its pattern.
 			service = cascading((s, c) => c.hasDragonChiliSideExperience = true);
@@ -908,15 +924,6 @@ namespace MelriRia.Tests
 			Assert.Equal(new[] { 1, 3 }, r.serviceToResultDict.Keys.OrderBy(id => id));
 			Assert.All(r.serviceToResultDict.Values, table => Assert.Equal("WILD", table.resultSet.actualSymbols[1][2].itemIdentifier));
 			Assert.Equal(13, service.getCurrentFreeSpins());
-		}
-
-		// Constant reels as a prefab serializes them: strips the generator stops on.
-		static void ConstantReels(MachineSettings settings)
-		{
-			settings.data.useConstantReel = true;
-			settings.data.serializedConstantReels = true;
-			settings.data.constantReels = new[] { new ConstantReelsDefiniton { reels = Enumerable.Range(0, 5).Select(reel =>
-				new ConstantReelDefiniton { symbols = new[] { "NORMAL_1", "NORMAL_2", "NORMAL_3", "NORMAL_4" } }).ToArray() } };
 		}
 	}
 }

@@ -56,6 +56,7 @@ public static class Program
 				new StageRequirements { stageName = "lobby", requiredAssetBundles = new List<string> { "lobby" } },
 			};
 		});
+		AddSceneObject<Camera>("Main Camera", camera => camera.tag = "MainCamera");
 		AddSceneObject<ResourceManager>("ResourceManager", null);
 		AddSceneObject<SoundManager>("SoundManager", sound => sound.secondarySource = sound.gameObject.AddComponent<AudioSource>());
 		AddSceneObject<ConnectionStage>("stage", stage => stage.m_TextObject = new GameObject("ConnectionText"));

@@ -1,49 +1,29 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 using static MelriRia.Tests.MachineFixture;
 
 namespace MelriRia.Tests
 {
 	// The tester's debug spin services driven as DebugMenu drives them, and the play bot run by the automated play test.
-	public class DebugAndBotTests : StartTest
+	public class DebugAndBotTests : MachineStageTest
 	{
-		static void Set(object target, string name, object value)
-		{
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-		}
-
-		static ISpinService Service(ISpinService service, Player player)
-		{
-			service.setPlayer(player);
-			return service;
-		}
-
-		// DebugMenu's result-set panel (no menu prefab exists: its grid and option buttons are made from bare prefabs),
+		// The menu made by DebugMenu.Create for a service built as Machine.Start builds it in a development build,
 		// a grid button clicked and an option picked for it, then the panel's toggle on.
-		static string[][] ForceGrid(IDebugSpinService service, MachineSettings settings, int reel, int row)
+		string[][] ForceGrid(IDebugSpinService service, MachineSettings settings, int reel, int row)
 		{
-			GameObject host = new GameObject("DebugMenu");
-			host.SetActive(false);
-			DebugMenu menu = host.AddComponent<DebugMenu>();
-			GameObject button = new GameObject("button");
-			button.AddComponent<tk2dUIItem>();
-			new GameObject("label").AddComponent<tk2dTextMesh>().transform.parent = button.transform;
-			Set(menu, "spinService", service);
-			Set(menu, "initialInstantiationPoint", new GameObject("point"));
-			Set(menu, "resultSetButtonPrefab", button);
-			Set(menu, "resultSetOptionPrefab", button);
-			Set(menu, "resultSetButtonsLayer", new GameObject("buttons"));
-			Set(menu, "resultSetOptionsLayer", new GameObject("options"));
-			menu.setManualResultSets(settings);
-
+			DebugMenuPrefab(settings.MACHINE_TAG);
+			((ISpinService)service).setPlayer(player);
+			DebugMenu menu = DebugMenu.Create(service, player, null, settings, null);
 			var grid = Field<DebugMenu.ResultSetButton[][]>(menu, "resultSetButtons");
 			var options = Field<DebugMenu.ResultSetButton[]>(menu, "possibleResults");
 			grid[reel][row].button.SimulateClick();
 			options.First(option => option.itemIdentifier == "WILD").button.SimulateClick();
-			service.setResultSet(true);
+			EngineLoop.RunFrame();
+			menu.resultSetToggle.IsOn = true;
 			return grid.Select(column => column.Select(cell => cell.itemIdentifier).ToArray()).ToArray();
 		}
 
@@ -53,87 +33,79 @@ namespace MelriRia.Tests
 		[Fact]
 		public void TheDebugServicesSpinTheGridSetInTheDebugMenuUntilItsToggleIsOff()
 		{
-			Player player = Player(1000);
+			StartGame();
+			Settle();
 			player.addBalance(1000000);
 
 			MachineSettings line = Settings("arabianpandaslots");
-			var lineService = (DebugSpinService)Service(new DebugSpinService(line, new MachineData(line.MACHINE_TAG)), player);
+			var lineService = new DebugSpinService(line, new MachineData(line.MACHINE_TAG));
 			string[][] forced = ForceGrid(lineService, line, 2, 1);
 			Assert.Equal(Enumerable.Range(0, 5).Select(r => Enumerable.Range(0, 3).Select(w => r == 2 && w == 1 ? "WILD" : "NORMAL_1")), forced);
 			Assert.Equal(forced, Items(lineService.spin(10, 20, new SpinOptions())));
 			Assert.Equal(forced, Items(lineService.spin(10, 20, new SpinOptions())));
-			lineService.setResultSet(false);
+			Object.FindObjectOfType<DebugMenu>().resultSetToggle.IsOn = false;
 			Assert.NotEqual(forced, Items(lineService.spin(10, 20, new SpinOptions())));
 
 			MachineSettings cascade = Settings("retrobonanzaslots");
-			var cascadeService = (DebugCascadingSpinService)Service(new DebugCascadingSpinService(cascade, new MachineData(cascade.MACHINE_TAG)), player);
+			var cascadeService = new DebugCascadingSpinService(cascade, new MachineData(cascade.MACHINE_TAG));
 			forced = ForceGrid(cascadeService, cascade, 0, 0);
 			Assert.Equal(forced, Items(cascadeService.spin(10, 25, new SpinOptions())));
 
 			// The composite service builds a debug service per table and passes the grid and the toggle to each.
 			MachineSettings composite = Settings("robinsonslots");
-			var compositeService = (DebugCompositeSpinService)Service(new DebugCompositeSpinService(composite, new MachineData(composite.MACHINE_TAG)), player);
+			var compositeService = new DebugCompositeSpinService(composite, new MachineData(composite.MACHINE_TAG));
 			forced = ForceGrid(compositeService, composite, 1, 1);
 			var result = (CompositeSpinResult)compositeService.spin(10, 5, new SpinOptions());
 			Assert.Equal(forced, Items(result.getResultForID(0)));
 			Settle();
 		}
 
-		// The machine stage without its prefabs: the component the bot looks for on the stage, its scripts left out.
-		class MachineStage : Machine
+		[Fact]
+		public void InADevelopmentBuildTheDebugMenusScatterSwitchForcesScattersOnTheNextSpin()
 		{
-			void Awake() { }
-			void Start() { }
-			void Update() { }
-			void OnDisable() { }
+			Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
+			try
+			{
+				DebugMenuPrefab("arabianpandaslots");
+				OpenMachine("arabianpandaslots");
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", null);
+			}
+			Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
+			DebugMenu menu = Object.FindObjectOfType<DebugMenu>();
+			EngineLoop.RunFrame();
+			menu.scatterToggle.IsOn = true;
+			gui.spinButton.UIButton.SimulateClick();
+			menu.scatterToggle.IsOn = false;
+			Assert.True(RunUntil(() => Object.FindObjectOfType<WinScatterScreen>() != null));
+			WinScatterScreen scatterScreen = Object.FindObjectOfType<WinScatterScreen>();
+			Assert.Equal(20, scatterScreen.FreeSpins);
+			EngineLoop.RunSeconds(1);
+			scatterScreen.m_CloseButton.SimulateClick();
+			Assert.True(RunUntil(() => gui.freeSpinsLabelObject.GetComponent<tk2dTextMesh>().text == "19"));
+			Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
 		}
-
-		// Its view, never built (the reels need the prefabs): nothing to clear when destroyed.
-		class BareView : MachineView
-		{
-			void OnDestroy() { }
-		}
-
 		[Fact]
 		public void ThePlayBotSpinsTheMachineUntilItLeavesAndTheAutomatedTestPassesAfterThreeSpins()
 		{
-			Player player = Player(1000);
-			player.addBalance(1000000);
-			MachineSettings settings = Settings("arabianpandaslots");
-			ISpinService service = Service(new SpinService(settings, new MachineData(settings.MACHINE_TAG)), player);
-
-			// The stage, its view and its GUI, with the machine's part (spin pressed -> the service spins -> the view ends the spin) played by the test.
-			new GameObject("stage").AddComponent<MachineStage>();
-			MachineView view = new GameObject("MachineView").AddComponent<BareView>();
-			view.onNextSpinRequest += _ => null;
-			GameObject guiObject = new GameObject("Menu");
-			guiObject.SetActive(false);
-			MachineGUI gui = guiObject.AddComponent<MachineGUI>();
-			gui.spinButton = new GameObject("spin").AddComponent<SpinButton>();
-			gui.spinButton.UIButton = gui.spinButton.gameObject.AddComponent<tk2dUIItem>();
-			gui.moreGamesButton = new GameObject("more games").AddComponent<tk2dUIItem>();
-			guiObject.SetActive(true);
-			var spins = new List<ISpinResult>();
-			int exits = 0;
-			MethodInfo animationEnd = typeof(MachineView).GetMethod("animationEnd", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(ISpinResult), typeof(SPIN_SPEED_SETTINGS) });
-			gui.onSpinPressed += speed =>
-			{
-				spins.Add(service.spin(10, 20, new SpinOptions()));
-				animationEnd.Invoke(view, new object[] { spins.Last(), speed });
-			};
-			gui.onMoreGamesPressed += () => exits++;
-
+			OpenMachine("arabianpandaslots");
+			Settle();
 			var logs = new List<string>();
 			Application.LogCallback log = (message, stack, type) => logs.Add(message);
 			Application.logMessageReceived += log;
 			new GameObject("TestRunner").AddComponent<UnityTest.TestRunner>();
 			new GameObject("MachineTest").AddComponent<MachineAutomaticTest>();
+			EngineLoop.RunFrame();
+			int spins = 0;
+			Object.FindObjectOfType<AIPlayer>().spinEnded += () => spins++;
 			EngineLoop.FrameTime = 0.1f;
 
-			Assert.True(RunUntil(() => exits > 0));
+			// The bot spins its 20 spins, closing what opens on the way, then leaves through the more-games button.
+			Assert.True(RunUntil(() => Object.FindObjectOfType<Machine>() == null, 30), string.Join("\n----\n", errors));
 			Assert.Equal(3f, Time.timeScale);
-			Assert.Equal(20, spins.Count);
-			Assert.Equal(1000000 + 1000 - 20 * 200 + spins.Sum(spin => spin.winAmount), player.getBalance());
+			Assert.Equal(20, spins);
 			Assert.Equal(new[] { "IntegrationTest Pass: MachineTest" }, logs.Where(line => line.StartsWith("IntegrationTest")));
 
 			// An error log in the scene fails the automated test.

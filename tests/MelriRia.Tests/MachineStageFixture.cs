@@ -28,8 +28,11 @@ namespace MelriRia.Tests
 			GameObject levelUp = Prefab(tag + "/LevelUpScreen");
 			levelUp.AddComponent<Screen>();
 			Parts(levelUp.AddComponent<LevelUpScreen>());
+			GameObject scatterScreen = Prefab(tag + "/WinScatterScreen");
+			scatterScreen.AddComponent<Screen>();
+			Parts(scatterScreen.AddComponent<WinScatterScreen>());
 
-			GameObject stage = Prefab(tag + "/stage");
+			GameObject stage = Prefab(tag + "/stage", new GameObject("stage"));
 			stage.AddComponent<MachineSettings>().MACHINE_TAG = tag;
 			stage.AddComponent<MachineStageSettings>();
 			Machine prefabMachine = stage.AddComponent<Machine>();
@@ -48,6 +51,22 @@ namespace MelriRia.Tests
 			machine = UnityEngine.Object.FindObjectOfType<Machine>();
 			gui = machine.machineGUI;
 			return machine;
+		}
+
+		// The machine's debug menu prefab: its toggles and buttons, the grid and option button prefabs, its scroll area
+		// and the camera anchor of its hide button.
+		protected static void DebugMenuPrefab(string tag)
+		{
+			GameObject menuPrefab = Prefab(tag + "/DebugMenu");
+			DebugMenu menu = menuPrefab.AddComponent<DebugMenu>();
+			GameObject gridButton = Child(menuPrefab, "resultSetButton");
+			gridButton.AddComponent<tk2dUIItem>();
+			Child(gridButton, "label").AddComponent<tk2dTextMesh>();
+			Serialized(menu, "resultSetButtonPrefab", gridButton);
+			Serialized(menu, "resultSetOptionPrefab", gridButton);
+			Parts(menu);
+			menuPrefab.AddComponent<tk2dCameraAnchor>();
+			Child(menuPrefab, "ScrollableArea_Vertical");
 		}
 
 		// A prefab's parts: each serialized reference the component leaves empty gets a child of that name holding

@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 namespace MelriRia.Tests
@@ -59,6 +61,56 @@ namespace MelriRia.Tests
 			Assert.Equal(2, player.getLevel());
 			Assert.True(levelBonus > 0);
 			Settle();
+			Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
+		}
+
+		[Fact]
+		public void AChallengeMachinesWinningSpinPaysItsMilestoneAndSavesIt()
+		{
+			// The trail's challenge screens as their prefabs hold them.
+			Parts(Prefab("ChallengeProgressBarPrefab").AddComponent<PandaChallengeProgressBarAnimator>());
+			GameObject openScreen = Prefab("ChallengeOpenScreen");
+			openScreen.AddComponent<Screen>();
+			Parts(openScreen.AddComponent<ChallengeOpenScreen>());
+			Parts(Child(openScreen, "details").AddComponent<ChallengeDetailsDisplay>());
+			GameObject completeScreen = Prefab("ChallengeCompleteScreen");
+			completeScreen.AddComponent<Screen>();
+			PandaChallengeCompleteScreen complete = Parts(completeScreen.AddComponent<PandaChallengeCompleteScreen>());
+			Field<GameObject>(complete, "m_CahllengeCompleteObject").AddComponent<MaterialAnimator>();
+			foreach (string star in new[] { "m_TargetOneStarObject", "m_TargetTwoStarObject", "m_TargetThreeStarObject" })
+			{
+				Field<GameObject>(complete, star).AddComponent<tk2dSprite>();
+				Field<GameObject>(complete, star).AddComponent<tk2dSpriteAnimator>();
+				Field<GameObject>(complete, star).AddComponent<ParticleSystem>();
+			}
+
+			// Opened from the trail with its challenge: win 1, 2 and 3 spins.
+			var data = new ChallengeConstructorData("c", eChallengeType.WINNING_SPINS_CHALLENGE, "Win spins", "info") { lobbyTag = "L" };
+			data.targetMilestones = new[] { 1, 2, 3 }.Select((target, i) => new ChallengeConstructorData.ChallengeTargetMilestone { target = target, reward = i }).ToArray();
+			OpenMachine("arabianpandaslots", null, data);
+			ChallengeOpenScreen open = Object.FindObjectOfType<ChallengeOpenScreen>();
+			Assert.Equal("0/3", open.GetComponentInChildren<ChallengeDetailsDisplay>().progressTextObject.GetComponent<tk2dTextMesh>().text);
+			open.goButton.SimulateClick();
+
+			// Losing spins move nothing; the first winning one pays the first milestone's reward with its win, saves
+			// the progress, reports it and shows the completed milestone.
+			for (long won = 0; won == 0; )
+			{
+				long balance = player.getBalance();
+				gui.spinButton.UIButton.SimulateClick();
+				Assert.True(RunUntil(() => gui.betUpButton.enabled || Object.FindObjectOfType<PandaChallengeCompleteScreen>() != null));
+				won = Shown(gui.winLabelObject);
+				long reward = won > 0 ? ChallengeManager.CalculateReward(0, 0, player, 1f) : 0;
+				Assert.Equal(balance - 20 + won + reward, player.getBalance());
+			}
+			PandaChallengeCompleteScreen shown = Object.FindObjectOfType<PandaChallengeCompleteScreen>();
+			Assert.Equal("Win spins", Field<GameObject>(shown, "m_TitleTextObject").GetComponent<tk2dTextMesh>().text);
+			Assert.Equal((1, false), (new ChallengeSavedStateController(null).GetChallengeState("c").accumulated, new ChallengeSavedStateController(null).GetChallengeState("c").complete));
+			Settle();
+			Assert.Equal("1", Assert.Single(server.Received("trailplayerinformation"))["score"]);
+			EngineLoop.RunSeconds(5);
+			Field<tk2dUIItem>(shown, "m_ResumeButton").SimulateClick();
+			Assert.True(RunUntil(() => gui.betUpButton.enabled));
 			Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
 		}
 	}

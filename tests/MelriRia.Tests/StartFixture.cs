@@ -44,6 +44,9 @@ namespace MelriRia.Tests
 		protected static void StartGame()
 		{
 			Prefab("lobby/stage").AddComponent<LobbyStage>();
+			GameObject connection = Prefab("connectionstage/stage", new GameObject("stage"));
+			connection.AddComponent<ConnectionStage>().m_TextObject = new GameObject("ConnectionText");
+			connection.GetComponent<ConnectionStage>().m_TextObject.transform.parent = connection.transform;
 			Program.BuildFirstScene();
 			EngineLoop.RunFrame();
 		}

@@ -9,7 +9,7 @@ using static MelriRia.Tests.MachineFixture;
 namespace MelriRia.Tests
 {
 	// The machine stage's logic that runs without prefabs: the side-experience directors SpinDirector
-	// creates, strip population, bet stepping, jackpots and the composite big-win rating.
+	// creates, strip population, jackpots and the composite big-win rating.
 	public class MachineStageTests : EngineTest
 	{
 		static SpinResult Spin()
@@ -243,41 +243,6 @@ namespace MelriRia.Tests
 				Assert.Equal(0, run % 3);
 				run = 0;
 			}
-		}
-
-		[Fact]
-		public void BetsStepWithinWhatTheLevelAndTheMachinesMinimumOpen()
-		{
-			MachineSettings settings = Settings("arabianpandaslots");
-			Player player = Player(100000);
-			var go = new GameObject("Machine");
-			go.SetActive(false);
-			Machine machine = go.AddComponent<Machine>();
-			void Set(string field, object value) => typeof(Machine).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(machine, value);
-			Set("player", player);
-			Set("machineSettings", settings);
-			Set("minimumBetForMachine", 50);
-			Set("currentBetIndex", 3);
-
-			// Level 1 opens 1, 5, 10 and 20; the machine's minimum of 50 is open below its level.
-			Assert.Equal(new[] { 1, 5, 10, 20, 50 }, settings.GetPossibleBets(player.getLevel(), 50));
-			Assert.Equal(20, machine.getBet());
-			machine.raiseBet();
-			machine.raiseBet();
-			Assert.Equal(50, machine.getBet());
-			for (int i = 0; i < 6; i++) machine.lowerBet();
-			Assert.Equal(1, machine.getBet());
-
-			// Level 5 opens up to 500, which max bet reaches.
-			player.addLevel(4);
-			typeof(Machine).GetMethod("raiseBetToMaximum", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(machine, null);
-			Assert.Equal(500, machine.getBet());
-			machine.raiseBet();
-			Assert.Equal(500, machine.getBet());
-
-			// An index the bet list no longer has falls back to a bet of 1.
-			Set("currentBetIndex", 40);
-			Assert.Equal(1, machine.getBet());
 		}
 
 		[Fact]

@@ -19,16 +19,16 @@ namespace MelriRia.Tests
 		{
 			OpenMachine("arabianpandaslots", settings => settings.data.featureTaxPercentage = 0.5);
 
-			// The bet steps through level 1's bets and stops at both ends; the total is the bet on 20 lines with the tax.
-			var bets = new List<long>();
-			gui.betDownButton.SimulateClick();
-			bets.Add(Shown(gui.betLabel));
-			for (int i = 0; i < 4; i++)
+			// The bet steps through level 1's bets, stops at both ends, and max bet goes to the top; the total is the
+			// bet on 20 lines with the tax.
+			var bets = new List<long> { Shown(gui.betLabel) };
+			var presses = new[] { gui.betDownButton, gui.betUpButton, gui.betUpButton, gui.betUpButton, gui.betUpButton, gui.betDownButton, gui.betDownButton, gui.betDownButton, gui.maxBetButton };
+			foreach (tk2dUIItem button in presses)
 			{
-				gui.betUpButton.SimulateClick();
+				button.SimulateClick();
 				bets.Add(Shown(gui.betLabel));
 			}
-			Assert.Equal(new long[] { 1, 5, 10, 20, 20 }, bets);
+			Assert.Equal(new long[] { 1, 1, 5, 10, 20, 20, 10, 5, 1, 20 }, bets);
 			Assert.Equal(600, Shown(gui.totalBetLabel));
 			gui.betDownButton.SimulateClick();
 			gui.betDownButton.SimulateClick();

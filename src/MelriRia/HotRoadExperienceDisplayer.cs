@@ -4,11 +4,19 @@ using UnityEngine;
 namespace MelriRia
 {
 	/// <summary>
-	/// Component on the hot road machine: it keeps the bar collection target, and a hot road win
-	/// ends once shown.
+	/// Component on the hot road machine, with the machine's racing cars. A hot road win shown
+	/// before the scatter is a pick: the cars start one after another, then the player picks one,
+	/// which plays its selection and shows the extra free spins won before the win ends. The bar's
+	/// count at a spin's start ends at once. It keeps the bar collection target.
 	/// </summary>
 	public class HotRoadExperienceDisplayer : MonoBehaviour, ISideExperienceDisplayer
 	{
+		// Seconds between one car's start and the next one's.
+		private const float CAR_START_INTERVAL = 0.25f;
+
+		[SerializeField]
+		private HotRoadRacingCar[] m_Cars = new HotRoadRacingCar[0];
+
 		private int m_BarCollectionTarget;
 
 		public Action<GameObject, Action<Screen>> addScreenToScreenLaunchingQueue { get; set; }
@@ -18,6 +26,10 @@ namespace MelriRia
 		public void Setup(int barCollectionTarget)
 		{
 			m_BarCollectionTarget = barCollectionTarget;
+			for (int i = 0; i < m_Cars.Length; i++)
+			{
+				m_Cars[i].Setup(i);
+			}
 		}
 
 		public bool hasSideExperienceToDisplay(IWin win)
@@ -27,9 +39,47 @@ namespace MelriRia
 
 		public void DisplaySideExperience(IWin win, bool isStopSpinPressed, Action<long> onWinEnd)
 		{
-			if (hasSideExperienceToDisplay(win))
+			if (!hasSideExperienceToDisplay(win))
+			{
+				return;
+			}
+			HotRoadExperienceResultData resultData = ((HotRoadExperienceWin)win).resultData;
+			if (resultData.WinPosition != SideExperienceWinPosition.BEFORE_SCATTER_DISPLAY)
 			{
 				onWinEnd(win.getWinAmount());
+				return;
+			}
+			int started = 0;
+			for (int i = 0; i < m_Cars.Length; i++)
+			{
+				m_Cars[i].playCarAnimation(i * CAR_START_INTERVAL, () =>
+				{
+					if (++started == m_Cars.Length)
+					{
+						offerCars(resultData.FreeSpinWon, () => onWinEnd(win.getWinAmount()));
+					}
+				});
+			}
+		}
+
+		// Every car can be picked until one is; the picked car plays its selection, then shows the
+		// free spins.
+		private void offerCars(int freeSpins, Action onEnd)
+		{
+			foreach (HotRoadRacingCar car in m_Cars)
+			{
+				car.OnCarSelected = (index) =>
+				{
+					foreach (HotRoadRacingCar each in m_Cars)
+					{
+						each.OnCarSelected = null;
+					}
+					m_Cars[index].playSelectionAnimation(() =>
+					{
+						m_Cars[index].ShowFreeSpinsWonText(freeSpins);
+						onEnd();
+					});
+				};
 			}
 		}
 

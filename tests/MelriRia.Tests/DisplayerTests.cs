@@ -75,7 +75,7 @@ namespace MelriRia.Tests
 			AssertClaimsOwnWinOnly("FrenzyProgressiveValues", frenzy, new FrenzyProgressiveValuesSideExperienceWin(null, 800, SideExperienceWinPosition.BEFORE_LINE_DISPLAY), coin);
 			var hotRoad = machine.AddComponent<HotRoadExperienceDisplayer>();
 			hotRoad.Setup(10);
-			AssertClaimsOwnWinOnly("HotRoad", hotRoad, new HotRoadExperienceWin(null), coin);
+			AssertClaimsOwnWinOnly("HotRoad", hotRoad, new HotRoadExperienceWin(new HotRoadExperienceResultData(0, 3, 0, SideExperienceWinPosition.AT_SPIN_START)), coin);
 			// These show state only and claim no win.
 			AssertClaimsOwnWinOnly("Race", RaceSideExperienceDisplayer.Create(machine, settings, null, null), null, coin);
 			AssertClaimsOwnWinOnly("MachineFirstTimeExperience", new MachineFirstTimeExperience(null, Tag, machine), null, coin);

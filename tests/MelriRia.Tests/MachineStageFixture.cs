@@ -14,8 +14,8 @@ namespace MelriRia.Tests
 		protected MachineGUI gui;
 		protected readonly System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
 
-		// The prefabs under "<tag>/", the game started, then the stage opened as the lobby opens it.
-		protected Machine OpenMachine(string tag, Action<MachineSettings> configure = null, IStageData stageData = null)
+		// The prefabs under "<tag>/" (stagePrefab adds the stage's own parts), the game started, then the stage opened as the lobby opens it.
+		protected Machine OpenMachine(string tag, Action<MachineSettings> configure = null, IStageData stageData = null, Action<GameObject> stagePrefab = null)
 		{
 			MachineSettings settings = MachineFixture.Settings(tag);
 			configure?.Invoke(settings);
@@ -37,6 +37,7 @@ namespace MelriRia.Tests
 			GameObject reels = Child(stage, "Reels");
 			for (int reel = 1; reel <= settings.GetMachineTableDimensions().numOfColumns; reel++)
 				Child(reels, "Reel" + reel).AddComponent<Reel>().reelNumber = reel;
+			stagePrefab?.Invoke(stage);
 
 			Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) errors.Add(message + "\n" + string.Join("\n", stack.Split((char)10).Take(12))); };
 			StartGame();

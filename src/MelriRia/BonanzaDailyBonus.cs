@@ -190,8 +190,7 @@ namespace MelriRia
         }
 
         private void onClose() {
-            screen.Close(delegate {
-            });
+            screen.Close(onScreenClose);
         }
         
         void Update () {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,6 +27,9 @@ namespace MelriRia
 		private ILobbyExtension m_Extension;
 		private bool m_EnteringStage;
 		private RaceManager raceManager;
+		private e_raceStates m_RaceState = e_raceStates.FIRST_CONNECTION_STATE;
+		private RaceLeaderboardScript m_RaceLeaderboard;
+		private bool m_ShowsBonusCollectIndication;
 
 		protected void Awake()
 		{
@@ -65,8 +69,7 @@ namespace MelriRia
 			lobbyGUI.SetActiveFacebookConnectIncenative(lobbyStageSettings.hasFacebookConnect && !player.didConnectToFB());
 			AppEnvironment.instance.onCollectChange += onCollectChange;
 			AppEnvironment.instance.onCoinStoreCollectChange += onCoinStoreCollectChange;
-			AppEnvironment.instance.initiateCollectUpdate();
-			AppEnvironment.instance.initiateCoinStoreCollectUpdate();
+			StartCoroutine(initiateCollectUpdates());
 
 			// The race outlives the lobby (a machine opened for it keeps it), so it is made once, at the root.
 			raceManager = FindObjectOfType<RaceManager>();
@@ -80,6 +83,42 @@ namespace MelriRia
 				tabProvider.setupTabProvider(raceManager, player.lobbyPlayerPrefrenceData);
 				lobbyGUI.initializeTabGui(tabProvider, raceManager);
 				tabProvider.fetchPopularMachines(player, lobbyGUI.onTabFetchingRequestComplete, () => { });
+			}
+
+			InboxService.instance.onFreeSpinsGiftAdd += onFreeSpinsGiftAdd;
+			InboxService.instance.onSendGift += onSendGift;
+			FBGiftsService.instance.Setup(player);
+			FeaturedMachineManager featuredMachineManager = AppEnvironment.instance.featuredMachineManager;
+			if (featuredMachineManager != null)
+			{
+				featuredMachineManager.onGetFeaturedMachinesSuccess = onFeaturedMachinesFetched;
+				featuredMachineManager.onMachineTimeOut += updateStageLockStates;
+				featuredMachineManager.getFeaturedMachineFromServer(player);
+			}
+			if (lobbyStageSettings.hasDailyBonus && startsNewDay())
+			{
+				showDailyBonus();
+			}
+			// A free-spins gift taken in a machine comes back to the lobby to choose its machine.
+			if (stageData != null && stageData.getStageDataType() == eStageDataType.USER_GIFT)
+			{
+				openFreeSpinsMachineSelection((UserGift)stageData);
+			}
+		}
+
+		// The GUI wires its parts in its own Start, which may run after this one: the collect states reach it a frame later.
+		private IEnumerator initiateCollectUpdates()
+		{
+			yield return null;
+			AppEnvironment.instance.initiateCollectUpdate();
+			AppEnvironment.instance.initiateCoinStoreCollectUpdate();
+		}
+
+		void Update()
+		{
+			if (raceManager != null && lobbyStageSettings.hasRace)
+			{
+				updateRace();
 			}
 		}
 
@@ -128,7 +167,7 @@ namespace MelriRia
 			AnalyticsManager.sharedManager().reportEventWithStandardParameters("FACEBOOK_CONNECT_REWARD_SUCCESS", new Dictionary<string, string> { { "coin_reward", reward.ToString() } });
 		}
 
-		// A machine stays locked until the player has its level and balance, or it was unlocked before.
+		// A machine stays locked until the player has its level and balance, or it was unlocked before or for a time.
 		public bool isStageLocked(string stageName)
 		{
 			StageRequirements requirements = GameConfig.data.STAGES_REQUIREMENTS.Find(x => x.stageName == stageName);
@@ -137,7 +176,10 @@ namespace MelriRia
 				return false;
 			}
 			bool meetsRequirements = player.getLevel() >= requirements.requiredLevel && player.getBalance() >= requirements.requiredBalance;
-			return !meetsRequirements && StageUnlock.isStageLocked(requirements, player);
+			// A featured machine the player claimed is open while its time runs.
+			FeaturedMachineManager featuredMachineManager = AppEnvironment.instance.featuredMachineManager;
+			bool unlockedForATime = featuredMachineManager != null && featuredMachineManager.getTimeLeftForMachineUnlock(stageName) >= 0;
+			return !meetsRequirements && !unlockedForATime && StageUnlock.isStageLocked(requirements, player);
 		}
 
 		private void updateStageLockStates()
@@ -223,6 +265,18 @@ namespace MelriRia
 				return;
 			}
 			m_EnteringStage = true;
+			// Where the lobby and the server say so, the machine's preview comes first; closing it enters the machine.
+			if (lobbyStageSettings.hasMachinePreviewScreen && player.showMachinePreviewScreen && !lobbyStageSettings.excludedPreviewScreenStages.Contains(stageName))
+			{
+				GameObject previewScreen = (GameObject)Instantiate(ResourceManager.sharedManager.LoadPrefab("PreviewScreen", lobbyStageSettings.lobbyTag));
+				previewScreen.GetComponent<Screen>().onClose += closedScreen => launchStage(stageName);
+				return;
+			}
+			launchStage(stageName);
+		}
+
+		private void launchStage(string stageName)
+		{
 			player.lobbyPlayerPrefrenceData.addMachineToRecent(stageName);
 			lobbyGUI.SetUIStatus(false);
 			lobbyGUI.runStageLaunchAnimationSequence(stageName, () =>
@@ -248,9 +302,22 @@ namespace MelriRia
 			}
 		}
 
+		// Where the lobby has one, the collect indication shows while the hourly bonus waits.
 		private void onCollectChange(string collectString, bool canCollect)
 		{
 			lobbyGUI.setCollectState(canCollect, collectString);
+			if (lobbyStageSettings.hasBonusCollectIndication && canCollect != m_ShowsBonusCollectIndication)
+			{
+				m_ShowsBonusCollectIndication = canCollect;
+				if (canCollect)
+				{
+					lobbyGUI.showBonusCollectIndiciation(lobbyStageSettings.lobbyTag);
+				}
+				else
+				{
+					lobbyGUI.destroyBonusCollectIndiciation();
+				}
+			}
 		}
 
 		private void onCoinStoreCollectChange(string collectString, bool canCollect)
@@ -258,8 +325,8 @@ namespace MelriRia
 			lobbyGUI.setCoinStoreCollectState(canCollect, collectString, player.hasTakenCoinStoreBonus);
 		}
 
-		// The store the server names opens; a bought pack's coins and premium coins are credited and the
-		// purchase reported.
+		// The store the server names opens, with its bonus to collect where it has one; a bought pack's
+		// coins and premium coins are credited and the purchase reported.
 		private void openCoinStore(StoreCurrencyType currencyType)
 		{
 			CoinStoreManager.instance.getCoinStore(lobbyStageSettings.lobbyTag, gameObject, currencyType, (coinStore) =>
@@ -267,6 +334,13 @@ namespace MelriRia
 				if (coinStore == null)
 				{
 					return;
+				}
+				CoinStoreCollectComponent storeCollect = coinStore.getCoinstoreScreenObject().GetComponent<CoinStoreCollectComponent>();
+				if (storeCollect != null)
+				{
+					storeCollect.setCollectState(AppEnvironment.instance.canCollectCoinStoreBonus(), player.hasTakenCoinStoreBonus);
+					storeCollect.setCollectAmount(AppEnvironment.instance.getCollectCoinStoreAmount());
+					storeCollect.onCollect += () => onCoinStoreCollectPress(storeCollect.collectButton.transform.position);
 				}
 				AnalyticsManager.sharedManager().reportEventWithStandardParameters("COIN_STORE_OPEN");
 				coinStore.onStorePurchase = (pack, reciept) =>
@@ -290,6 +364,19 @@ namespace MelriRia
 					CoinStoreManager.ReportPurchase(player, pack, reciept, coinStore.type.ToString(), "LOBBY", CoinStoreManager.instance.coinStoreSaleId);
 				};
 			});
+		}
+
+		private void onCoinStoreCollectPress(Vector3 collectButtonPosition)
+		{
+			if (AppEnvironment.instance.canCollectCoinStoreBonus())
+			{
+				AppEnvironment.instance.CollectCoinStoreBonus();
+				SoundManager.sharedManager().playEffect(ResourceManager.sharedManager.LoadSound("collect_sound", lobbyStageSettings.lobbyTag));
+				lobbyGUI.disableCoinStoreCollectIndication();
+				lobbyGUI.shootCoinsAnimationFromPosition(collectButtonPosition);
+				lobbyGUI.setBalance(player.getBalance());
+				updateStageLockStates();
+			}
 		}
 
 		private void openSettings()
@@ -318,11 +405,165 @@ namespace MelriRia
 			});
 		}
 
+		// The race board opens on the running race (a second press closes it); without one the GUI says why.
 		private void openCompetitionInfo()
 		{
-			GameObject leaderboardPrefab = ResourceManager.sharedManager.LoadPrefab("RaceLeaderboard", lobbyStageSettings.lobbyTag);
-			GameObject leaderboard = (GameObject)Instantiate(leaderboardPrefab);
-			leaderboard.transform.SetParent(transform, false);
+			IRaceLobbyGUI raceLobbyGUI = lobbyGUI as IRaceLobbyGUI;
+			if (m_RaceState != e_raceStates.CONNECTED_WITH_ACTIVE_RACE_STATE)
+			{
+				if (raceLobbyGUI != null && m_RaceState == e_raceStates.NO_INTERNET_CONNECTION_STATE)
+				{
+					raceLobbyGUI.showRaceNoConnection();
+				}
+				else if (raceLobbyGUI != null)
+				{
+					raceLobbyGUI.showRaceNotActive();
+				}
+				return;
+			}
+			if (m_RaceLeaderboard == null)
+			{
+				GameObject leaderboardPrefab = ResourceManager.sharedManager.LoadPrefab("RaceLeaderboard", lobbyStageSettings.lobbyTag);
+				GameObject leaderboard = (GameObject)Instantiate(leaderboardPrefab);
+				leaderboard.transform.SetParent(transform, false);
+				m_RaceLeaderboard = leaderboard.GetComponent<RaceLeaderboardScript>();
+				m_RaceLeaderboard.setRaceManager(raceManager);
+			}
+			m_RaceLeaderboard.setLobbyStateOpen();
+		}
+
+		// The race badges and the race board follow the race: its machines and time while it runs, the
+		// no-connection state while the server can't be reached, the race-over state when it ends.
+		private void updateRace()
+		{
+			e_raceStates state = e_raceStates.CONNECTED_WITH_NO_RACE_STATE;
+			if (raceManager.isRaceEnabled && raceManager.isRaceConnected)
+			{
+				state = e_raceStates.CONNECTED_WITH_ACTIVE_RACE_STATE;
+			}
+			else if (raceManager.isRaceEnabled)
+			{
+				// Until the race's first answer it is neither shown nor taken for lost.
+				state = m_RaceState == e_raceStates.FIRST_CONNECTION_STATE ? m_RaceState : e_raceStates.NO_INTERNET_CONNECTION_STATE;
+			}
+			if (state != m_RaceState)
+			{
+				if (state == e_raceStates.CONNECTED_WITH_ACTIVE_RACE_STATE)
+				{
+					lobbyGUI.setCompetitionMachinesByName(raceManager.raceMachines.ToArray());
+					lobbyGUI.setCompetitionActive(true);
+				}
+				else if (state == e_raceStates.NO_INTERNET_CONNECTION_STATE)
+				{
+					lobbyGUI.setCompetitionNoConnectionState();
+					if (m_RaceLeaderboard != null)
+					{
+						m_RaceLeaderboard.handleMidRaceDisconnect();
+					}
+				}
+				else if (m_RaceState == e_raceStates.FIRST_CONNECTION_STATE)
+				{
+					lobbyGUI.setCompetitionActive(false);
+				}
+				else
+				{
+					lobbyGUI.setCompetitionOverState();
+					lobbyGUI.clearCompetitionIndications();
+					if (m_RaceLeaderboard != null)
+					{
+						m_RaceLeaderboard.onRaceDisabled();
+					}
+				}
+				m_RaceState = state;
+			}
+			if (state == e_raceStates.CONNECTED_WITH_ACTIVE_RACE_STATE)
+			{
+				lobbyGUI.setCompetitionTimeLeft(raceManager.formattedRaceTime);
+				if (m_RaceLeaderboard != null)
+				{
+					m_RaceLeaderboard.updateRaceTimer();
+				}
+			}
+		}
+
+		// The featured machine is shown, and the machines the player claimed open for their time.
+		private void onFeaturedMachinesFetched()
+		{
+			string[] featuredMachines = AppEnvironment.instance.featuredMachineManager.unlockedMachines;
+			if (featuredMachines.Length > 0)
+			{
+				lobbyGUI.setFeaturedMachineByName(featuredMachines[0], updateStageLockStates);
+			}
+			updateStageLockStates();
+		}
+
+		// The first lobby of a day starts or continues the player's run of days; it is what makes the daily bonus due.
+		private bool startsNewDay()
+		{
+			DateTime today = DateTime.Now.Date;
+			DateTime lastPlayed = player.getLastPlayedDate().Date;
+			int daysPlayed = player.getConcurrentDaysPlayed();
+			if (daysPlayed > 0 && lastPlayed == today)
+			{
+				return false;
+			}
+			player.setConcurrentDaysPlayed(daysPlayed > 0 && lastPlayed == today.AddDays(-1) ? daysPlayed + 1 : 1);
+			player.setLastPlayedDate(DateTime.Now);
+			return true;
+		}
+
+		// The daily bonus screen pays the player its day's bonus and shows the balance on the GUI; the GUI
+		// hears of it too.
+		private void showDailyBonus()
+		{
+			GameObject dailyBonusObject = (GameObject)Instantiate(ResourceManager.sharedManager.LoadPrefab("DailyBonusScreen", lobbyStageSettings.lobbyTag));
+			IDailyBonus dailyBonus = (IDailyBonus)dailyBonusObject.GetComponent(typeof(IDailyBonus));
+			dailyBonus.Construct(player, lobbyGUI);
+			dailyBonus.Show(updateStageLockStates);
+			lobbyGUI.OnShowDailyBonus(lobbyStageSettings.lobbyTag, player, onFacebookConnectDone, onDailyBonusWin);
+		}
+
+		// The bonus was paid to the player: the balance and the machines it opens show it.
+		private void onDailyBonusWin(long win)
+		{
+			lobbyGUI.setBalance(player.getBalance());
+			updateStageLockStates();
+		}
+
+		private void onFreeSpinsGiftAdd(int freeSpins, int bet, List<string> stages)
+		{
+			openFreeSpinsMachineSelection(new UserGift { freeSpins = freeSpins, bet = bet, stages = new List<string>(stages) });
+		}
+
+		// The player picks one of the gift's machines; it opens with the gifted spins.
+		private void openFreeSpinsMachineSelection(UserGift gift)
+		{
+			GameObject selectionObject = (GameObject)Instantiate(ResourceManager.sharedManager.LoadPrefab("FreeSpinsMachineSelection", lobbyStageSettings.lobbyTag));
+			selectionObject.transform.SetParent(transform, false);
+			FreeSpinsMachineSelection selection = selectionObject.GetComponent<FreeSpinsMachineSelection>();
+			selection.Setup(gift.stages, null);
+			foreach (VegasSlotsMachineButton machineButton in selection.getMachineButtonsList())
+			{
+				machineButton.onMachinePress = stageName =>
+				{
+					selectionObject.GetComponent<Screen>().Close();
+					AppEnvironment.instance.setPendingStageData(stageName, gift);
+					m_stageOpener.startOpenStageRequest(stageName, player);
+				};
+			}
+		}
+
+		// A claimed Facebook gift sends one back to its sender.
+		private void onSendGift(List<string> recipients, FBGiftsService.GIFT_TYPE giftType)
+		{
+			FBGiftsService.instance.SendGift(recipients, giftType, sentGiftType =>
+			{
+				GameObject sentScreen = (GameObject)Instantiate(ResourceManager.sharedManager.LoadPrefab("FBGiftSentSuccessFullyScreen", lobbyStageSettings.lobbyTag));
+				sentScreen.GetComponent<FBGiftSentSuccessFullyScreen>().Setup(sentGiftType);
+			}, () =>
+			{
+				DialogManager.sharedManager().displayAlert("Gift Service Error", "Could not complete your action, please check your internet connection", "OK", string.Empty);
+			});
 		}
 
 		private void openFanPage()
@@ -333,10 +574,17 @@ namespace MelriRia
 		void OnDestroy()
 		{
 			m_stageOpener.Unsubscribe();
+			InboxService.instance.onFreeSpinsGiftAdd -= onFreeSpinsGiftAdd;
+			InboxService.instance.onSendGift -= onSendGift;
 			if (!AppEnvironment.wasDestroyed)
 			{
 				AppEnvironment.instance.onCollectChange -= onCollectChange;
 				AppEnvironment.instance.onCoinStoreCollectChange -= onCoinStoreCollectChange;
+				if (AppEnvironment.instance.featuredMachineManager != null)
+				{
+					AppEnvironment.instance.featuredMachineManager.onGetFeaturedMachinesSuccess -= onFeaturedMachinesFetched;
+					AppEnvironment.instance.featuredMachineManager.onMachineTimeOut -= updateStageLockStates;
+				}
 			}
 		}
 	}

@@ -181,36 +181,6 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
-		public void FeaturedMachinesCountDownTheirUnlocksAndAMalformedReplyChangesNothing()
-		{
-			StartGame();
-			Settle();
-			var featured = new FeaturedMachineManager();
-			int timeOuts = 0, successes = 0, failures = 0;
-			featured.onMachineTimeOut += () => timeOuts++;
-			featured.onGetFeaturedMachinesSuccess = () => successes++;
-			featured.onFailure = () => failures++;
-
-			server.SetReply("getfeaturedmachine", "{\"machines\":[\"pharaoh\",\"wolf\"],\"claimed_machines\":{\"wolf\":2}}");
-			featured.getFeaturedMachineFromServer(player);
-			Assert.True(RunUntil(() => successes == 1));
-			Assert.Equal(new[] { "pharaoh", "wolf" }, featured.unlockedMachines);
-			Assert.Equal(new[] { "wolf" }, featured.unlockedClaimedMachines);
-			Assert.Equal(2, featured.getTimeLeftForMachineUnlock("wolf"));
-			EngineLoop.RunSeconds(1.5f);
-			Assert.Equal(1, featured.getTimeLeftForMachineUnlock("wolf"));
-			EngineLoop.RunSeconds(2f);
-			Assert.Equal(-1, featured.getTimeLeftForMachineUnlock("wolf"));
-			Assert.Empty(featured.unlockedClaimedMachines);
-			Assert.Equal(1, timeOuts);
-
-			server.SetReply("getfeaturedmachine", "{\"machines\":[\"dragon\"]}");
-			featured.getFeaturedMachineFromServer(player);
-			Assert.True(RunUntil(() => failures == 1));
-			Assert.Equal(new[] { "pharaoh", "wolf" }, featured.unlockedMachines);
-		}
-
-		[Fact]
 		public void TheNoMoreCoinsOfferIsTakenOnlyWhenEveryPackIsValid()
 		{
 			StartGame();
@@ -235,41 +205,6 @@ namespace MelriRia.Tests
 			offer.pollServer(player);
 			Settle();
 			Assert.Same(taken, Assert.Single(offer.getCoinPacks()));
-		}
-
-		[Fact]
-		public void APaidPurchaseIsReportedAndSentForValidationWhichTheServerRefuses()
-		{
-			StartGame();
-			Settle();
-			Player p = player;
-			CoinPackData pack = CoinStoreManager.instance.getCoinPacks()[2];
-			string receipt = null;
-			Action buy = () => BillingManager.sharedManager().Buy(pack.coinPackTag, (IPurchasableItem item, string paid) =>
-			{
-				receipt = paid;
-				CoinStoreManager.ReportPurchase(p, pack, paid, CoinStoreManager.COINSTORE_SOURCE, "COIN_STORE", CoinStoreManager.instance.coinStoreSaleId);
-			});
-			buy();
-			Assert.Null(receipt);
-			AppStore.Store.ApproveNextPurchase();
-			buy();
-			Assert.NotNull(receipt);
-
-			Assert.True(RunUntil(() => server.Events.Any(e => e["event_tag"] == "invalid purchase")));
-			var report = server.Events.Single(e => e["event_tag"] == "PURCHASE");
-			Assert.Equal(pack.coinPackTag, report["packID"]);
-			Assert.Equal(receipt, report["reciept"]);
-			Assert.Equal(CoinStoreManager.COINSTORE_SOURCE, report["source"]);
-			Assert.Equal("N/A", report["saleId"]);
-			Assert.Equal(pack.totalCoins.ToString(), report["coins"]);
-			Assert.Equal(p.getDeviceId(), report["device_id"]);
-			Assert.Equal("1", report["event_counter"]);
-			var validation = Assert.Single(server.Purchases);
-			Assert.Equal(pack.coinPackTag, validation["packID"]);
-			Assert.Equal(receipt, validation["reciept"]);
-			Assert.Equal(pack.dollars.ToString(), validation["dollars"]);
-			Assert.DoesNotContain(server.Events, e => e["event_tag"] == "valid purchase");
 		}
 	}
 }

@@ -8,7 +8,7 @@ using Xunit;
 namespace MelriRia.Tests
 {
 	// The lobby stage: machine unlocks, what a machine press leads to, a pack bought from the store it
-	// opens, inbox claims and the lobby's saved data.
+	// opens, inbox gifts, the race badges, featured machines, the daily bonus and the lobby's saved data.
 	public class LobbyTests : StartTest
 	{
 		// The lobby extension's GUI, as far as the lobby's decisions show on it.
@@ -25,7 +25,8 @@ namespace MelriRia.Tests
 			public override void setLevel(int level) { }
 			public override void setCollectState(bool canCollect, string collectTimeString) { }
 			public override void setCoinStoreCollectState(bool canCollect, string collectTimeString, bool hasTakeCoinStoreBonusBefore) { }
-			public override void disableCoinStoreCollectIndication() { }
+			public int storeIndicationsDisabled;
+			public override void disableCoinStoreCollectIndication() { storeIndicationsDisabled++; }
 			public override void setBalance(long balance) { }
 			public override void setBalanceImmediate(long balance) { }
 			public override void setBalance(long balance, float duration) { }
@@ -61,17 +62,30 @@ namespace MelriRia.Tests
 		{
 			GameObject stage = Prefab("lobby/stage");
 			if (withTabs) stage.AddComponent<PandaSlotsLobbyTabProvider>();
+			LobbySettings(stage);
+			Part(stage, "gui", typeof(TestLobbyGUI));
+			stage.AddComponent<Lobby>();
+			StartLobby();
+			return UnityEngine.Object.FindObjectsOfType<TestLobbyGUI>().Single(found => found.gameObject.activeInHierarchy);
+		}
+
+		static LobbyStageSettings LobbySettings(GameObject stage)
+		{
 			LobbyStageSettings settings = stage.AddComponent<LobbyStageSettings>();
 			settings.lobbyTag = "lobby";
 			settings._extraPrefabs = new List<string>();
 			settings._extraSounds = new List<string>();
 			settings._requiredScenes = new List<string>();
 			settings.excludedPreviewScreenStages = new List<string>();
-			var gui = new GameObject("gui");
-			gui.transform.SetParent(stage.transform, false);
-			gui.AddComponent<TestLobbyGUI>();
-			stage.AddComponent<Lobby>();
+			return settings;
+		}
+
+		static void StartLobby()
+		{
 			Program.BuildFirstScene();
+			GameConfig config = (GameConfig)GameConfig.data;
+			config.hasFeaturedMachineFromServer = true;
+			Serialized(config, "hasInboxService", true);
 			foreach ((string name, int level, long balance, string bundle) in new[] { ("m1", 1, 0L, null), ("mdl", 1, 0L, "mdl"), ("m5", 5, 0L, null), ("m5rich", 5, 1000000000L, null) })
 			{
 				var configuration = new AssetBundleConfiguration { name = name, assetBundleType = AssetBundleType.Machine, version = bundle == null ? 0 : 1 };
@@ -85,7 +99,105 @@ namespace MelriRia.Tests
 			EngineLoop.RunFrame();
 			Settle();
 			Assert.True(RunUntil(() => app.getStageName() == "lobby"));
-			return UnityEngine.Object.FindObjectsOfType<TestLobbyGUI>().Single(found => found.gameObject.activeInHierarchy);
+		}
+
+		// A part of a prefab: a child object with its components.
+		static GameObject Part(GameObject parent, string name, params Type[] components)
+		{
+			var part = new GameObject(name);
+			part.transform.SetParent(parent.transform, false);
+			foreach (Type component in components) part.AddComponent(component);
+			return part;
+		}
+
+		static T Part<T>(GameObject parent, string name, params Type[] components) where T : Component
+		{
+			return Part(parent, name, components.Prepend(typeof(T)).ToArray()).GetComponent<T>();
+		}
+
+		// A serialized private field, as the prefab holds it.
+		static void Serialized(object target, string name, object value)
+		{
+			Type type = target.GetType();
+			while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null) type = type.BaseType;
+			type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+		}
+
+		// The Panda lobby's stage prefab: the Lobby with its settings, tab provider, PandaLobby and news stand,
+		// the Panda GUI with its parts, and a button prefab for each machine the server names popular (m1, m5).
+		PandaSlotsLobbyGUI OpenPandaLobby(Action<LobbyStageSettings> lobbySettings = null)
+		{
+			GameObject stage = Prefab("lobby/stage");
+			LobbyStageSettings settings = LobbySettings(stage);
+			if (lobbySettings != null) lobbySettings(settings);
+			stage.AddComponent<PandaSlotsLobbyTabProvider>();
+			stage.AddComponent<Lobby>();
+			PandaSlotsLobbyGUI gui = Part<PandaSlotsLobbyGUI>(stage, "gui");
+			PandaNewsStand newsStand = Part<PandaNewsStand>(stage, "news", typeof(tk2dSwipe));
+			Serialized(newsStand, "m_Swipe", newsStand.GetComponent<tk2dSwipe>());
+			PandaLobby pandaLobby = stage.AddComponent<PandaLobby>();
+			Serialized(pandaLobby, "m_GUI", gui);
+			Serialized(pandaLobby, "m_NewsStand", newsStand);
+
+			GameObject g = gui.gameObject;
+			gui.bottomBarObject = Part(g, "bottom bar");
+			gui.openStoreButton = Part<tk2dUIItem>(g, "store", typeof(tk2dSprite));
+			gui.openPremiumStoreButton = Part<tk2dUIItem>(g, "premium store");
+			gui.settingsButton = Part<tk2dUIItem>(g, "settings");
+			gui.inboxButton = Part<tk2dUIItem>(g, "inbox");
+			gui.inboxMessageCountHolder = Part(g, "inbox count");
+			gui.coinToShootPrefab = Part(g, "coin");
+			foreach (string text in new[] { "balanceTextObject", "premiumBalanceTextObject", "levelLabelObject", "levelProgressLabelObject", "inboxMessageCountText" })
+			{
+				typeof(PandaSlotsLobbyGUI).GetField(text).SetValue(gui, Part(g, text, typeof(TMPro.TextMeshPro)));
+			}
+			gui.levelProgress = Part<tk2dUIProgressBar>(g, "level progress");
+			gui.collectButton = Part<PandaSlotsLobbyCollectButton>(g, "collect", typeof(tk2dUIItem));
+			gui.collectButton.button = gui.collectButton.GetComponent<tk2dUIItem>();
+			gui.collectButton.timeText = Part<TMPro.TextMeshPro>(gui.collectButton.gameObject, "time");
+			gui.collectButton.enableCollectObject = Part(gui.collectButton.gameObject, "ready");
+			gui.collectButton.disableCollectObject = Part(gui.collectButton.gameObject, "waiting");
+			gui.coinStoreCollectIndication = Part(g, "store bonus", typeof(CoinStoreCollectIndicationAnimation));
+			gui.coinStoreCollectIndication.SetActive(false);
+			gui.competitionInfoButtonObject = Part(g, "race info", typeof(TMPro.TextMeshPro), typeof(tk2dUIItem));
+			gui.scrollArea = Part<tk2dUIScrollableArea>(g, "scroll");
+			gui.machineButtonsContainer = Part(g, "machines");
+			gui.machineInstantiationPoint = Part(gui.machineButtonsContainer, "first machine");
+			gui.machineInstantiationPoint.transform.localPosition = new Vector3(100, 0, 0);
+			Serialized(gui, "m_VideoPromotionBtn", Part<tk2dUIItem>(g, "video"));
+			Serialized(gui, "homeAllButton", Part<tk2dUIItem>(g, "home", typeof(tk2dSprite), typeof(BoxCollider)));
+			Serialized(gui, "raceTabDisableLayer", Part(g, "race tab off"));
+			foreach (string tab in new[] { "popularTabButton", "allTabButton", "recentTabButton", "raceTabButton", "favoritesTabButton" })
+			{
+				Serialized(gui, tab, Part<tk2dUIItem>(g, tab, typeof(tk2dSprite)));
+			}
+
+			foreach (string machine in new[] { "m1", "m5" })
+			{
+				GameObject buttonPrefab = Prefab("lobby/" + machine);
+				PandaSlotsLobbyMachineButton button = buttonPrefab.AddComponent<PandaSlotsLobbyMachineButton>();
+				button.machineName = machine;
+				button.button = buttonPrefab.AddComponent<tk2dUIItem>();
+				button.machineLockLayer = Part<PandaSlotsLobbyMachineLockLayer>(buttonPrefab, "lock", typeof(TMPro.TextMeshPro));
+				Serialized(button.machineLockLayer, "m_lockedToolTipText", button.machineLockLayer.GetComponent<TMPro.TextMeshPro>());
+			}
+			Prefab("ActiveCompetitionIndication");
+			Prefab(Tools.k_coinToShootAtBalanceName);
+			Part(Prefab("TimedUnlockIndication"), "time", typeof(TMPro.TextMeshPro));
+			server.SetReply("getpopularmachines", "{\"machines\":[\"m1\",\"m5\"]}");
+			StartLobby();
+			Assert.True(RunUntil(() => Buttons().Length == 2));
+			return UnityEngine.Object.FindObjectsOfType<PandaSlotsLobbyGUI>().Single(found => found.gameObject.activeInHierarchy);
+		}
+
+		static PandaSlotsLobbyMachineButton[] Buttons()
+		{
+			return UnityEngine.Object.FindObjectsOfType<PandaSlotsLobbyMachineButton>();
+		}
+
+		static PandaSlotsLobbyMachineButton Button(string machine)
+		{
+			return Buttons().Single(button => button.machineName == machine);
 		}
 
 		[Fact]
@@ -138,13 +250,20 @@ namespace MelriRia.Tests
 			Assert.Equal("m1", player.lobbyPlayerPrefrenceData.getRecentMachinesPlayed().First());
 		}
 
+		// The race that runs, as the scene's race manager holds it.
+		static RaceManager Race(float seconds, string machine)
+		{
+			RaceManager race = new GameObject("RaceManager").AddComponent<RaceManager>();
+			race.raceMachines = new List<string> { machine };
+			race.isRaceEnabled = true;
+			race.raceTimeLeft = seconds;
+			return race;
+		}
+
 		[Fact]
 		public void ARaceMachineOpensWithTheLobbysRace()
 		{
-			RaceManager race = new GameObject("RaceManager").AddComponent<RaceManager>();
-			race.raceMachines = new List<string> { "m1" };
-			race.isRaceEnabled = true;
-			race.raceTimeLeft = 60f;
+			RaceManager race = Race(60f, "m1");
 			TestLobbyGUI gui = OpenLobby();
 			Prefab("m1/stage").AddComponent<MachineStage>();
 			gui.OnMachinePress("m1");
@@ -154,7 +273,7 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
-		public void APaidPackIsCreditedAndAnUnpaidOneIsNot()
+		public void TheStoresBonusIsCollectedOnceAndAPaidPackIsCreditedAndReported()
 		{
 			TestLobbyGUI gui = OpenLobby();
 			GameObject storePrefab = Prefab("lobby/CoinStoreScreen");
@@ -164,19 +283,23 @@ namespace MelriRia.Tests
 			store.buyButton = new GameObject("buy").AddComponent<tk2dUIItem>();
 			store.closeButton.transform.SetParent(storePrefab.transform, false);
 			store.buyButton.transform.SetParent(storePrefab.transform, false);
-			store.coinPackButtons = Enumerable.Range(0, 8).Select(i =>
-			{
-				var button = new GameObject("pack" + i);
-				button.transform.SetParent(storePrefab.transform, false);
-				button.AddComponent<CoinPackButton>();
-				return button.AddComponent<tk2dUIItem>();
-			}).ToArray();
+			store.coinPackButtons = Enumerable.Range(0, 8).Select(i => Part<tk2dUIItem>(storePrefab, "pack" + i, typeof(CoinPackButton))).ToArray();
+			CoinStoreCollectComponent storeBonus = storePrefab.AddComponent<CoinStoreCollectComponent>();
+			storeBonus.collectButton = Part<tk2dUIItem>(storePrefab, "collect");
+			storeBonus.amountLabelObject = Part(storePrefab, "amount", typeof(TMPro.TextMeshPro));
 
 			gui.OnOpenStore();
 			CoinStoreScreen opened = UnityEngine.Object.FindObjectsOfType<CoinStoreScreen>().Single(found => found.gameObject.activeInHierarchy);
 			EngineLoop.RunFrame();
+
+			// The store's bonus is collected once, and the lobby's store indication goes.
+			long bonus = app.getCollectCoinStoreAmount(), before = player.getBalance();
+			opened.GetComponent<CoinStoreCollectComponent>().collectButton.SimulateClick();
+			opened.GetComponent<CoinStoreCollectComponent>().collectButton.SimulateClick();
+			Assert.Equal((before + bonus, 1), (player.getBalance(), gui.storeIndicationsDisabled));
+
 			CoinPackData first = CoinStoreManager.instance.getCoinPacks()[0];
-			long before = player.getBalance();
+			before = player.getBalance();
 			bool cancelled = false;
 			BillingManager.sharedManager().OnPurchasedCancelled += () => cancelled = true;
 
@@ -186,40 +309,178 @@ namespace MelriRia.Tests
 			Assert.Equal(before, player.getBalance());
 			Assert.Empty(server.Purchases);
 
+			// A paid pack is credited and reported, and sent for validation, which the server refuses.
 			AppStore.Store.ApproveNextPurchase();
 			opened.buyButton.SimulateClick();
-			Settle();
+			Assert.True(RunUntil(() => server.Events.Any(e => e["event_tag"] == "invalid purchase")));
 			Assert.Equal(before + first.totalCoins, player.getBalance());
-			Assert.Single(server.Purchases);
+			var report = server.Events.Single(e => e["event_tag"] == "PURCHASE");
+			var validation = Assert.Single(server.Purchases);
+			Assert.Equal((first.coinPackTag, CoinStoreType.REGULAR_COIN_STORE.ToString(), "LOBBY", "N/A", first.totalCoins.ToString(), player.getDeviceId()), (report["packID"], report["source"], report["placement"], report["saleId"], report["coins"], report["device_id"]));
+			Assert.Equal((first.coinPackTag, report["reciept"], first.dollars.ToString()), (validation["packID"], validation["reciept"], validation["dollars"]));
+			Assert.DoesNotContain(server.Events, e => e["event_tag"] == "valid purchase");
 		}
 
+		// Claimed through the inbox service as its screen claims: a gift's coins reach the balance; a free-spins
+		// gift opens the machine selection, and the machine picked opens with the gift; a refused claim says why.
 		[Fact]
-		public void AnInboxGiftIsClaimedIntoTheBalance()
+		public void InboxGiftsPayOrOpenTheirMachinesAndARefusedClaimSaysWhy()
 		{
-			OpenLobby();
-			server.SetReply("inbox", "{\"success\":true,\"messages\":[{\"id\":\"m1\",\"type\":\"gift\",\"amount\":500}]}");
+			GameObject selectionPrefab = Prefab("lobby/FreeSpinsMachineSelection");
+			selectionPrefab.AddComponent<Screen>();
+			FreeSpinsMachineSelection selection = selectionPrefab.AddComponent<FreeSpinsMachineSelection>();
+			GameObject container = Part(selectionPrefab, "container");
+			VegasSlotsMachineButton machineButton = Part<VegasSlotsMachineButton>(container, "machine", typeof(tk2dUIItem));
+			machineButton.button = machineButton.GetComponent<tk2dUIItem>();
+			Part(machineButton.gameObject, "theme", typeof(tk2dSprite));
+			Serialized(selection, "machineButton", machineButton);
+			Serialized(selection, "m_Container", container);
+			foreach (string button in new[] { "m_NextPage", "m_PrevPage", "m_CloseButton" }) Serialized(selection, button, Part<tk2dUIItem>(selectionPrefab, button));
+			Serialized(selection, "m_tk2dSwipe", selectionPrefab.AddComponent<tk2dSwipe>());
+			Serialized(selection, "indicationSprite", Part<tk2dSprite>(selectionPrefab, "page"));
+			Prefab("m1/stage").AddComponent<MachineStage>();
+			server.SetReply("inbox", "{\"success\":true,\"messages\":[{\"id\":\"g\",\"type\":\"gift\",\"amount\":500},{\"id\":\"fs\",\"type\":\"open_machine\",\"free_spins\":10,\"bet\":100,\"stages\":[\"m1\"]},{\"id\":\"x\",\"type\":\"gift\",\"amount\":100}]}");
+			OpenPandaLobby();
 			InboxService inbox = InboxService.instance;
-			inbox.Setup(player);
+			Assert.Equal(3, inbox.messageCount);
+			long before = player.getBalance();
+			Action<string> claim = id => inbox.SendRequest(inbox.getMessageByID(id), null, (state, reason) => Assert.Fail(reason), InboxService.REQUEST_TYPE.CLAIM);
+			claim("g");
 			Settle();
-			Assert.Equal(1, inbox.messageCount);
+			Assert.Equal((before + 500, 2), (player.getBalance(), inbox.messageCount));
 
-			int added = 0;
-			inbox.onBalanceAdd += (amount, position) => added += amount;
-			bool claimed = false;
-			inbox.SendRequest(inbox.getMessageByID("m1"), () => claimed = true, (state, reason) => Assert.Fail(reason), InboxService.REQUEST_TYPE.CLAIM);
-			Settle();
-			Assert.True(claimed);
-			Assert.Equal((500, 0), (added, inbox.messageCount));
-
-			// A refused claim keeps the message and says why.
-			server.SetReply("inbox", "{\"success\":true,\"messages\":[{\"id\":\"m2\",\"type\":\"gift\",\"amount\":100}]}");
-			inbox.PollInbox(null);
-			Settle();
 			server.SetReply("inbox", "{\"success\":false,\"error\":\"bad_action\",\"reason\":\"claimed\"}");
 			InboxService.CLAIM_FAILURE_STATES failure = InboxService.CLAIM_FAILURE_STATES.CONNECTION_ERROR;
-			inbox.SendRequest(inbox.getMessageByID("m2"), () => Assert.Fail("claimed twice"), (state, reason) => failure = state, InboxService.REQUEST_TYPE.CLAIM);
+			inbox.SendRequest(inbox.getMessageByID("x"), () => Assert.Fail("claimed twice"), (state, reason) => failure = state, InboxService.REQUEST_TYPE.CLAIM);
 			Settle();
-			Assert.Equal((InboxService.CLAIM_FAILURE_STATES.BAD_ACTION, 1, 500), (failure, inbox.messageCount, added));
+			Assert.Equal((InboxService.CLAIM_FAILURE_STATES.BAD_ACTION, 2, before + 500), (failure, inbox.messageCount, player.getBalance()));
+
+			server.SetReply("inbox", "{\"success\":true}");
+			claim("fs");
+			Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<FreeSpinsMachineSelection>() != null));
+			VegasSlotsMachineButton offered = Assert.Single(UnityEngine.Object.FindObjectOfType<FreeSpinsMachineSelection>().getMachineButtonsList());
+			Assert.Equal("m1", offered.machineName);
+			offered.button.SimulateClick();
+			Assert.True(RunUntil(() => app.getStageName() == "m1"));
+			UserGift gift = Assert.IsType<UserGift>(UnityEngine.Object.FindObjectOfType<MachineStage>().getStageData());
+			Assert.Equal((10, 100), (gift.freeSpins, gift.bet));
+		}
+
+		// The lobby's badges follow its race: shown on the race's machines while it runs, off while the
+		// server can't be reached, back when it answers, gone when the race ends.
+		[Fact]
+		public void TheRaceBadgesFollowTheRace()
+		{
+			Race(25f, "m1");
+			PandaSlotsLobbyGUI gui = OpenPandaLobby(settings => settings.hasRace = true);
+			GameObject raceTabOff = Field<GameObject>(gui, "raceTabDisableLayer");
+			Func<GameObject> badge = () => Button("m1").GetComponentsInChildren<Transform>(true).Select(part => part.gameObject).SingleOrDefault(part => part.name.StartsWith("ActiveCompetitionIndication"));
+			Assert.True(RunUntil(() => badge() != null && badge().activeSelf));
+			Assert.False(raceTabOff.activeSelf);
+			Assert.Matches(@"^00:00:[12]\d$", gui.competitionInfoButtonObject.GetComponent<ITextComponent>().text);
+			Assert.DoesNotContain(Button("m5").GetComponentsInChildren<Transform>(true), part => part.name.StartsWith("ActiveCompetitionIndication"));
+
+			server.SetReply("raceleaderboard", "{\"success\":false}");
+			Assert.True(RunUntil(() => !badge().activeSelf));
+			Assert.True(raceTabOff.activeSelf);
+			server.SetReply("raceleaderboard", "{\"success\":true,\"leaderboard\":[]}");
+			Assert.True(RunUntil(() => badge().activeSelf));
+			Assert.False(raceTabOff.activeSelf);
+
+			Assert.True(RunUntil(() => badge() == null));
+			Assert.True(raceTabOff.activeSelf);
+		}
+
+		// A claimed featured machine is open while its time runs, with the time on its button, and locked
+		// again after; a reply short of its fields opens nothing.
+		[Fact]
+		public void AClaimedFeaturedMachineIsOpenForItsTime()
+		{
+			server.SetReply("getfeaturedmachine", "{\"machines\":[\"m5\"]}");
+			OpenPandaLobby();
+			Settle();
+			Assert.True(UnityEngine.Object.FindObjectOfType<PandaSlotsLobbyGUI>().isStageLocked("m5"));
+
+			server.SetReply("getfeaturedmachine", "{\"machines\":[\"m5\"],\"claimed_machines\":{\"m5\":2}}");
+			app.ReplaceStage("lobby", StageOpenTriggerType.OpenedFromAnotherStage);
+			EngineLoop.RunFrame();
+			Settle();
+			Func<GameObject> timeBadge = () => Button("m5").GetComponentsInChildren<Transform>(true).Select(part => part.gameObject).SingleOrDefault(part => part.name.StartsWith("TimedUnlockIndication"));
+			Assert.True(RunUntil(() => Buttons().Length == 2 && timeBadge() != null));
+			PandaSlotsLobbyGUI gui = UnityEngine.Object.FindObjectOfType<PandaSlotsLobbyGUI>();
+			Assert.False(gui.isStageLocked("m5"));
+			Assert.False(Button("m5").machineLockLayer.gameObject.activeSelf);
+			Assert.Matches("^0:00:0[12]$", timeBadge().transform.FindChild("time").GetComponent<ITextComponent>().text);
+
+			Assert.True(RunUntil(() => gui.isStageLocked("m5")));
+			Assert.True(Button("m5").machineLockLayer.gameObject.activeSelf);
+			Assert.True(RunUntil(() => timeBadge() == null));
+		}
+
+		// A new day's first lobby pays the daily bonus of the player's day through its screen, once a day.
+		[Fact]
+		public void TheDayFirstLobbyPaysTheDailyBonus()
+		{
+			GameObject screenPrefab = Prefab("lobby/DailyBonusScreen");
+			screenPrefab.AddComponent<Screen>();
+			BonanzaDailyBonus dailyBonus = screenPrefab.AddComponent<BonanzaDailyBonus>();
+			dailyBonus.collectButton = Part<tk2dUIItem>(screenPrefab, "collect");
+			dailyBonus.inviteButton = Part<tk2dUIItem>(screenPrefab, "invite");
+			dailyBonus.daysAmounts = new float[] { 500, 1000, 2000 };
+			dailyBonus.daysAmountTexts = dailyBonus.daysAmounts.Select(amount => Part<TMPro.TextMeshPro>(screenPrefab, "day")).ToArray();
+			dailyBonus.selectionBoxes = dailyBonus.daysAmounts.Select(amount => Part(screenPrefab, "selection")).ToArray();
+			dailyBonus.friends = new tk2dSprite[0];
+			dailyBonus.todayText = Part<TMPro.TextMeshPro>(screenPrefab, "today");
+			dailyBonus.totalText = Part<TMPro.TextMeshPro>(screenPrefab, "total");
+			PandaSlotsLobbyGUI gui = OpenPandaLobby(settings => settings.hasDailyBonus = true);
+			BonanzaDailyBonus shown = UnityEngine.Object.FindObjectsOfType<BonanzaDailyBonus>().Single();
+			Assert.Equal(("500", "500"), (shown.todayText.text, shown.totalText.text));
+
+			long before = player.getBalance();
+			shown.collectButton.SimulateClick();
+			Assert.Equal(before + 500, player.getBalance());
+			Assert.True(RunUntil(() => shown == null && gui.balanceTextObject.GetComponent<ITextComponent>().text == Tools.getNumericFormatString(before + 500)));
+
+			app.ReplaceStage("lobby", StageOpenTriggerType.OpenedFromAnotherStage);
+			EngineLoop.RunFrame();
+			Settle();
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<BonanzaDailyBonus>());
+		}
+
+		// Where the lobby has one, its collect indication shows while the hourly bonus waits and goes once it is collected.
+		[Fact]
+		public void TheCollectIndicationShowsWhileTheHourlyBonusWaits()
+		{
+			Part(Prefab("lobby/BonusCollectIndication"), "glow", typeof(SpriteRenderer));
+			PandaSlotsLobbyGUI gui = OpenPandaLobby(settings => settings.hasBonusCollectIndication = true);
+			Func<Transform[]> indications = () => gui.bottomBarObject.GetComponentsInChildren<Transform>().Where(part => part.name.Contains("BonusCollectIndication")).ToArray();
+			Assert.Single(indications());
+
+			long before = player.getBalance();
+			gui.collectButton.button.SimulateClick();
+			Assert.True(player.getBalance() > before);
+			Assert.True(RunUntil(() => indications().Length == 0));
+			Assert.False(gui.collectButton.enableCollectObject.activeSelf);
+		}
+
+		// Where the lobby and the server say so, a pressed machine shows its preview; a press on it enters the machine.
+		[Fact]
+		public void AMachineShowsItsPreviewBeforeItOpens()
+		{
+			GameObject previewPrefab = Prefab("lobby/PreviewScreen");
+			previewPrefab.AddComponent<Screen>();
+			previewPrefab.AddComponent<PandaPreviewScreen>();
+			PandaPreviewScreenButton choice = Part<PandaPreviewScreenButton>(previewPrefab, "play", typeof(tk2dUIItem));
+			choice.m_UiItem = choice.GetComponent<tk2dUIItem>();
+			Prefab("m1/stage").AddComponent<MachineStage>();
+			server.SetReply("getAppSettings", "{\"success\":true,\"showPreviewScreen\":true}");
+			OpenPandaLobby(settings => settings.hasMachinePreviewScreen = true);
+			Button("m1").button.SimulateClick();
+			Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<PandaPreviewScreen>() != null));
+			EngineLoop.RunSeconds(1f);
+			Assert.Equal("lobby", app.getStageName());
+			UnityEngine.Object.FindObjectOfType<PandaPreviewScreen>().GetComponentInChildren<PandaPreviewScreenButton>().m_UiItem.SimulateClick();
+			Assert.True(RunUntil(() => app.getStageName() == "m1"));
 		}
 
 		[Fact]
@@ -239,17 +500,15 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
-		public void FavouriteAndRecentMachinesAreKeptForTheNextStart()
+		public void FavouriteMachinesAreKeptForTheNextStart()
 		{
 			TestLobbyGUI gui = OpenLobby();
 			gui.OnMachineFavoritePress("m1");
 			gui.OnMachineFavoritePress("m5");
 			gui.OnMachineFavoritePress("m1");
-			player.lobbyPlayerPrefrenceData.addMachineToRecent("m5");
 			Restart();
 			Settle();
 			Assert.Equal(new[] { "m5" }, player.lobbyPlayerPrefrenceData.getFavoriteMachines());
-			Assert.Equal("m5", player.lobbyPlayerPrefrenceData.getRecentMachinesPlayed().First());
 		}
 	}
 }

@@ -146,15 +146,7 @@ namespace MelriRia.Tests
 		// for the games' background music.
 		static void Scene()
 		{
-			var configObject = new GameObject("GameConfig");
-			configObject.SetActive(false);
-			GameConfig config = configObject.AddComponent<GameConfig>();
-			config.android_admob_configuration = new List<AdMobPlacementConfiguration>();
-			config.androidAdcolonyConfiguration = new List<AdColonyPlacementConfiguration>();
-			config.FBAudience_configuartion = new List<FBAudiencePlacementConfiguration>();
-			config.AssetBundles = new List<AssetBundleConfiguration>();
-			config.stageRequirements = new List<StageRequirements>();
-			configObject.SetActive(true);
+			SceneConfig();
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();
 			SoundManager sound = new GameObject("SoundManager").AddComponent<SoundManager>();
 			sound.secondarySource = sound.gameObject.AddComponent<AudioSource>();

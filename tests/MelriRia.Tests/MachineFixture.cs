@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
@@ -27,11 +28,26 @@ namespace MelriRia.Tests
 			return settings;
 		}
 
+		// The scene's GameConfig, woken with the lists Unity's serializer gives it (empty: no ads, no asset bundles).
+		public static GameConfig SceneConfig(int startingBalance = 0)
+		{
+			var configObject = new GameObject("GameConfig");
+			configObject.SetActive(false);
+			GameConfig config = configObject.AddComponent<GameConfig>();
+			config.startingBalance = startingBalance;
+			config.android_admob_configuration = new List<AdMobPlacementConfiguration>();
+			config.androidAdcolonyConfiguration = new List<AdColonyPlacementConfiguration>();
+			config.FBAudience_configuartion = new List<FBAudiencePlacementConfiguration>();
+			config.AssetBundles = new List<AssetBundleConfiguration>();
+			config.stageRequirements = new List<StageRequirements>();
+			configObject.SetActive(true);
+			return config;
+		}
+
 		// The scene's GameConfig and the app settings a Player and the level bar read.
 		public static Player Player(int startingBalance)
 		{
-			GameConfig config = new GameObject("GameConfig").AddComponent<GameConfig>();
-			config.startingBalance = startingBalance;
+			SceneConfig(startingBalance);
 			AppSettingsManager.Init();
 			return new Player();
 		}

@@ -28,18 +28,7 @@ namespace MelriRia.Tests
 		// The scene's GameConfig, woken with the lists Unity's serializer gives it, and the player.
 		public SideExperienceTests()
 		{
-			GameObject scene = new GameObject("GameConfig");
-			scene.SetActive(false);
-			GameConfig config = scene.AddComponent<GameConfig>();
-			config.android_admob_configuration = new List<AdMobPlacementConfiguration>();
-			config.androidAdcolonyConfiguration = new List<AdColonyPlacementConfiguration>();
-			config.FBAudience_configuartion = new List<FBAudiencePlacementConfiguration>();
-			config.AssetBundles = new List<AssetBundleConfiguration>();
-			config.stageRequirements = new List<StageRequirements>();
-			scene.SetActive(true);
-			AppSettingsManager.Init();
-			player = new Player();
-			player.addBalance(1000000 - player.getBalance());
+			player = Player(1000000);
 		}
 
 		public override void Dispose()

@@ -61,44 +61,42 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
-		public void AMilestoneIsPaidOnceSavedAndReadBackByTheTrail()
+		public void EachMilestoneIsPaidAsItIsCrossedSavedAndReadBackByTheTrail()
 		{
 			StartGame();
 			Settle();
-			long before = player.getBalance();
 			ChallengeConstructorData data = Data(eChallengeType.WINNING_SPINS_CHALLENGE);
-			var manager = new ChallengeManager(data, "arabianpandaslots", player);
 			MachineSettings line = Settings("arabianpandaslots");
+			// Machine.Start hands the service the stage data before it builds it, and its player after.
+			line.data.instanceStageData.stageData = data;
+			var service = new DebugSpinService(line, new MachineData(line.MACHINE_TAG));
+			service.setPlayer(player);
 
-			ResultSet won = Grid(line, Plain, Plain, Plain);
-			manager.ModifyResultSetAfterCalculation(won, 10, false, 10, 10, 10);
-			Assert.Equal(ChallengeManager.CalculateReward(0, 0, player, 1f), player.getBalance() - before);
-			Assert.Equal(1500, player.getBalance() - before);
-			Assert.True(manager.IsChallengeComplete);
-			Assert.Single(won.GetSideExperiencesResultData().OfType<ChallengeResultData>());
+			// A spin on a grid forced as the debug menu forces it: what it paid beyond its own win, and its challenge data.
+			(long reward, int results) Spin(string row)
+			{
+				service.updateResultSet(Enumerable.Range(0, 5).Select(reel => Enumerable.Range(0, 3).Select(r => new DebugMenu.ResultSetButton { itemIdentifier = row.Split(' ')[reel] }).ToArray()).ToArray());
+				service.setResultSet(true);
+				long before = player.getBalance();
+				ISpinResult result = service.spin(10, 20, new SpinOptions());
+				return (player.getBalance() - before + 200 - result.winAmount, result.resultSet.GetSideExperiencesResultData().OfType<ChallengeResultData>().Count());
+			}
 
-			manager.Reset();
-			ResultSet lost = Grid(line, Plain, Plain, Plain);
-			manager.ModifyResultSetAfterCalculation(lost, 10, false, 0, 10, 10);
-			manager.ModifyResultSetAfterCalculation(won, 10, false, 0, 10, 10);
-			Assert.Equal(1500, player.getBalance() - before);
-			Assert.False(manager.IsChallengeComplete);
-			Assert.Empty(lost.GetSideExperiencesResultData().OfType<ChallengeResultData>());
-
+			const string Won = "NORMAL_1 NORMAL_1 NORMAL_1 NORMAL_1 NORMAL_1";
+			Assert.Equal((0L, 0), Spin(Plain));
+			Assert.Equal((ChallengeManager.CalculateReward(0, 0, player, 1f), 1), Spin(Won));
 			Settle();
 			var report = Assert.Single(server.Received("trailplayerinformation"));
 			Assert.Equal(("c", "L", "1"), (report["challenge_id"], report["trail_id"], report["score"]));
 
 			// What the trail screens read: the saved state and the trail's challenge data.
-			PlayerPrefs.FilePath = PlayerPrefs.FilePath;
 			ChallengeSavedStateController.ChallengeState state = new ChallengeSavedStateController(null).GetChallengeState("c");
 			Assert.Equal((1, false), (state.accumulated, state.complete));
 			Assert.Equal(1, new PandaTrailChallengesData(data).dataPack.accumulated);
 
 			// The two remaining milestones: each paid as it is crossed, the last completing the challenge.
-			manager.ModifyResultSetAfterCalculation(Grid(line, Plain, Plain, Plain), 10, false, 10, 10, 10);
-			manager.ModifyResultSetAfterCalculation(Grid(line, Plain, Plain, Plain), 10, false, 10, 10, 10);
-			Assert.Equal(1500 + ChallengeManager.CalculateReward(1, 1, player, 1f) + ChallengeManager.CalculateReward(2, 2, player, 1f), player.getBalance() - before);
+			Assert.Equal(ChallengeManager.CalculateReward(1, 1, player, 1f), Spin(Won).reward);
+			Assert.Equal(ChallengeManager.CalculateReward(2, 2, player, 1f), Spin(Won).reward);
 			state = new ChallengeSavedStateController(null).GetChallengeState("c");
 			Assert.Equal((3, true), (state.accumulated, state.complete));
 			Assert.Equal(3, new PandaTrailChallengesData(data).dataPack.accumulated);

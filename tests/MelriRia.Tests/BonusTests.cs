@@ -273,11 +273,6 @@ namespace MelriRia.Tests
 			return button;
 		}
 
-		static void Set(object target, string name, object value)
-		{
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-		}
-
 		// The prefabs as they hold each game: its component, its parts and their serialized values.
 		static void TwoButtons(string path)
 		{
@@ -385,7 +380,7 @@ namespace MelriRia.Tests
 			SkeletonSmashBonus game = prefab.AddComponent<SkeletonSmashBonus>();
 			MeshRenderer screen = Part<MeshRenderer>(prefab, "screen");
 			screen.sharedMaterial = new Material();
-			Set(game, "m_ScreenRenderer", screen);
+			Serialized(game, "m_ScreenRenderer", screen);
 			game.holes = Children(prefab, "hole", 3).Select((hole, i) =>
 			{
 				HoleController controller = hole.AddComponent<HoleController>();
@@ -422,18 +417,18 @@ namespace MelriRia.Tests
 			FortuneFrenzyBonusController game = prefab.AddComponent<FortuneFrenzyBonusController>();
 			game.m_SpinButton = Part<tk2dUIItem>(prefab, "spin");
 			FortuneFrenzyWheelDisplayer wheel = Part<FortuneFrenzyWheelDisplayer>(prefab, "wheel");
-			Set(game, "m_WheelDisplayer", wheel);
+			Serialized(game, "m_WheelDisplayer", wheel);
 			GameObject rewards = Child(wheel.gameObject, "rewards");
 			FortuneFrenzyWheelSlice slice = Part<FortuneFrenzyWheelSlice>(rewards, "slice");
 			slice.m_Text = Part<TextMeshPro>(slice.gameObject, "reward");
-			Set(wheel, "m_Slice", slice.gameObject);
-			Set(wheel, "RewardsWheel", rewards);
+			Serialized(wheel, "m_Slice", slice.gameObject);
+			Serialized(wheel, "RewardsWheel", rewards);
 			GameObject multipliers = Child(wheel.gameObject, "multipliers");
-			Set(wheel, "MultiplierWheel", multipliers);
-			Set(wheel, "m_MultiplierValuesText", Children(multipliers, "multiplier", 5).Select(value => value.AddComponent<TextMeshPro>()).ToArray());
+			Serialized(wheel, "MultiplierWheel", multipliers);
+			Serialized(wheel, "m_MultiplierValuesText", Children(multipliers, "multiplier", 5).Select(value => value.AddComponent<TextMeshPro>()).ToArray());
 			GameObject win = Child(wheel.gameObject, "win");
-			Set(wheel, "m_WinTextContainter", win);
-			Set(wheel, "m_WinText", Part<TextMeshPro>(win, "score"));
+			Serialized(wheel, "m_WinTextContainter", win);
+			Serialized(wheel, "m_WinText", Part<TextMeshPro>(win, "score"));
 		}
 
 		static void Vault(string path)

@@ -115,13 +115,6 @@ namespace MelriRia.Tests
 			return Part(parent, name, components.Prepend(typeof(T)).ToArray()).GetComponent<T>();
 		}
 
-		// A serialized private field, as the prefab holds it.
-		static void Serialized(object target, string name, object value)
-		{
-			Type type = target.GetType();
-			while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null) type = type.BaseType;
-			type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-		}
 
 		// The Panda lobby's stage prefab: the Lobby with its settings, tab provider, PandaLobby and news stand,
 		// the Panda GUI with its parts, and a button prefab for each machine the server names popular (m1, m5).

@@ -92,12 +92,6 @@ namespace MelriRia.Tests
 			return component;
 		}
 
-		// A value the prefab holds in a private serialized field.
-		protected static void Serialized(object component, string field, object value)
-		{
-			component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
-		}
-
 		protected static GameObject Child(GameObject parent, string name)
 		{
 			GameObject child = new GameObject(name);

@@ -84,6 +84,14 @@ namespace MelriRia.Tests
 			return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 		}
 
+		// A value the prefab holds in a private serialized field (of the component's class or a base class).
+		protected internal static void Serialized(object component, string field, object value)
+		{
+			Type type = component.GetType();
+			while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null) type = type.BaseType;
+			type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+		}
+
 		// A prefab that Resources.Load finds at the path: inactive in the scene, as an asset is, until Instantiate copies it.
 		protected internal static GameObject Prefab(string resourcePath, GameObject prefab = null)
 		{

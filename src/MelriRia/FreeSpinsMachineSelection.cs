@@ -78,9 +78,8 @@ namespace MelriRia
 			m_MachineButtonsList.Add(machineButton);
 			indicationSpriteArray = new tk2dSprite[numberOfPages];
 			indicationSpriteArray[0] = indicationSprite;
-			// With exactly two machines no clone is made, so only the first is shown, and no extra
-			// indicators are built.
-			if (machinesList.Count > 2) 
+			// The first machine has the prefab's button; each other machine gets a clone of it.
+			if (machinesList.Count > 1)
 			{
 				for (int i = 1; i < machinesList.Count; i++) 
 				{

@@ -82,6 +82,10 @@ namespace MelriRia
 			{
 				raceManager = ((GameObject)Instantiate(ResourceManager.sharedManager.LoadPrefab("RaceManager", lobbyStageSettings.lobbyTag))).GetComponent<RaceManager>();
 			}
+			if (raceManager != null)
+			{
+				raceManager.onLeaderboardUpdated += onRaceLeaderboardUpdated;
+			}
 			ITabProvider tabProvider = (ITabProvider)GetComponent(typeof(ITabProvider));
 			if (tabProvider != null)
 			{
@@ -437,6 +441,15 @@ namespace MelriRia
 			m_RaceLeaderboard.setLobbyStateOpen();
 		}
 
+		// The board opened from the lobby is drawn from each poll's answer.
+		private void onRaceLeaderboardUpdated()
+		{
+			if (m_RaceLeaderboard != null)
+			{
+				m_RaceLeaderboard.onRaceInfoPollingSuccess();
+			}
+		}
+
 		// The race badges and the race board follow the race: its machines and time while it runs, the
 		// no-connection state while the server can't be reached, the race-over state when it ends.
 		private void updateRace()
@@ -581,6 +594,10 @@ namespace MelriRia
 			m_stageOpener.Unsubscribe();
 			InboxService.instance.onFreeSpinsGiftAdd -= onFreeSpinsGiftAdd;
 			InboxService.instance.onSendGift -= onSendGift;
+			if (raceManager != null)
+			{
+				raceManager.onLeaderboardUpdated -= onRaceLeaderboardUpdated;
+			}
 			if (!AppEnvironment.wasDestroyed)
 			{
 				AppEnvironment.instance.onCollectChange -= onCollectChange;

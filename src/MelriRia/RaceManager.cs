@@ -59,6 +59,9 @@ namespace MelriRia
 		// Set when a poll moved the player to another rank, until the leaderboard has refocused.
 		public bool playerRankWasUpdated { get; private set; }
 
+		// Raised once a poll's answer is in and the player is ranked.
+		public event Action onLeaderboardUpdated;
+
 		public string formattedRaceTime
 		{
 			get
@@ -145,6 +148,10 @@ namespace MelriRia
 			{
 				m_PlayerRank = rank;
 				playerRankWasUpdated = true;
+			}
+			if (onLeaderboardUpdated != null)
+			{
+				onLeaderboardUpdated();
 			}
 		}
 

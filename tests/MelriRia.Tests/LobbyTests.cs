@@ -315,7 +315,8 @@ namespace MelriRia.Tests
 		}
 
 		// Claimed through the inbox service as its screen claims: a gift's coins reach the balance; a free-spins
-		// gift opens the machine selection, and the machine picked opens with the gift; a refused claim says why.
+		// gift opens the machine selection with each of its machines, and the machine picked opens with the gift;
+		// a refused claim says why.
 		[Fact]
 		public void InboxGiftsPayOrOpenTheirMachinesAndARefusedClaimSaysWhy()
 		{
@@ -332,7 +333,7 @@ namespace MelriRia.Tests
 			Serialized(selection, "m_tk2dSwipe", selectionPrefab.AddComponent<tk2dSwipe>());
 			Serialized(selection, "indicationSprite", Part<tk2dSprite>(selectionPrefab, "page"));
 			Prefab("m1/stage").AddComponent<MachineStage>();
-			server.SetReply("inbox", "{\"success\":true,\"messages\":[{\"id\":\"g\",\"type\":\"gift\",\"amount\":500},{\"id\":\"fs\",\"type\":\"open_machine\",\"free_spins\":10,\"bet\":100,\"stages\":[\"m1\"]},{\"id\":\"x\",\"type\":\"gift\",\"amount\":100}]}");
+			server.SetReply("inbox", "{\"success\":true,\"messages\":[{\"id\":\"g\",\"type\":\"gift\",\"amount\":500},{\"id\":\"fs\",\"type\":\"open_machine\",\"free_spins\":10,\"bet\":100,\"stages\":[\"m5\",\"m1\"]},{\"id\":\"x\",\"type\":\"gift\",\"amount\":100}]}");
 			OpenPandaLobby();
 			InboxService inbox = InboxService.instance;
 			Assert.Equal(3, inbox.messageCount);
@@ -351,9 +352,9 @@ namespace MelriRia.Tests
 			server.SetReply("inbox", "{\"success\":true}");
 			claim("fs");
 			Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<FreeSpinsMachineSelection>() != null));
-			VegasSlotsMachineButton offered = Assert.Single(UnityEngine.Object.FindObjectOfType<FreeSpinsMachineSelection>().getMachineButtonsList());
-			Assert.Equal("m1", offered.machineName);
-			offered.button.SimulateClick();
+			List<VegasSlotsMachineButton> offered = UnityEngine.Object.FindObjectOfType<FreeSpinsMachineSelection>().getMachineButtonsList();
+			Assert.Equal(new[] { "m5", "m1" }, offered.Select(button => button.machineName));
+			offered[1].button.SimulateClick();
 			Assert.True(RunUntil(() => app.getStageName() == "m1"));
 			UserGift gift = Assert.IsType<UserGift>(UnityEngine.Object.FindObjectOfType<MachineStage>().getStageData());
 			Assert.Equal((10, 100), (gift.freeSpins, gift.bet));
@@ -382,6 +383,34 @@ namespace MelriRia.Tests
 
 			Assert.True(RunUntil(() => badge() == null));
 			Assert.True(raceTabOff.activeSelf);
+		}
+
+		// The race board opened from the lobby shows the race from the next poll on: its players with the player's rank,
+		// its title and prizes.
+		[Fact]
+		public void TheLobbysRaceBoardShowsTheRace()
+		{
+			server.SetReply("raceleaderboard", "{\"success\":true,\"race\":{\"id\":\"r1\",\"title\":\"Spring race\",\"description\":\"Most coins\",\"type\":\"COLLECT_COINS\",\"min_bet\":200,\"max_bet\":0,\"prize_pool\":6000,\"prizes\":[3000,2000,1000],\"machines\":[\"m1\"],\"time_left\":150}," +
+				"\"leaderboard\":[{\"id\":\"a\",\"name\":\"Ann\",\"score\":900},{\"id\":\"b\",\"name\":\"Bo\",\"score\":0}]}");
+			RaceAndHotRoadMachineTests.BoardPrefab("lobby");
+			RaceManager race = new GameObject("RaceManager").AddComponent<RaceManager>();
+			PandaSlotsLobbyGUI gui = OpenPandaLobby(settings => settings.hasRace = true);
+			Assert.True(RunUntil(() => race.isRaceEnabled && race.isRaceConnected));
+			Settle();
+			gui.competitionInfoButtonObject.GetComponent<tk2dUIItem>().SimulateClick();
+			RaceLeaderboardScript board = UnityEngine.Object.FindObjectOfType<RaceLeaderboardScript>();
+			Func<LeaderboardPlayerScript[]> rows = () => board.fullStateScrollableContent.GetComponentsInChildren<LeaderboardPlayerScript>();
+			Assert.Empty(rows());
+
+			Assert.True(RunUntil(() => rows().Length == 3));
+			Assert.Equal(new[] { ("1", "Ann"), ("2", "Me"), ("3", "Bo") }, rows().Select(row => (row.rank.text, row.name.text)));
+			Assert.Equal(("Spring race", "6,000"), (board.fullDynamicTitle.text, board.fullPrizePoolText.text));
+			Assert.Equal(new[] { "3,000", "2,000", "1,000" }, board.prizeAreaRankings.Select(prize => prize.text));
+
+			// The next poll's ranks are drawn too.
+			server.SetReply("raceleaderboard", "{\"success\":true,\"leaderboard\":[{\"id\":\"a\",\"name\":\"Ann\",\"score\":900},{\"id\":\"b\",\"name\":\"Bo\",\"score\":2000}]}");
+			Assert.True(RunUntil(() => rows().Any(row => row.rank.text == "1" && row.name.text == "Bo")));
+			Assert.Equal(new[] { ("1", "Bo"), ("2", "Ann"), ("3", "Me") }, rows().Select(row => (row.rank.text, row.name.text)));
 		}
 
 		// A claimed featured machine is open while its time runs, with the time on its button, and locked

@@ -38,9 +38,9 @@ namespace MelriRia.Tests
 
 		// The "RaceLeaderboard" prefab: its three sliding states and the bet tooltip are sprites, its rows and podium carry a
 		// LeaderboardPlayerScript, three prize labels, and the materials it grays out.
-		static (RaceLeaderboardScript, Material) BoardPrefab()
+		internal static (RaceLeaderboardScript, Material) BoardPrefab(string tag = Tag)
 		{
-			GameObject board = Prefab(Tag + "/RaceLeaderboard");
+			GameObject board = Prefab(tag + "/RaceLeaderboard");
 			RaceLeaderboardScript script = board.AddComponent<RaceLeaderboardScript>();
 			script.minimizedState = Sprite(board, "minimizedState");
 			script.semiMinimizedState = Sprite(board, "semiMinimizedState");

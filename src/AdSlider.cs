@@ -67,9 +67,11 @@ public class AdSlider:MonoBehaviour
 			tween.addTweenProperty( prop );
 			tween.setEaseType( GoEaseType.ExpoOut );
 			GoTween myTween = new GoTween( transform, duration, tween, delegate(AbstractGoTween finishedTween) {
-				// The button is only disabled at the end of the slide-out. Nothing in ShowSlider
+				// The button is only disabled at the end of the slide-out. ShowSlider
 				// turns it back on.
-				btn_icon.gameObject.SetActive(false);
+				if (isHidden) {
+					btn_icon.gameObject.SetActive(false);
+				}
 			});
 			Go.addTween( myTween );
 		}
@@ -81,6 +83,7 @@ public class AdSlider:MonoBehaviour
 		if(isHidden)
 		{ 
 			isHidden = false;
+			btn_icon.gameObject.SetActive(true);
 			// Slides in until the icon's right side lines up with the screen edge, which is the
 			// edge minus the half-width.
 			Vector3 newScreenPosition = new Vector3 (o_rightEdgeOfView.x - o_BGBounds.extents.x, transform.position.y, transform.position.z);

@@ -786,12 +786,15 @@ public class CascadingSpinService : AbstractSpinService, ISpinService
             // The sack win is added to the chain total so the final step reports it.
             currentCascadeWin += win;
             player.addBalance(win);
-            _lastWinAmount += win;
+            if (!isInCascade)
+            {
+                _lastWinAmount += win;
+            }
         }
         // The sack is cleared whether or not it was caught, so that the spin can end.
         lastSpinResult.sackWinType = SackWinType.NONE;
 
-        if (didSpinEnd())
+        if (!isInCascade && didSpinEnd())
         {
             runSpinEnd(lastSpinResult);
         }

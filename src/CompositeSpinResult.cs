@@ -97,9 +97,9 @@ public class CompositeSpinResult : ISpinResult{
 
 		long totalBet = getTotalBet ();
 
-		// Integer division happens before the float conversion, so a win of 250 on a total bet of
-		// 100 gives 2, not 2.5. A total bet of zero throws.
-		float winRatio = winAmount / totalBet;
+		// The win is converted to float before dividing, so a win of 250 on a total bet of
+		// 100 gives 2.5. A total bet of zero gives infinity, or NaN when nothing was won.
+		float winRatio = (float)winAmount / totalBet;
 		setBigWinStatusAccordingToCurrency (currencyType, winRatio, winThresholdConfig);
 	}
 

@@ -277,7 +277,9 @@ public class CompositeSpinService :AbstractSpinService, ISpinService {
 		spinResult.resultSet = new ResultSet (machineSettings.HEIGHT_CONFIGURATION, machineSettings.GetMachineTableDimensions());
 
         if (didHaveFollowUpSpin) {
-			spinCounters.CurrentFreeSpins--;
+			if (spinCounters.CurrentFreeSpins > 0) {
+				spinCounters.CurrentFreeSpins--;
+			}
             isFreeSpin = true;
             spinResult.isFreeSpin = true;
 		} else {

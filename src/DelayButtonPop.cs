@@ -25,6 +25,6 @@ public class DelayButtonPop : MonoBehaviour {
     void OnDestroy()
     {
         // Stops the pop chain if this object is destroyed before it finishes.
-        Go.killAllTweensWithTarget(target);
+        if (target != null) Go.killAllTweensWithTarget(target.transform);
     }
 }

@@ -42,7 +42,7 @@ public sealed class FortuneFrenzySymbol : Symbol, MelriRia.IAnimatedSymbol
         set
         {
             symbolMesh = value;
-            // Setting the mesh also caches its Animator, which getAnimationForEvent requires.
+            // Setting the mesh also caches its Animator; getAnimationForEvent looks it up itself when none is cached.
             m_Animator = symbolMesh.GetComponent<Animator>();
         }
     }
@@ -69,6 +69,10 @@ public sealed class FortuneFrenzySymbol : Symbol, MelriRia.IAnimatedSymbol
             if (!m_IsPlayingAnimation)
             {
                 m_IsPlayingAnimation = true;
+                if (m_Animator == null)
+                {
+                    m_Animator = symbolMesh.GetComponent<Animator>();
+                }
                 if (animationEvent == MelriRia.SymbolAnimationEvents.ON_WINNING_LINE_DRAWING)
                 {
                     m_Animator.SetTrigger("line_win");

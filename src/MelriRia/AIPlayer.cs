@@ -217,9 +217,14 @@ namespace MelriRia
 
 			yield return new WaitForSeconds(0.5f);
 
-			// Assumes the preview screen is open by now; if it is not, previewScreen is null and
-			// the next access throws.
+			// Waits until the preview screen is open.
 			PandaPreviewScreen previewScreen = FindObjectOfType<PandaPreviewScreen>();
+
+			while (previewScreen == null)
+			{
+				yield return new WaitForSeconds(0.1f);
+				previewScreen = FindObjectOfType<PandaPreviewScreen>();
+			}
 
 			yield return new WaitForSeconds(0.5f);
 

@@ -592,7 +592,7 @@ namespace MelriRia
 										int duration = 0;
 										// A missing, unparsable or non-positive duration leaves
 										// the AdData default in place.
-										int.TryParse(durationfieldData.str, out duration);
+										int.TryParse(durationfieldData != null ? durationfieldData.str : null, out duration);
 										if(duration > 0)
 										{
 											sliderData.Duration_Sec = duration;
@@ -1033,20 +1033,20 @@ namespace MelriRia
 
 		public void endTransition ()
 		{
-			// Raises onSalePromoDisplay without a null check, so a parked promo needs at least one
-			// subscriber at this point.
+			// Raises onSalePromoDisplay only when it has a subscriber; a parked promo is cleared
+			// either way.
 			if (m_ShouldDisplayPromo == true)
 			{
-				onSalePromoDisplay(m_PromoTexture);
+				if (onSalePromoDisplay != null) onSalePromoDisplay(m_PromoTexture);
 				m_ShouldDisplayPromo = false;
 				lastSalePromoDisplayTime = DateTime.Now;
 			}
 
 			if (pendingPromotion != null)
 			{
-				// Same as above for onShowPromotion: a pending promotion requires a subscriber
-				// when the transition ends.
-				onShowPromotion(pendingPromotion.promotionData, pendingPromotion.placement);
+				// Same as above for onShowPromotion: a pending promotion is shown only if there
+				// is a subscriber when the transition ends.
+				if (onShowPromotion != null) onShowPromotion(pendingPromotion.promotionData, pendingPromotion.placement);
 				pendingPromotion = null;
 			}
 

@@ -42,20 +42,20 @@ namespace MelriRia
 			// placement's status entry, and the load callbacks index that entry directly.
 			base.ShowInterstitial(placement);
 			interstitial = new InterstitialAd (GameConfig.data.getAdMobAdUnitId(placement));
-			// The callbacks read this field, not the argument. If another call comes in before a
-			// load finishes, it replaces the field, and the first ad's result is recorded under
-			// the newer placement.
+			InterstitialAd ad = interstitial;
+			// The callbacks read this field, not the argument. Each request's handlers set it,
+			// and the ad field, back to their own request before running.
 			this.placement = placement;
 			// Called when an ad request has successfully loaded.
-			interstitial.AdLoaded += HandleInterstitialLoaded;
+			interstitial.AdLoaded += (s, e) => { interstitial = ad; this.placement = placement; HandleInterstitialLoaded(s, e); };
 			// Called when an ad request failed to load.
-			interstitial.AdFailedToLoad +=  HandleInterstitialFailedToLoad;
+			interstitial.AdFailedToLoad += (s, e) => { interstitial = ad; this.placement = placement; HandleInterstitialFailedToLoad(s, e); };
 			// Called when an ad is shown.
 			interstitial.AdOpened +=  HandleInterstitialOpened;
 			// Called when the ad is closing.
 			interstitial.AdClosing +=  HandleInterstitialClosing;
 			// Called when the ad is closed.
-			interstitial.AdClosed += HandleInterstitialClosed;
+			interstitial.AdClosed += (s, e) => { interstitial = ad; this.placement = placement; HandleInterstitialClosed(s, e); };
 			// Called when the ad click caused the user to leave the application.
 			interstitial.AdLeftApplication +=  HandleInterstitialLeftApplication;
 		

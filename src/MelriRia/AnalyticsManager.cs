@@ -314,14 +314,14 @@ namespace MelriRia
 				
 				Dictionary<string, string> flurryParams = new Dictionary<string, string>();
 				flurryParams.Add("message", E.Message);
-				// An error inside ERROR_EVENT reporting calls OnError, which reports through this
-				// method again and can repeat.
 				flurry.logEvent("reportEvent crash AnalyticsManager", flurryParams);
 				
 				googleAnalytics.logEvent("reportEvent crash AnalyticsManager");
 				
 				Debug.LogError(E.Message);
-				OnError(E, false);
+				// An error inside ERROR_EVENT reporting is not passed to OnError again.
+				if(event_tag != ERROR_EVENT)
+					OnError(E, false);
 			}
 		}
 		

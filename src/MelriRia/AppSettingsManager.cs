@@ -491,7 +491,7 @@ namespace MelriRia
 								// warning.
 								if( int.TryParse( betKey, out betValue ) )
 								{
-									unlockedBets.Add( new KeyValuePair<int, int>( betValue, betIndex) );
+									unlockedBets.Add( new KeyValuePair<int, int>( betIndex, betValue) );
 								}
 							}
 

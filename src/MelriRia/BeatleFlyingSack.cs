@@ -67,7 +67,8 @@ namespace MelriRia {
 				m_instructionsScreen.SetActive(false);
 				m_sackWasPressed = true;
 				// Clears the path tween so the sack stops where it was tapped.
-				pathTween.clearTweenProperties();
+				if(pathTween != null)
+					pathTween.clearTweenProperties();
 				particles.Stop();
 				Vector3 position = m_SackObject.gameObject.transform.position;
 				// Started by name, so the method name must stay endSequence.
@@ -118,6 +119,8 @@ namespace MelriRia {
 		private IEnumerator startMovingRoutine()
 		{
 			yield return new WaitForSeconds(0.2f);
+			if(m_sackWasPressed)
+				yield break;
 			List<Vector3> nodes = sackPath.nodes;
 			for (int index = 0; index < nodes.Count; index ++)
 			{

@@ -70,7 +70,9 @@ namespace MelriRia
                 // Clearing the properties freezes the sack where it was tapped. The path-complete
                 // handler still checks m_sackWasPressed, so it will not close the screen as a
                 // miss.
-                pathTween.clearTweenProperties();
+                if(pathTween != null) {
+                    pathTween.clearTweenProperties();
+                }
                 particles.Stop();
                 Vector3 currentSackPosition = m_SackObject.gameObject.transform.position;
                 StartCoroutine("endSequence", currentSackPosition);
@@ -121,6 +123,9 @@ namespace MelriRia
 
         IEnumerator startMovingRoutine() {
             yield return new WaitForSeconds(0.2f);
+            if(m_sackWasPressed) {
+                yield break;
+            }
             List<Vector3> nodes = sackPath.nodes;
             for(int i = 0; i < nodes.Count; ++i){
                 // All nodes are moved to the sack's z so the path stays flat.

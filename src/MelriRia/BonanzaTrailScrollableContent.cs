@@ -29,6 +29,9 @@ namespace MelriRia {
 		private void Update () {
 			if (Input.touches.Length > 0) {
 				m_CurrentSwipe = Input.GetTouch(0).position;
+				if (Input.GetTouch(0).phase == TouchPhase.Began) {
+					m_LastSwipe = m_CurrentSwipe;
+				}
 				// Stationary and ended touches do not scroll.
 				m_SwipeActive = Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(0).phase == TouchPhase.Began;
 			} else {

@@ -109,12 +109,13 @@ namespace MelriRia.Bonuses
             PositionTweenProperty positionTweenProperty = new PositionTweenProperty(new Vector3(0, -1000, 0), true, true);
             tweenConfig.addTweenProperty(positionTweenProperty);
             tweenConfig.setEaseType(GoEaseType.BackOut);
+            Action onLanded = this.onAnimationEnd;
             GoTween tween = new GoTween(gameObject.transform, 0.5f, tweenConfig, completedTween =>
             {
                 SoundManager.sharedManager().playEffect(metal_impact);
-                if(null != this.onAnimationEnd)
+                if(null != onLanded)
                 {
-                    this.onAnimationEnd();
+                    onLanded();
                 }
             });
 
@@ -212,8 +213,7 @@ namespace MelriRia.Bonuses
             spriteRenderer.sprite = startSprite;
             Tools.replaceSprite(cardButton, leverUpSpriteName);
             cardText.text = String.Empty;
-            // Clearing the callback stops a late FlyDown from the first entrance calling back into
-            // the game.
+            // Clears the last reveal's callback.
             onAnimationEnd = null;
             wasRevealed = false;
             cardText.gameObject.SetActive(false);

@@ -16,11 +16,11 @@ namespace MelriRia {
         public int Size { get { return m_Symbols.Length; } }
         /// <summary>
         /// Any integer maps into the ring, e.g. with Size 12, index 14 gives 2 and index -3 gives
-        /// 9. Exact negative multiples such as -12 give Size itself, one past the end.
+        /// 9. Exact negative multiples such as -12 give 0.
         /// </summary>
         public GameObject getSymbolObject(int index) {
             if (index < 0) {
-                index = Size + (index % Size);
+                index = (Size + (index % Size)) % Size;
             } else {
                 index %= Size;
             }
@@ -56,6 +56,10 @@ namespace MelriRia {
 
         void Destroy() {
             Go.killAllTweensWithTarget(this);
+        }
+
+        void OnDestroy() {
+            Destroy();
         }
     }
 }

@@ -21,6 +21,7 @@ namespace MelriRia
 		/// onVideoAdReady shows the button only while it is true.
 		/// </summary>
 		private bool m_ShouldShowVideo;
+		private bool m_Started;
 
 		void Awake()
 		{
@@ -31,6 +32,7 @@ namespace MelriRia
 		{
 			FacebookManager.instance.OnLogOut += onFBLogOut;
 			FacebookManager.instance.OnLogIn += onFBLogIn;
+			m_Started = true;
 
 			// Kept hidden until an ad is both offered and cached, so a click can never open an
 			// empty promotion.
@@ -178,6 +180,18 @@ namespace MelriRia
 			(FacebookResult) => {
 				m_GUI.UpdateFacebookConnectState(FacebookManager.instance.isLoggedIn(), m_Player);
 			});
+		}
+
+		void OnEnable()
+		{
+			if (m_Started && FacebookManager.wasDestroyed == false) {
+				FacebookManager.instance.OnLogOut += onFBLogOut;
+				FacebookManager.instance.OnLogIn += onFBLogIn;
+			}
+			if (m_Player != null) {
+				m_GUI.OnFacebookPress -= requestFacebookLogin;
+				m_GUI.OnFacebookPress += requestFacebookLogin;
+			}
 		}
 
 		/// <summary>

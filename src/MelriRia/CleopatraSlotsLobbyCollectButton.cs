@@ -40,6 +40,7 @@ namespace MelriRia
 
 		void onOpenMouth()
 		{
+			m_Animator.speed = 0.0f;
 			if (collectSound != null) {
 				SoundManager.sharedManager().playEffect(collectSound);
 			}

@@ -13,6 +13,8 @@ namespace MelriRia
 
 		private Dictionary<IMachineView, List<ISideExperienceDisplayer>> viewToExperiencesListDict = new Dictionary<IMachineView, List<ISideExperienceDisplayer>>();
 
+		private IMachineView compositeView;
+
 		public CompositeSideExperienceDisplayHandler (IMachineView view, MachineSettings settings, SideExperienceDisplayersManager.sideExperienceDisplayersDataPack dataPack)
 		{
 			// Throws unless view is a CompositeMachineView. Each child's settings are looked up by
@@ -24,6 +26,7 @@ namespace MelriRia
 			// Both keys are added, so each child and the composite must be distinct views, or Add
 			// throws.
 			this.viewToExperiencesListDict.Add(view, SideExperienceDisplayersManager.setSideExperiences(settings, dataPack));
+			this.compositeView = view;
 		}
 
 		
@@ -57,12 +60,9 @@ namespace MelriRia
 
 		public void addStageData(ChallengeDisplayer sideExperienceDisplayer)
 		{
-			this.runActionOnDict((List<ISideExperienceDisplayer> sideExperienceDisplayers) =>
-				{
-				// The same displayer instance is added to every view's list, so broadcast methods
-				// reach it once per view.
-				sideExperienceDisplayers.Add(sideExperienceDisplayer);
-				});
+			// The displayer is added only to the composite's list, so broadcast methods reach it
+			// once.
+			this.viewToExperiencesListDict[this.compositeView].Add(sideExperienceDisplayer);
 		}
 
 		public void handleSpinEnd()

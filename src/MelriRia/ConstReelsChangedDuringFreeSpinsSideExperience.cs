@@ -140,8 +140,8 @@ namespace MelriRia
         private void changeWildsToNormals(ResultSet resultSet)
         {
             ResultSymbolData[][] rsd = resultSet.actualSymbolsArray.getResultSymbolsWithinDimensions();
-            // Starts at 1, so the first column is never converted.
-            for (int i = 1; i < rsd.Length; i++)
+            // Starts at 0, so every column is checked.
+            for (int i = 0; i < rsd.Length; i++)
             {
                 var f = getNumOfWildsInColumn(rsd[i]);
                 if (f > 1)

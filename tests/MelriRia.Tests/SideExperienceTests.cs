@@ -802,8 +802,8 @@ namespace MelriRia.Tests
 			Assert.Equal(4, Count(Spin(service, wilds), IsWild));
 			service.addFreeSpinsToSpinResult(5); // as the machine's scatter screen adds a retrigger's free spins
 			SpinResult r = Spin(service, wilds);
-			Assert.Equal(("WILD", "NORMAL_3"), (r.resultSet.actualSymbols[0][0].itemIdentifier, r.resultSet.actualSymbols[1][0].itemIdentifier));
-			Assert.Equal(2, Cells<ConstReelsChangedDuringFreeSpinsSymbolData>(r).Count);
+			Assert.Equal(("NORMAL_3", "NORMAL_3"), (r.resultSet.actualSymbols[0][0].itemIdentifier, r.resultSet.actualSymbols[1][0].itemIdentifier));
+			Assert.Equal(4, Cells<ConstReelsChangedDuringFreeSpinsSymbolData>(r).Count);
 		}
 
 		[Fact]

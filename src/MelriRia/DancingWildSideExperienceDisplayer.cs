@@ -69,9 +69,8 @@ namespace MelriRia
                     wildStop = symbol;
             }
 
-            // Assumes a dancing wild was found when stopAndPush is set; wildStop would be null
-            // otherwise.
-            if (stopAndPush)
+            // The nudge needs a dancing wild on the reel; without one the completion runs at once.
+            if (stopAndPush && wildStop != null)
             {
                 // Moves the wild 40 units toward the camera so it draws above neighbouring symbols
                 // while sliding.

@@ -85,8 +85,12 @@ namespace MelriRia
             dragonChiliWin.chilis.Add(dragonChiliSymbol);
           }
 
-          // isInFreeSpins is not reset on this path, so a later scatter cannot set it true again
-          // until a chili-free end clears it.
+          // isInFreeSpins is also cleared on this path when free spins end, so a later scatter can
+          // set it true again.
+          if (isFSEnd)
+          {
+            isInFreeSpins = false;
+          }
           dragonChiliWin.SwitchToNormalAnim = isFSEnd;
 
           return dragonChiliWin;

@@ -92,6 +92,11 @@ namespace MelriRia
     private void ShowBabyDragonsAnimations(DragonChiliSideExperienceWin dragonChiliWin, Action<long> onWinEnd)
     {
       List<DragonChiliAnimatorData> dragonChiliAnimatorData = new List<DragonChiliAnimatorData>();
+      if (dragonChiliWin.cascadePatterns == null)
+      {
+        onWinEnd(0);
+        return;
+      }
       // Only the first point of each pattern is used; its x is taken as both the reel and the
       // dragon index.
       foreach (var cascadePattern in dragonChiliWin.cascadePatterns)
@@ -149,12 +154,8 @@ namespace MelriRia
     /// </summary>
     public void DisplaySideExperienceOnSpinEnd()
     {
-      // Clearing the flag at the end of every spin means each later spin in free spins that is not
-      // a scatter switch plays baby dragons.
-      if (isInFreeSpins)
-      {
-        isInFreeSpins = false;
-      }
+      // The free-spins flag is kept across spins; it is cleared only when the switch to the
+      // normal animation arrives.
     }
 
     /// <summary>

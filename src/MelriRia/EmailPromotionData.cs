@@ -123,12 +123,22 @@ namespace MelriRia
                             isValid = false; 
                         }
                     }
+                    else
+                    {
+                        isValid = false;
+                    }
 
-                    // Reached whenever success is true, even when the pack or image field check
-                    // above failed.
+                    // Reached only when the pack and image field checks above passed.
+                    if (!isValid)
+                    {
+                        if (onFailure != null)
+                        {
+                            onFailure();
+                        }
+                        return;
+                    }
                     JSONObject image = data.GetField("image");
                     imageURL = image.str;
-                    isValid = true;
                     CachingManager.instance.LoadImageFromCacheOrWeb(imageURL,
                         // sender:
                         this,
@@ -157,11 +167,23 @@ namespace MelriRia
                             }
                         });
                 }
+                else
+                {
+                    isValid = false;
+                }
+            }
+            else
+            {
+                isValid = false;
             }
 
             if (isValid)
             {
                 LogManager.instance.Log("Succesfully got email promotion");
+            }
+            else if (onFailure != null)
+            {
+                onFailure();
             }
         }
     }

@@ -81,7 +81,7 @@ namespace MelriRia
     	void OnSubmit()
     	{
     		// The flag blocks repeat submissions while a request is pending or after success; only
-    		// a network failure clears it.
+    		// a network failure or a rejected address clears it.
     		if (!submitted) 
     		{ 
 
@@ -166,6 +166,7 @@ namespace MelriRia
 					);
 					screen.Close ();
 				} else if(wasinvalidEmail) {
+					submitted = false;
 					emailMessage.SetActive(true);
 					textinputEmail.Text = string.Empty;
 				} else {

@@ -72,7 +72,10 @@ namespace MelriRia
 				// Clears the properties so the sack stops where it was pressed instead of
 				// finishing the path. pathTween is null if the sack is pressed before
 				// StartMoving's 0.2 s delay.
-				pathTween.clearTweenProperties();
+				if (pathTween != null)
+				{
+					pathTween.clearTweenProperties();
+				}
 				particles.Stop();
 				Vector3 position = m_SackObject.gameObject.transform.position;
 				// Started by name, so renaming endSequence breaks this call without a compile
@@ -133,6 +136,10 @@ namespace MelriRia
 		private IEnumerator startMovingRoutine()
 		{
 			yield return new WaitForSeconds(0.2f);
+			if (m_sackWasPressed)
+			{
+				yield break;
+			}
 
 			var path = sackPath.nodes;
 			for (var i = 0; i < path.Count; i++)

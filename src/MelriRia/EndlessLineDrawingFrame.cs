@@ -75,10 +75,10 @@ namespace MelriRia
 
         void OnDestroy()
         {
-            Go.killAllTweensWithTarget(firstParticleSystem);
+            Go.killAllTweensWithTarget(firstParticleSystem.transform);
             if (secondParticleSystem != null)
             {
-                Go.killAllTweensWithTarget(secondParticleSystem);
+                Go.killAllTweensWithTarget(secondParticleSystem.transform);
             }
         }
 

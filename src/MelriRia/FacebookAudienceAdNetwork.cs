@@ -30,7 +30,8 @@ namespace MelriRia
 				return;
 			}
 
-			interstitialAd = new AudienceNetwork.InterstitialAd(placementID);
+			AudienceNetwork.InterstitialAd loadingAd = new AudienceNetwork.InterstitialAd(placementID);
+			interstitialAd = loadingAd;
 			// The ad is registered to this GameObject so the SDK can deliver its callbacks.
 			interstitialAd.Register(this.gameObject);
 
@@ -42,7 +43,7 @@ namespace MelriRia
 				InterstitialDisplayStatus status = interstitialsStatusDictionary[placement];
 				status.interstitialDisplayed = true;
 
-				interstitialAd.Show();
+				loadingAd.Show();
 			};
 			interstitialAd.InterstitialAdDidFailWithError = delegate(string error) {
 				InterstitialDisplayStatus status = interstitialsStatusDictionary[placement];

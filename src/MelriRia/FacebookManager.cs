@@ -206,9 +206,8 @@ namespace MelriRia
 			facebookPremissions.AddRange(allwaysRequiredPermissions);
 			
 			if (premissions != null) {
-				// Union returns a new sequence and its result is discarded, so the list sent holds
-				// only the always required permissions.
-				facebookPremissions.Union (premissions);
+				// Union returns a new sequence, so the list is replaced with the merged result.
+				facebookPremissions = facebookPremissions.Union (premissions).ToList ();
 			}
 			
 			FB.LogInWithReadPermissions(facebookPremissions, loginCallBack);

@@ -143,8 +143,16 @@ namespace MelriRia
 					}
 					
 					
-					// image is read even when it was not checked above, so a reply without it can
-					// fail here.
+					// image is read only when present as a string; otherwise the load fails.
+					if(!data.hasFieldOfType("image", JSONObject.Type.STRING))
+					{
+						LogManager.sharedManager.LogError("Facebook connection promotion: image does not exist");
+						if(onFailure != null)
+						{
+							onFailure();
+						}
+						return;
+					}
 					JSONObject imageField	= data.GetField ("image");
 					
 					imageURL			= imageField.str;

@@ -71,7 +71,7 @@ namespace MelriRia
                     GameObject prefabToUse = null;
                     // When a name matches more than one mapping, each match makes a prefab and the
                     // last one is used. A sticky symbol with no mapping leaves prefabToUse null,
-                    // and the next line then throws.
+                    // and no overlay is placed.
                     foreach (PrefabsToNames prefabToNames in stickySymbolsPrefabs) {
                         foreach (string symbolName in prefabToNames.symbolsForPrefab) {
                             if (symbolData.symbolName.Equals(symbolName)) {
@@ -80,27 +80,29 @@ namespace MelriRia
                             }
                         }
                     }
-                    prefabToUse.transform.position = symbolData.symbol.gameObject.transform.position + new Vector3(0.0f, 0.0f, 4f);
-                    symbolsToUseAsWinAnimations[symbolData.column][symbolData.row] = prefabToUse;
+                    if (prefabToUse != null) {
+                        prefabToUse.transform.position = symbolData.symbol.gameObject.transform.position + new Vector3(0.0f, 0.0f, 4f);
+                        symbolsToUseAsWinAnimations[symbolData.column][symbolData.row] = prefabToUse;
 
-                    if (stickyAdditionPrefab != null) {
-                        // Column 0 has already been skipped above, so in practice this test always
-                        // passes.
-                        if (!sideExperienceConfig.hasRespinSideExperience || symbolData.column != 0) {
-                            GameObject extraPrefab = Instantiate(stickyAdditionPrefab);
-                            extraPrefab.transform.position = prefabToUse.transform.position;
-                            additionalStickyPrefabs.Add(extraPrefab);
-                            extraPrefab.GetComponentInChildren<FieryPhoenixPurpleShineScript>().startAnimation();
+                        if (stickyAdditionPrefab != null) {
+                            // Column 0 has already been skipped above, so in practice this test always
+                            // passes.
+                            if (!sideExperienceConfig.hasRespinSideExperience || symbolData.column != 0) {
+                                GameObject extraPrefab = Instantiate(stickyAdditionPrefab);
+                                extraPrefab.transform.position = prefabToUse.transform.position;
+                                additionalStickyPrefabs.Add(extraPrefab);
+                                extraPrefab.GetComponentInChildren<FieryPhoenixPurpleShineScript>().startAnimation();
+                            }
                         }
-                    }
 
-                    if (sideExperienceConfig.hasRespinSideExperience &&
-                        Array.Exists(sideExperienceConfig.respinSideExperienceConfiguration.symbolConfigs,
-                            (match) => {
-                                return match.respinSymbol == symbolData.symbolName;
-                            }) && symbolData.column != 0)
-                    {
-                        stickyAnimationsForRespin.Add(prefabToUse);
+                        if (sideExperienceConfig.hasRespinSideExperience &&
+                            Array.Exists(sideExperienceConfig.respinSideExperienceConfiguration.symbolConfigs,
+                                (match) => {
+                                    return match.respinSymbol == symbolData.symbolName;
+                                }) && symbolData.column != 0)
+                        {
+                            stickyAnimationsForRespin.Add(prefabToUse);
+                        }
                     }
                 }
                 if (symbolData.shouldChangeSymbolForAnimation) {
@@ -144,6 +146,7 @@ namespace MelriRia
                 stickyAnimationsForRespin = new List<GameObject>();
                 additionalStickyPrefabs = new List<GameObject>();
             } 
+            bool experienceEnded = shouldEndExperience;
             shouldEndExperience = false;
             winAmount = 0;
             
@@ -151,12 +154,13 @@ namespace MelriRia
                 yield return StartCoroutine(delayForAnimation());
             }
             
-            // shouldEndExperience was already cleared above, so this block never runs.
-            if (stickyAdditionPrefab != null && !sideExperienceConfig.hasRespinSideExperience && shouldEndExperience) {
+            // Uses the end-of-experience state captured before the flag was cleared.
+            if (stickyAdditionPrefab != null && !sideExperienceConfig.hasRespinSideExperience && experienceEnded) {
                 foreach (GameObject extraPrefab in additionalStickyPrefabs) {
                     extraPrefab.GetComponent<StickySymbolSideExperienceAdditionalGraphicsScript>().endAnimation();
                     Destroy(extraPrefab);
                 }
+                additionalStickyPrefabs.Clear();
             }
             if (onCompletion != null && shouldRunOnCompletion)
 			    onCompletion();

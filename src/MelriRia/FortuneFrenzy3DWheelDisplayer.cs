@@ -307,9 +307,9 @@ namespace MelriRia
         /// </summary>
         IEnumerator spinBigWheelObject(GameObject objectToSpin, int numberOfSlices, int indexToStop, float duration, int numOfSpins)
         {
-            // This is integer division before the cast, so the slice count must divide 360 evenly.
-            // 16 gives 22, not 22.5, which makes the landing angles drift.
-            float angle = 360 / numberOfSlices;
+            // This is float division, so the slice count need not divide 360 evenly.
+            // 16 gives 22.5, so each landing angle falls on its slice.
+            float angle = 360f / numberOfSlices;
             float angleToStop = (360f - (indexToStop * angle));
             // The last term cancels the current yaw, so the landing angle does not depend on where
             // the last spin stopped. The tween is relative, which is what the final true passes.

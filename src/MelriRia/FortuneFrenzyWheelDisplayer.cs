@@ -173,12 +173,12 @@ namespace MelriRia
 
         private IEnumerator spinWheelObject(GameObject objectToSpin, int numberOfSlices, int indexToStop, float duration, int numOfSpins)
         {
-            // Integer division: 16 slices give 22 degrees, not 22.5, and 5 slices give 72.
-            var angle = 360/numberOfSlices;
+            // Float division: 16 slices give 22.5 degrees and 5 slices give 72.
+            var angle = 360f/numberOfSlices;
 
-            // localRotation.z is a quaternion component, not degrees. With one spin, 16 slices and
-            // index 3 the target is about 360 - 66 + 360 = 654.
-            var finalZPos = 360*numOfSpins - indexToStop*(angle) + (360 - objectToSpin.transform.localRotation.z);
+            // The current Euler angle is subtracted so the relative tween undoes it. With one spin,
+            // 16 slices and index 3 from rest the target is 360 - 67.5 + 360 = 652.5.
+            var finalZPos = 360*numOfSpins - indexToStop*(angle) + (360 - objectToSpin.transform.localRotation.eulerAngles.z);
 
             m_WheelSpinTickSound = SoundManager.sharedManager().PlayEffectLooped(m_WheelSound);
 

@@ -26,8 +26,8 @@ namespace MelriRia {
 	
 		public List<Symbol> underlyingSymbols
 		{
-			get;
-			private set;
+			get { return _underlyingSymbols; }
+			private set { _underlyingSymbols = value; }
 		}
 
 		public void Init(MachineSettings settings)

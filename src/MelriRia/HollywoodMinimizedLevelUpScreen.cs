@@ -47,9 +47,11 @@ public class HollywoodMinimizedLevelUpScreen : AbstractMinimizedScreen
         StartCoroutine(Tools.waitRoutine(1.0f, () =>
             {
                 canClose = true;
-                // Closes as soon as the 1s lock ends, so the notification is shown for only about
-                // one second.
-                close();
+                // Closes when the 1s lock ends only if the stay duration has already passed.
+                if (m_StayDuration <= 1.0f)
+                {
+                    close();
+                }
             }));
     }
 

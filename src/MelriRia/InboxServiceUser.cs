@@ -96,6 +96,11 @@ namespace MelriRia
         public void Setup(InboxService inboxService, INBOX_OPEN_CONTEXT placement)
         {
             RemoveAllMessages();
+            if (_inboxService != null)
+            {
+                _inboxService.onMessageAdded -= _inboxService_onMessageAdded;
+                _inboxService.onMessageRemoved -= _inboxService_onMessageRemoved;
+            }
             _inboxService = inboxService;
             PopulateMessages();
 

@@ -46,8 +46,9 @@ namespace MelriRia {
 		}
 
 		void onTimeoutReached() {
-			// Throws if nobody subscribed to onTimeout.
-			onTimeout();
+			// Notifies onTimeout subscribers, if any.
+			if (onTimeout != null)
+				onTimeout();
 			closeScreen();
 		}
 

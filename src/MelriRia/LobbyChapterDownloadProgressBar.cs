@@ -64,8 +64,8 @@ namespace MelriRia
 
 			// The scale-in and scale-out tweens are created outside the flows, so they are killed
 			// by target here.
-			Go.killAllTweensWithTarget(_dimmedProgressBar.gameObject);
-			Go.killAllTweensWithTarget(_downloadingText.gameObject);
+			Go.killAllTweensWithTarget(_dimmedProgressBar.transform);
+			Go.killAllTweensWithTarget(_downloadingText.transform);
 		}
 
 		public void StartDownloadSequence()
@@ -145,6 +145,11 @@ namespace MelriRia
 			if (_downloadingTextScaleTweenFlow != null)
 			{
 				_downloadingTextScaleTweenFlow.destroy ();
+			}
+			if (_scaleOutTweenFlow != null)
+			{
+				_scaleOutTweenFlow.destroy ();
+				_scaleOutTweenFlow = null;
 			}
 
 			var dimmedProgressBarScaleTween = GetScaleTween (_dimmedProgressBar.gameObject, _dimmedProgressBar.transform.localScale, Vector3.zero, 1f, GoEaseType.SineIn);

@@ -77,9 +77,9 @@ namespace MelriRia
 		void logHandler(string name, string stack, LogType type)
 		{
 			StackTrace stackTrace = new StackTrace();
-			// The stack forwarded is captured here at handler time and replaces the one Unity
-			// supplies.
-			onMessageLogged(name, stackTrace.ToString(), type);
+			// The stack Unity supplies is forwarded; the one captured here at handler time is
+			// used only when Unity supplies none.
+			onMessageLogged(name, string.IsNullOrEmpty(stack) ? stackTrace.ToString() : stack, type);
 		}
 		
 		void addLogToListOfLogs(string name, string stack, LogType type)

@@ -84,8 +84,8 @@ namespace MelriRia
                 {
                     isValid = true;
 
-                    // A missing pack object does not clear isValid, so only the image and saleid
-                    // fields are required in that case.
+                    // A missing pack object clears isValid, so the pack, image and saleid
+                    // fields are all required.
                     if (data.hasFieldOfType("pack", JSONObject.Type.OBJECT))
                     {
                         JSONObject pack = data.GetField("pack");
@@ -106,6 +106,7 @@ namespace MelriRia
                         }
                         else { isValid = false; }
                     }
+                    else { isValid = false; }
 
                     // A missing image or saleid turns isValid off, but never turns it on.
                     isValid = data.GetStringSafe(out textureUrl, "image") ? isValid : false;
@@ -151,6 +152,10 @@ namespace MelriRia
                     );
 
                 LogManager.instance.Log("Succesfully got " + promotionName + " data");
+            }
+            else if (onFailure != null)
+            {
+                onFailure();
             }
         }
 

@@ -48,11 +48,6 @@ namespace MelriRia {
 					// failure is reported.
 					if (string.IsNullOrEmpty (successData.ImageURL) != true) {
 						displayAd (successData);
-						// The placement must already be in interstitialsStatusDictionary or this
-						// indexer throws.
-						var status = interstitialsStatusDictionary[placement];
-						status.interstitialDisplayed = true;
-						onInterstitialShow (adNetworkId, lastInterstitialPlacement);
 					}
 
 				},
@@ -143,12 +138,25 @@ namespace MelriRia {
 			CachingManager.instance.LoadImageFromCacheOrWeb (ad.ImageURL, this,
 				(texture, sender) => {
 					// Skips showing while the game is paused with timeScale at zero; the ad is
-					// then dropped, not queued.
-					if( 0 < Time.timeScale )
+					// then dropped, not queued, and reported as failed.
+					if( 0 < Time.timeScale ) {
 						onShowNetworkInterstitial (texture, ad);
+						// The placement must already be in interstitialsStatusDictionary or this
+						// indexer throws.
+						var status = interstitialsStatusDictionary[ad.placement];
+						status.interstitialDisplayed = true;
+						onInterstitialShow (adNetworkId, lastInterstitialPlacement);
+					} else {
+						var status = interstitialsStatusDictionary[ad.placement];
+						status.interstitialLoadFailed = true;
+						onInterstitialLoadFailed (adNetworkId, lastInterstitialPlacement);
+					}
 				},
 				(sender) => {
 					Debug.LogError ("Could not load Interstitial Image, Not Displaying");
+					var status = interstitialsStatusDictionary[ad.placement];
+					status.interstitialLoadFailed = true;
+					onInterstitialLoadFailed (adNetworkId, lastInterstitialPlacement);
 				});
 		}
 

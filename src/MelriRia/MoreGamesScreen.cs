@@ -84,6 +84,7 @@ namespace MelriRia
 			// row.
 			bool hasBuddy = false;
 			int count = 0;
+			tiles.RemoveAll(t => t == null);
 			for (int i = 0; i < tiles.Count; i++) {
 				
 				// Overflowing tiles are destroyed but still positioned later in this iteration.

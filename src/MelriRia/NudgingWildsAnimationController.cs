@@ -286,7 +286,8 @@ namespace MelriRia {
 					nudgingWildsFakeReel.originalReel.addReelObject (wildAnimationPrefab);
 				}
 
-				nudgingWildsFakeReel.originalSymbolsList[i].animatedSymbol.AnimationGameObject = wildAnimationPrefab;
+				if (nudgingWildsFakeReel.originalSymbolsList[i].animatedSymbol != null)
+					nudgingWildsFakeReel.originalSymbolsList[i].animatedSymbol.AnimationGameObject = wildAnimationPrefab;
 
 				SoundManager.sharedManager().playEffectAndBlockForInterval(wildTransformSound, m_machineSettings.MACHINE_TAG, 1f);
 				yield return new WaitForSeconds(DELAY_BETWEEN_SYMBOLS_ANIMATION);

@@ -117,6 +117,7 @@ namespace MelriRia {
 
             // Unsubscribed so a second click cannot start a second Close.
             _collectButton.OnClick -= onCollectButtonPressed;
+            _screenButton.OnClick -= onCloseWinScreen;
 
             // The spin sound comes back and the caller is notified only after the close transition
             // ends.

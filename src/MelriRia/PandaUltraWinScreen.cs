@@ -200,6 +200,7 @@ namespace MelriRia {
 
             // Unsubscribed so a second click cannot start a second Close.
             _collectButton.OnClick -= onCollectButtonPressed;
+            _screenButton.OnClick -= onCloseWinScreen;
 
             _screen.Close(() => {
                 SoundManager.sharedManager().playSpinSound();

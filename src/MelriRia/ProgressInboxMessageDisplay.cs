@@ -62,10 +62,10 @@ namespace MelriRia
 			get {return m_Progress;}
 			set
 			{
-				// The label is written from the stored value before the new value is applied.
+				// The label is written from the new value, clamped to 0..1.
 				if(m_ShowProgress)
 				{
-					buttonText.text = ((int)(m_Progress*100))+"%";
+					buttonText.text = ((int)(Mathf.Clamp01(value)*100))+"%";
 					if(m_Progress != value)
 					{
 						// The value is clamped to 0..1 and used directly as the clip width, so

@@ -351,6 +351,7 @@ public class RaceLeaderboardScript : MonoBehaviour
         {
             if (!currentActiveStateObject.Equals(minimizedState))
             {
+                destroyList = leaderboardPlayersObjects;
                 leaderboardLayersExpand(minimizedState, currentActiveStateObject, true);
                 currentActiveStateObject = minimizedState;
             }
@@ -1097,6 +1098,7 @@ public class RaceLeaderboardScript : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
+        destroyList = leaderboardPlayersObjects;
         leaderboardLayersExpand(minimizedState, currentActiveStateObject, true);
         currentActiveStateObject = minimizedState;
     }

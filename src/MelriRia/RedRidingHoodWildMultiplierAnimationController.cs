@@ -40,15 +40,15 @@ namespace MelriRia
         private bool m_WildReelRunning;
 
         /// <summary>
-        /// The array is filled in reverse (x3, x2, x1), so index 0 is the x3 sprite even though
-        /// wildReelIndexForMultiplier maps multiplier 1 to index 0.
+        /// The array is filled in order (x1, x2, x3), so index 0 is the x1 sprite, matching
+        /// wildReelIndexForMultiplier, which maps multiplier 1 to index 0.
         /// </summary>
         private void Awake()
         {
             this.m_ReelWildSprites = new tk2dSprite[REEL_SIZE];
-            this.m_ReelWildSprites[0] = this.m_ReelWildSpriteX3;
+            this.m_ReelWildSprites[0] = this.m_ReelWildSpriteX1;
             this.m_ReelWildSprites[1] = this.m_ReelWildSpriteX2;
-            this.m_ReelWildSprites[2] = this.m_ReelWildSpriteX1;
+            this.m_ReelWildSprites[2] = this.m_ReelWildSpriteX3;
         }
 
         public void SetMachineSettings(MachineSettings settings)

@@ -25,9 +25,8 @@ namespace MelriRia
 			{
 				SpriteRenderer reel = ReelsLights[i];
 				flow.insert(i * DELAY_BETWEEN_REEL, getChangeLightTween(reel, fadeInColor, 0.5f, FADE_IN_DURATION));
-				// Every fade-out starts at FADE_IN_DURATION regardless of the reel's staggered
-				// start, so later reels fade out overlapping or before their fade-in ends.
-				flow.insert(FADE_IN_DURATION, getChangeLightTween(reel, fadeInColor, 0, FADE_OUT_DURATION));
+				// Each fade-out starts when that reel's staggered fade-in ends.
+				flow.insert(i * DELAY_BETWEEN_REEL + FADE_IN_DURATION, getChangeLightTween(reel, fadeInColor, 0, FADE_OUT_DURATION));
 			}
 			return flow;
 		}

@@ -45,6 +45,7 @@ namespace MelriRia
 		public void Show (Action onClose)
 		{
 			m_OnComplete = onClose;
+			showWinAmount ();
 		}
 
 		void onClick()

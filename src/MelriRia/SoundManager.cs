@@ -317,9 +317,8 @@ namespace MelriRia
         if (soundEffect != null)
         {
             AudioSource currentAudioSource = playEffectFromClip(soundEffect, pitch);
-            // The source component is removed after one second, so clips longer than that are cut
-            // off.
-            Destroy(currentAudioSource, 1f);
+            // The source component is removed once the clip has played through at this pitch.
+            Destroy(currentAudioSource, soundEffect.length / Mathf.Abs(pitch));
 
         }
         else

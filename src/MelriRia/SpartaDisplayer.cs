@@ -391,14 +391,14 @@ namespace MelriRia {
 				GameObject stickyWild = (GameObject)Instantiate(m_StickyWildPrefab);
 				stickyWild.transform.parent = this.transform;
 				stickyWild.transform.position = symbol.symbol.transform.position + Vector3.forward * 3.6f;
-				// The index loop below assumes the list held no wilds before this call, since
-				// entry i must match symbolsData entry i.
+				// The index loop below reads the wilds added here, which sit at the end of the
+				// list in symbolsData order.
 				m_PendingStickyWilds.Add(stickyWild);
 			}
 
 			scale_group = new GoTweenFlow();
 			for (int i = 0; i < win.symbolsData.Count; i++) {
-				GoTween fadeOutTween = m_PendingStickyWilds[i].transform.scaleFrom(0.5f * m_WildTransformationDurationCoefficient, Vector3.zero);
+				GoTween fadeOutTween = m_PendingStickyWilds[m_PendingStickyWilds.Count - win.symbolsData.Count + i].transform.scaleFrom(0.5f * m_WildTransformationDurationCoefficient, Vector3.zero);
 				fadeOutTween.easeType = GoEaseType.Punch;
 				scale_group.insert(0, fadeOutTween);
 			}

@@ -146,8 +146,7 @@ namespace MelriRia
 		
 			foreach (StageRequirements stageRequrement in stageRequirements) 
 			{
-				// Find returns null when no bundle configuration matches, and the check below
-				// would then throw.
+				// Find returns null when no bundle configuration matches; such a stage is skipped.
 				AssetBundleConfiguration machineConfiguration = GameConfig.data.ASSET_BUNDLE_CONFIGURATIONS.Find(
 					delegate(AssetBundleConfiguration c)
 					{
@@ -160,7 +159,7 @@ namespace MelriRia
 
 				// The checks are ordered so the PlayerPreferences lookup in isStageLocked runs
 				// only after the cheaper level and balance checks pass.
-				if (player.getBalance() >= stageRequrement.requiredBalance && player.getLevel() == stageRequrement.requiredLevel && stageRequrement.requiredLevel > 1 && machineConfiguration.assetBundleType == AssetBundleType.Machine && isStageLocked(stageRequrement, player))
+				if (player.getBalance() >= stageRequrement.requiredBalance && player.getLevel() == stageRequrement.requiredLevel && stageRequrement.requiredLevel > 1 && machineConfiguration != null && machineConfiguration.assetBundleType == AssetBundleType.Machine && isStageLocked(stageRequrement, player))
 				{
 					newMachines.Add(stageRequrement.stageName);
 				}
@@ -193,7 +192,7 @@ namespace MelriRia
 						return false;
 					});
 				
-				if (machineConfiguration.assetBundleType == AssetBundleType.Machine)
+				if (machineConfiguration != null && machineConfiguration.assetBundleType == AssetBundleType.Machine)
 				{
 					machinesList.Add(stageRequrement.stageName);
 				}

@@ -24,6 +24,9 @@ namespace MelriRia {
 		private void Update () {
 			if (Input.touches.Length > 0) {
 				m_CurrentSwipe = Input.GetTouch(0).position;
+				if (Input.GetTouch(0).phase == TouchPhase.Began) {
+					m_LastSwipe = m_CurrentSwipe;
+				}
 				m_SwipeActive = Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(0).phase == TouchPhase.Began;
 			} else {
 				m_CurrentSwipe = Input.mousePosition;
@@ -33,7 +36,7 @@ namespace MelriRia {
 				// Throws while dragging if nothing has subscribed to the event.
 				OnSwipeDelta(m_CurrentSwipe - m_LastSwipe);
 			}
-			// Stored every frame so the first active frame measures from the last known position.
+			// Stored every frame so each active frame measures from the previous position.
 			m_LastSwipe = m_CurrentSwipe;
 		}
 	}

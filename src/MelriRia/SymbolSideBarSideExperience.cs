@@ -389,9 +389,9 @@ namespace MelriRia
 		void resolveCombinationSymbolSideExperience (ResultSet resultSet, List<ResultSymbolData> validSymbols)
 		{
 			if (m_CombinationSideBarConfig.HasAvgBetRewardPerSpin) {
-				// Divides total bets by spin count using integer division, and there is no guard
-				// for a zero spin count.
-				long avgBetPerSpin = (long)Mathf.Ceil ((float)(m_CurrentTotalBets / m_CurrentNumberOfSpins));
+				// Divides total bets by spin count using integer division. With no spins counted
+				// yet, the average is zero.
+				long avgBetPerSpin = m_CurrentNumberOfSpins > 0 ? (long)Mathf.Ceil ((float)(m_CurrentTotalBets / m_CurrentNumberOfSpins)) : 0;
 				m_CurrentBetsReward += (long)Mathf.Ceil (odds.totalBetModifier * previousTotalBet);
 				// In this mode the reward is rebuilt each spin from the average bet times the
 				// multiplier plus accumulated bet rewards. A full combination advances the bar by

@@ -382,6 +382,11 @@ namespace MelriRia
                         continue;
                     }
 
+                    if (firstNonWildSymbolIdentifier == 10)
+                    {
+                        firstNonWildSymbolIdentifier = symbol.symbolIdentifier;
+                    }
+
                     if (firstNonWildSymbolIdentifier != symbol.symbolIdentifier)
                     {
                         // different symbol, bail

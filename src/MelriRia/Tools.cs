@@ -28,10 +28,9 @@ namespace MelriRia
 		}
 		public static string getPriceString(double price)
 		{
-			// Splitting on '.' assumes the current culture uses '.' as the decimal separator;
-			// otherwise splitedPrice has one element and the next line throws. With '.', 1234.5
+			// Formats with the invariant culture so the decimal separator is always '.'. 1234.5
 			// gives "$1,234<sup>50</sup>".
-			string[] splitedPrice = price.ToString("N2").Split('.');
+			string[] splitedPrice = price.ToString("N2", System.Globalization.CultureInfo.InvariantCulture).Split('.');
 			string priceString = "$" + splitedPrice[0] + "<sup>"+ splitedPrice[1] +"</sup>";
 			
 			return priceString;
@@ -92,10 +91,10 @@ namespace MelriRia
 		{
 
 			if (value < 1000) {
-				// A fraction within 0.01 of a whole number prints as an integer, but the cast
-				// truncates, so 4.995 prints "4" rather than "5".
+				// A fraction within 0.01 of a whole number prints as the nearest integer, so
+				// 4.995 prints "5".
 				if (value % 1 == 0 || value % 1 < 0.01f || 1 - (value % 1) < 0.01f) {
-					return ((int)value).ToString ();
+					return Mathf.RoundToInt(value).ToString ();
 				} else {
 					return value.ToString ("0.00");
 				}

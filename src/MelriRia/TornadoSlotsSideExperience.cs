@@ -20,6 +20,8 @@ namespace MelriRia
         private int numberOfWhirlwindsRemaining;
         private bool hasTornadoFollowUpSpin;
         private ResultSet resultSetForReuse;
+        private string lastOriginalMiddleSymbol;
+        private int lastOriginalMiddleSymbolIdentifier;
         private TornadoSlotsSideExperienceOdds oddsParser = new TornadoSlotsSideExperienceOdds();
         #region ISideExperience implementation
 
@@ -205,6 +207,8 @@ namespace MelriRia
             resultSet.actualSymbols[2][2].itemIdentifier = "WILD";
             // 10 is the identifier the blackout check skips as wild.
             resultSet.actualSymbols[2][2].symbolIdentifier = 10;
+            this.lastOriginalMiddleSymbol = originalMiddleSymbol;
+            this.lastOriginalMiddleSymbolIdentifier = originalMiddleSymbolIdentifier;
             resultSet.actualSymbols[2][2].AddSideExperienceData(new TornadoSlotsMiddleSymbolData(originalMiddleSymbolIdentifier, originalMiddleSymbol));
         }
 
@@ -213,8 +217,8 @@ namespace MelriRia
             // Clears the data from the earlier wild step, so only the sticky-transition data is
             // left.
             resultSet.actualSymbols[2][2].ClearSideExperienceData();
-            string originalMiddleSymbol = resultSet.actualSymbols[2][2].itemIdentifier;
-            int originalMiddleSymbolIdentifier = resultSet.actualSymbols[2][2].symbolIdentifier;
+            string originalMiddleSymbol = this.lastOriginalMiddleSymbol;
+            int originalMiddleSymbolIdentifier = this.lastOriginalMiddleSymbolIdentifier;
             resultSet.actualSymbols[2][2].itemIdentifier = "WILD_SCATTER";
             resultSet.actualSymbols[2][2].symbolIdentifier = 10;
             resultSet.actualSymbols[2][2]._secondarySymbols.Add(OddsData.SYMBOLS.SCATTER);

@@ -68,7 +68,8 @@ namespace MelriRia
                         }
                     }
 					// If no prefab lists this symbol name, stickySymbolToAdd is still null here
-					// and this line throws.
+					// and no sticky symbol is placed.
+					if (stickySymbolToAdd != null) {
 					stickySymbolToAdd.transform.position = symbols.symbol.transform.position + new Vector3(0, 0, 4);
 					symbolsToUseAsWinAnimations [symbols.column] [symbols.row] = stickySymbolToAdd;
                     if (stickyAdditionPrefab != null) {
@@ -82,6 +83,7 @@ namespace MelriRia
                         SoundManager.sharedManager().playEffectAndBlockForInterval(whirlpoolSound, "whirl", 1);
                         StartCoroutine(transformToWildSymbol(stickySymbolToAdd));
                     }
+					}
 				}
 				// The reel object gets whatever is stored for this cell, which may be a sticky
 				// symbol from an earlier spin or null.

@@ -234,7 +234,7 @@ namespace MelriRia
 		{
 			if(m_FriendsList==null)
 				return;
-			foreach (var friend in m_FriendsList) 
+			foreach (var friend in new List<FBGiftFriend>(m_FriendsList)) 
 			{
 				RemoveRow(friend);
 			}

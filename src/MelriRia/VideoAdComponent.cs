@@ -127,6 +127,7 @@ namespace MelriRia
 				// Returns early without stopping the loading indicator or calling the pending
 				// callback.
 				case CBImpressionError.ImpressionAlreadyVisible:
+					subscribeEvents();
 					return;
 				case CBImpressionError.NoAdFound:					
 					if( !Chartboost.isAnyViewVisible() )

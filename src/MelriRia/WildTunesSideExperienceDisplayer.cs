@@ -222,6 +222,9 @@ namespace MelriRia
             //Animate all the key collection symbols 
             foreach(WildTunesCompositeSideExperienceSymbolData symbolData in win.symbolData) 
             {
+                if (!symbolData.shouldAnimate)
+                    continue;
+
                 GoTweenChain animationChain = new GoTweenChain();
 
                 #region Create collect symbol flying particle 
@@ -483,6 +486,10 @@ namespace MelriRia
 
         IEnumerator runChoiceRoutine(eWildTunesDoorStates stateToTransitionTo) 
         {
+            // Set before the buttons are enabled so an early click is not overwritten;
+            // onChoiceMade clears it.
+            waitingChoice = true; 
+
             foreach(tk2dUIItem button in buttons) 
                 button.enabled = true; 
         
@@ -494,9 +501,6 @@ namespace MelriRia
             chain.play(); 
 
             yield return new WaitForSeconds(0.4f); 
-            // Set only after the pop-in so clicks during the animation are not waited on;
-            // onChoiceMade clears it.
-            waitingChoice = true; 
 
             while(waitingChoice) 
                 yield return new WaitForEndOfFrame(); 

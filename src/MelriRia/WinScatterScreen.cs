@@ -26,6 +26,7 @@ namespace MelriRia
         private Screen screen;
 		private Action m_onComplete;
 		private IWin m_win;
+		private bool m_isClosing;
 
         #region Private details
 
@@ -63,8 +64,7 @@ namespace MelriRia
             SoundManager.sharedManager().playEffect(ResourceManager.sharedManager.LoadSound("scatterwin_sound",
                 resourceRequestTag));
 
-            // The automatic close and a manual close can both run, so onClose may be called more
-            // than once.
+            // The automatic close and a manual close can both run; onClose acts only on the first call.
             if (IsAutoSpin && ShouldAutoCloseOnAutoSpin)
             {
                 StartCoroutine(
@@ -85,6 +85,11 @@ namespace MelriRia
 
         private void onClose()
         {
+            if (m_isClosing)
+            {
+                return;
+            }
+            m_isClosing = true;
             screen.Close(() =>
             {
                 if(onClosePressed != null)

@@ -180,8 +180,18 @@ public class SpinAnimator : MonoBehaviour, ISpinAnimator
                 }
             }
         }
+        stopReelSpinSound();
         //start any follow up animations on game window
         onAnimationEnd();
+    }
+
+    private void stopReelSpinSound()
+    {
+        if (reelSpinSound != null)
+        {
+            SoundManager.sharedManager().StopEffectLooped(reelSpinSound);
+            reelSpinSound = null;
+        }
     }
 
     //check if all reels have finished animation
@@ -583,11 +593,11 @@ public class SpinAnimator : MonoBehaviour, ISpinAnimator
 
     private void onReelFinishAnimation(int reelIndex)
     {
-		// The looped spin sound stops when the second to last reel finishes, not the last one. The
-		// check needs at least two reels to match any index.
+		// The looped spin sound stops when the second to last reel finishes, or else when the spin
+		// animation ends. The check needs at least two reels to match any index.
 		if (reelIndex == reelSystem.reelsList.Count - 2 && hasReelSpinSound)
         {
-			SoundManager.sharedManager().StopEffectLooped(reelSpinSound);
+			stopReelSpinSound();
         }
         // The flag is set before the all-reels check, so the reel that finishes last triggers
         // animationEnd exactly once.
@@ -733,7 +743,7 @@ public class SpinAnimator : MonoBehaviour, ISpinAnimator
 	private bool currentReelCanBeStopped(int reelIndex)
 	{
 		// Only a running chain counts. Paused, completed or destroyed chains cannot be stopped.
-		return tweensForContinuousMovement[reelIndex].state == GoTweenState.Running;
+		return tweensForContinuousMovement[reelIndex] != null && tweensForContinuousMovement[reelIndex].state == GoTweenState.Running;
 	}
 
 	private void playReelStopSound()

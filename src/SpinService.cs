@@ -375,7 +375,7 @@ public class SpinService : AbstractSpinService, ISpinService {
 		if (machineSettings.data.sideExperiencesConfiguration.useSideExperienceOrders) {
 			sideExperiences.Sort( delegate( ISideExperience se1, ISideExperience se2 ) {
 				if ( se1 as IOrderableSideExperience == null ) {
-					return -1;
+					return ( se2 as IOrderableSideExperience == null ) ? 0 : -1;
 				}
 				else if ( se2 as IOrderableSideExperience == null ) {
 					return 1;

@@ -21,7 +21,7 @@ public class SymbolsGeneratorConstReel : ISymbolsGenerator {
 	
 	private List<IConstantReelWeightsModifier> reelWeightsModifiers = new List<IConstantReelWeightsModifier>();
 	
-	private string variableForFreeSpins = string.Empty;
+	private string variableForFreeSpins = null;
 
 	private IConstantReel constantReel;
 

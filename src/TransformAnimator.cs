@@ -14,9 +14,9 @@ public class TransformAnimator : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		// m_InitialPosition is never assigned before this, so the object starts at the local
-		// origin and the curves offset from there.
-		Vector3 pos = m_InitialPosition;
+		// The authored local position is kept as the initial position, and the curves
+		// offset from there.
+		Vector3 pos = gameObject.transform.localPosition;
 		gameObject.transform.localPosition = pos;
 		m_InitialPosition = pos;
 	}

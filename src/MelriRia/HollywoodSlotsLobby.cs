@@ -15,6 +15,7 @@ namespace MelriRia
 		private Player m_Player;
 		private LobbyStageSettings m_LobbySettings;
 		private bool m_ShouldShowVideo = false;
+		private bool m_Started;
 
 		private void Awake()
 		{
@@ -25,6 +26,7 @@ namespace MelriRia
 		{
 			FacebookManager.instance.OnLogOut += onFBLogOut;
 			FacebookManager.instance.OnLogIn += onFBLogIn;
+			m_Started = true;
 			// The promotion stays hidden until an ad reports it is ready and showing is still
 			// allowed.
 			m_GUI.hideVideoPromotion();
@@ -118,6 +120,20 @@ namespace MelriRia
 			{
 				m_GUI.UpdateFacebookConnectState(FacebookManager.instance.isLoggedIn(), m_Player);
 			});
+		}
+
+		private void OnEnable()
+		{
+			if(m_Started && !FacebookManager.wasDestroyed)
+			{
+				FacebookManager.instance.OnLogOut += onFBLogOut;
+				FacebookManager.instance.OnLogIn += onFBLogIn;
+			}
+			if(m_Player != null)
+			{
+				m_GUI.OnFacebookPress -= requestFacebookLogin;
+				m_GUI.OnFacebookPress += requestFacebookLogin;
+			}
 		}
 
 		private void OnDisable()

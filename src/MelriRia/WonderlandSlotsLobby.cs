@@ -15,6 +15,7 @@ namespace MelriRia
     private LobbyStageSettings m_LobbySettings;
 
     private bool m_ShouldShowVideo;
+    private bool m_Started;
 
     void Awake()
     {
@@ -25,6 +26,7 @@ namespace MelriRia
     {
       FacebookManager.instance.OnLogOut += onFBLogOut;
       FacebookManager.instance.OnLogIn += onFBLogIn;
+      m_Started = true;
       
       // Hide by default
       m_GUI.hideVideoPromotion();
@@ -115,6 +117,20 @@ namespace MelriRia
       {
         m_GUI.UpdateFacebookConnectState(FacebookManager.instance.isLoggedIn(), m_Player);
       }, shouldPromptNoConnection: true);
+    }
+
+    void OnEnable()
+    {
+      if (m_Started && !FacebookManager.wasDestroyed)
+      {
+        FacebookManager.instance.OnLogOut += onFBLogOut;
+        FacebookManager.instance.OnLogIn += onFBLogIn;
+      }
+      if (m_Player != null)
+      {
+        m_GUI.OnFacebookPress -= requestFacebookLogin;
+        m_GUI.OnFacebookPress += requestFacebookLogin;
+      }
     }
 
     /// <summary>

@@ -26,6 +26,7 @@ namespace MelriRia
         }
 
         private bool m_ShouldShowVideo;
+        private bool m_Started;
 
         void Start()
         {
@@ -37,6 +38,7 @@ namespace MelriRia
             AdManager.instance.getVideoAdInfoForUser(onShouldShowVideo);
             FacebookManager.instance.OnLogOut += onFBLogOut;
             FacebookManager.instance.OnLogIn += onFBLogIn;
+            m_Started = true;
         }
 
         private void OnPageLoad()
@@ -176,6 +178,20 @@ namespace MelriRia
             {
                 m_GUI.UpdateFacebookConnectState(false, m_Player);
             }, true);
+        }
+
+        void OnEnable()
+        {
+            if (m_Started && !FacebookManager.wasDestroyed)
+            {
+                FacebookManager.instance.OnLogOut += onFBLogOut;
+                FacebookManager.instance.OnLogIn += onFBLogIn;
+            }
+            if (m_Player != null)
+            {
+                m_GUI.OnFacebookPress -= requestFacebookLogin;
+                m_GUI.OnFacebookPress += requestFacebookLogin;
+            }
         }
 
         void OnDisable()

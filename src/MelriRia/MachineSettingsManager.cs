@@ -925,9 +925,8 @@ namespace MelriRia
             if(data.specialEffects.hasResultPatternSymbolAnimations)
             {                       
                 // Orders the definitions by area from largest to smallest, so that for example 3x3
-                // (9) comes before 2x2 (4). The comparer never returns 0, so items with equal
-                // areas end up in no fixed order.
-                Array.Sort(data.specialEffects.resultPatternSymbolAnimationSetting.resultPatternSymbolAnimationDefinitions, delegate(ResultPatternSymbolAnimationDefinition t1, ResultPatternSymbolAnimationDefinition t2) { return t1.width * t1.height > t2.height * t2.width ? -1 : 1; });               
+                // (9) comes before 2x2 (4). Items with equal areas end up in no fixed order.
+                Array.Sort(data.specialEffects.resultPatternSymbolAnimationSetting.resultPatternSymbolAnimationDefinitions, delegate(ResultPatternSymbolAnimationDefinition t1, ResultPatternSymbolAnimationDefinition t2) { return (t2.width * t2.height).CompareTo(t1.width * t1.height); });               
             }
 			data.heightConfiguration.setHasJackpot(data.jackpotConfiguration.hasJackpot || data.jackpotConfiguration.hasProgressiveJackpots || data.jackpotConfiguration.hasQuickHitJackpot);
 			data.heightConfiguration.setMachineType(data.machineType);

@@ -135,12 +135,37 @@ namespace MelriRia.Tests
 			EngineLoop.RunFrames(61);
 			Assert.True(app.canCollect());
 
+			// The server's bet list names each bet with the level that unlocks it.
+			server.SetReply("getAppSettings", "{\"success\":true,\"appModifiersInfo\":{},\"completeBetUnlockDictionary\":[{\"1\":1},{\"50\":2},{\"100\":3}]}");
+			settings.getModifiersFromServer(player);
+			Assert.True(RunUntil(() => settings.CompleteBetUnlockSortedDictionary.Count == 3));
+			Assert.Equal(new[] { (1, 1), (2, 50), (3, 100) }, settings.CompleteBetUnlockSortedDictionary.Select(bet => (bet.Key, bet.Value)));
+			Assert.Equal(new[] { 1, 50 }, LevelComponent.getBetsUnlockedForLevel(2, 1));
+
 			server.SetReply("getAppSettings", "{\"success\":false}");
 			settings.getModifiersFromServer(player);
 			Assert.True(RunUntil(() => settings.HourlyBonusBaseAmountValue == 500));
 			Assert.Equal(3f, settings.HourlyBonusCollectInterval);
 			Assert.Equal(200 * 27, LevelComponent.getLevelUpNeededScore(3));
 			Assert.Equal(AppSettingsManager.getDefaultCompletePremiumBetList(), settings.CompletePremiumBetList);
+			Assert.Equal(AppSettingsManager.getDefaultCompleteBetUnlockDictionary(), settings.CompleteBetUnlockSortedDictionary);
+		}
+
+		// The start asks for an interstitial and a promotion; one whose image is missing or can't load is not shown, and its request still ends.
+		[Fact]
+		public void TheStartsInterstitialAndPromotionAreDroppedWhenTheirImageIsMissing()
+		{
+			server.SetReply("getAdNetworksPriority", "{\"adNetworks\":[\"MelriRia\"]}");
+			server.SetReply("getinterstitial", "{\"interstitials\":[{\"interstitial_image_url\":\"https://cdn.example/missing.png\",\"ad_url\":\"https://cdn.example/app\",\"to_app_id\":\"app\"}]}");
+			server.SetReply("getpromotionbyplacement", "{\"success\":true,\"promotion\":\"fb_connection_promotion\",\"promotion_data\":{\"success\":true,\"showCloseButton\":true}}");
+			StartGame();
+			Settle();
+			Assert.Single(server.Received("getpromotionbyplacement"));
+			Assert.Contains(LogManager.sharedManager.getRecentLogs(), log => log.message == "Facebook connection promotion: image does not exist");
+
+			AdNetwork ad = AdManager.instance.getAdNetwork(AdManager.AdNetworkId.MelriRia);
+			Assert.True(RunUntil(() => ad.IsInterstitialDisplayed("Application UnPause") || ad.IsInterstitialLoadFailed("Application UnPause")));
+			Assert.Equal((false, true), (ad.IsInterstitialDisplayed("Application UnPause"), ad.IsInterstitialLoadFailed("Application UnPause")));
 		}
 
 		[Fact]

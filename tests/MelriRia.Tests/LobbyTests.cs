@@ -220,6 +220,10 @@ namespace MelriRia.Tests
 			typeof(LobbyPersistentData).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			Assert.False(StageUnlock.isStageLocked(rich, player));
 			Assert.False(lobby.isStageLocked("nosuchstage"));
+
+			// A stage of the player's level with no bundle configuration is not a machine, so never named new.
+			GameConfig.data.STAGES_REQUIREMENTS.Add(new StageRequirements { stageName = "m5nobundle", requiredLevel = 5, requiredAssetBundles = new List<string>() });
+			Assert.Empty(StageUnlock.getNewMachinesUnlockedForPlayer(player));
 		}
 
 		[Fact]
@@ -312,6 +316,24 @@ namespace MelriRia.Tests
 			Assert.Equal((first.coinPackTag, CoinStoreType.REGULAR_COIN_STORE.ToString(), "LOBBY", "N/A", first.totalCoins.ToString(), player.getDeviceId()), (report["packID"], report["source"], report["placement"], report["saleId"], report["coins"], report["device_id"]));
 			Assert.Equal((first.coinPackTag, report["reciept"], first.dollars.ToString()), (validation["packID"], validation["reciept"], validation["dollars"]));
 			Assert.DoesNotContain(server.Events, e => e["event_tag"] == "valid purchase");
+		}
+
+		// Prices and amounts as the store and win screens show them: a price keeps its dot on a comma-decimal device,
+		// and an amount a hair under a whole number shows that number.
+		[Fact]
+		public void PricesAndAmountsShowTheirOwnDigitsOnAnyDevice()
+		{
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			try
+			{
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+				Assert.Equal(("$4<sup>99</sup>", "$1,234<sup>50</sup>"), (Tools.getPriceString(4.99), Tools.getPriceString(1234.5)));
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+			Assert.Equal("3", Tools.convertToThreeDigitWithDecimal(2.999f));
 		}
 
 		// Claimed through the inbox service as its screen claims: a gift's coins reach the balance; a free-spins
@@ -512,6 +534,9 @@ namespace MelriRia.Tests
 			Assert.Same(gui.GetComponentInParent<PandaSlotsLobbyTabProvider>(), gui.tabProvider);
 			Assert.Equal(new[] { "m1", "mdl", "m5", "m5rich" }, gui.tabProvider.getMachinesListForTab(eTabType.ALL));
 			Assert.Equal(new[] { 1, 1, 1, 1 }, gui.tabProvider.getBlockSizesForTab(eTabType.ALL));
+			// A stage with no bundle configuration is no machine of the list.
+			GameConfig.data.STAGES_REQUIREMENTS.Add(new StageRequirements { stageName = "m5nobundle", requiredLevel = 5, requiredAssetBundles = new List<string>() });
+			Assert.Equal(new[] { "m1", "mdl", "m5", "m5rich" }, gui.tabProvider.getMachinesListForTab(eTabType.ALL));
 			gui.OnMachineFavoritePress("m5");
 			Assert.Equal(new[] { "m5" }, gui.tabProvider.getMachinesListForTab(eTabType.FAVORITES));
 			gui.OnMachineFavoritePress("m5");

@@ -241,6 +241,20 @@ namespace MelriRia.Tests
 			Assert.Contains(challenge.challengeBonus, new[] { 10L, 20L });
 			Assert.Equal(challenge.winAmount, r.sideExperincesWins);
 			Assert.Equal(40 + challenge.challengeBonus, r.sideExperincesWins);
+			// A blackout counts a board of one symbol even when its top-left cell is wild.
+			service = Line((s, c) => { c.hasTimedChallengeExperience = true; c.timeChallengeConfiguration.definitions = new[] { new TimeChallengeDefinition {
+				challengeType = eTimedChallengeType.BLACKOUT, challengeGoal = 1, timeToComplete = 600 } }; });
+			ResultSet shown = service.getResultSet(5, 3);
+			service.addInitialSideExperienceData(shown); // as Machine.Start shows the machine
+			shown.GetSideExperiencesResultData().OfType<TimedChallengeResultData>().Single().startNewChallenge(); // as its displayer does after the completed one
+			string twos = "NORMAL_2 NORMAL_2 NORMAL_2 NORMAL_2 NORMAL_2";
+			Assert.True(Results<TimedChallengeResultData>(Spin(service, "WILD NORMAL_2 NORMAL_2 NORMAL_2 NORMAL_2", twos, twos)).Single().challengeCompleted);
+
+			// Combination side bar paying the average bet: after a full bar the first spin is free, with no paid spin to average; it counts from zero.
+			service = Line((s, c) => { ScatterFreeSpins(s, 3); c.hasSymbolSideBarSideExperience = true; c.symbolSideBarConfiguration = new SymbolSideBarConfiguration { goal = 1,
+				SymbolCombinationSideBarConfig = { ShouldCollectCombination = true, HasAvgBetRewardPerSpin = true, SymbolsToCollect = new List<SYMBOLS> { SYMBOLS.SCATTER } } }; });
+			Assert.Equal(3, Spin(service, Scatter).freeSpins);
+			Assert.Equal(0, Results<SymbolSideBarSideExperienceResultData>(Spin(service, Losing)).Single().data.numberOfSymbolsCollected);
 		}
 
 		[Fact]

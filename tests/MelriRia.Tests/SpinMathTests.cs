@@ -188,6 +188,18 @@ namespace MelriRia.Tests
 
 			UnityEngine.Random.InitState(7);
 			Assert.Equal(drawn[0].SelectMany(reel => reel), generator.generate(5, 3, odds).SelectMany(reel => reel));
+
+			// Constant reels that keep one VARIABLE item through the free spins (wild lion's strips, by its tag): a generator
+			// whose first draw is a free spin fills them too.
+			line.MACHINE_TAG = "wildlionslots";
+			var constantReels = new SymbolsGeneratorConstReel(line);
+			var items = new List<string>();
+			for (int i = 0; i < 10; i++)
+			{
+				constantReels.setIsFreeSpin(true); // as the spin service sets it before each draw
+				items.AddRange(constantReels.generate(5, 3, odds).SelectMany(reel => reel));
+			}
+			Assert.All(items, item => Assert.Matches("^(NORMAL_[1-8]|WILD_DIAMOND|SCATTER)$", item)); // no VARIABLE cell left empty
 		}
 	}
 }

@@ -255,6 +255,45 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
+		public void AFlyingSackCaughtOnACascadeStepIsPaidInTheChainsWinAndTheChainEndsOnce()
+		{
+			MachineSettings settings = Settings("retrobonanzaslots");
+			settings.data.enableFlyingSack = true;
+			settings.data.flyingSackOdds._DEFAULT_ODDS_FLYING_SACK = 1;
+			settings.data.flyingSackOdds._DEFAULT_SPINS_BETWEEEN_FLYING_SACK = 0;
+			ISpinService service = Service(settings);
+			UnityEngine.Random.InitState(5);
+			// Sacks are missed on the way (the chain goes on either way); the caught one is on a free spin's first step.
+			Func<bool, List<CascadingSpinResult>> chain = catchOnCascade =>
+			{
+				var steps = new List<CascadingSpinResult> { (CascadingSpinResult)service.spin(10, 25, new SpinOptions()) };
+				if (steps[0].sackWinType != SackWinType.NONE) service.addFlyingSackToSpinResult(catchOnCascade && steps[0].hasCascade, 5000);
+				while (steps.Last().hasCascade)
+					steps.Add((CascadingSpinResult)service.spin(10, 25));
+				if (steps.Any(step => step.hasBonus)) service.addBonusToSpinResult(75);
+				return steps;
+			};
+			chain(false);
+			service.addFreeSpinsToSpinResult(50); // as the machine's scatter screen adds them
+
+			for (int attempt = 0; attempt < 50; attempt++)
+			{
+				Assert.True(RunUntil(() => GameObject.Find("ServerRequest") == null));
+				int reports = server.Events.Count(e => e["event_tag"] == "SPIN");
+				long before = service.LastWinAmount;
+				var steps = chain(true);
+				if (!steps[0].hasCascade || steps[0].flyingSackWinAmount == 0 || steps.Any(step => step.hasBonus)) continue;
+				CascadingSpinResult last = steps.Last();
+				Assert.True(last.isFreeSpin);
+				Assert.Equal(before + last.winAmount, service.LastWinAmount); // the chain's win holds the sack: added once
+				Assert.True(RunUntil(() => SpinReport("spin")?["win_amount"] == last.winAmount.ToString() && GameObject.Find("ServerRequest") == null));
+				Assert.Equal(reports + 1, server.Events.Count(e => e["event_tag"] == "SPIN"));
+				return;
+			}
+			Assert.Fail("no free cascade with a sack in 50 spins");
+		}
+
+		[Fact]
 		public void ACompositeSpinRunsItsActiveTablesAndChargesAndPaysOnce()
 		{
 			MachineSettings settings = Settings("robinsonslots");
@@ -279,6 +318,24 @@ namespace MelriRia.Tests
 			Assert.All(table.lineWinsList, win => Assert.Equal(Pays(settings.MACHINE_SETTINGS_LIST[0], win, 10), win.winAmount));
 			Assert.Equal(BIG_WIN_TYPE.NONE, table.bigWinType);
 			Assert.True(RunUntil(() => SpinReport("spin")?["win_amount"] == result.winAmount.ToString()));
+
+			// A table's own respin is the composite's next spin: free, and no composite free spin to use up.
+			MachineSettings respins = Settings("robinsonslots");
+			var tableExperiences = respins.MACHINE_SETTINGS_LIST[0].data.sideExperiencesConfiguration;
+			tableExperiences.hasRespinSideExperience = true;
+			tableExperiences.respinSideExperienceConfiguration.odds = 1;
+			tableExperiences.respinSideExperienceConfiguration.symbolConfigs = new[] { new RespinSymbolConfiguration { weight = 1, respinSymbol = "NORMAL_1",
+				respinsRewards = new[] { new WeightedValue { value = 1, weight = 1 } } } };
+			service = new CompositeSpinService(respins, new MachineData(respins.MACHINE_TAG));
+			service.setPlayer(player);
+			service.spin(10, 5, new SpinOptions());
+			Assert.Equal(FOLLOW_UP_SPIN_TYPE.SIDE_EXP_SPIN, service.hasFollowUpSpin());
+			long balance = player.getBalance();
+			result = (CompositeSpinResult)service.spin(10, 5, new SpinOptions());
+			Assert.True(result.isFreeSpin);
+			Assert.Equal(balance + result.winAmount, player.getBalance());
+			Assert.Equal(0, service.getCurrentFreeSpins());
+			Assert.Equal(FOLLOW_UP_SPIN_TYPE.NONE, service.hasFollowUpSpin());
 		}
 
 		[Fact]

@@ -211,7 +211,7 @@ namespace MelriRia.Tests
 				Assert.Equal((game, 250, "250"), (game, paid, shown));
 			}
 
-			// Fortune frenzy replays the wheel the calculator rolled, here one that ends on a regular slice.
+			// Fortune frenzy replays the wheel the calculator rolled, here respins then a regular slice, where the wheel stops.
 			Frenzy("fortunefrenzy/bonus");
 			AbstractFixedOptionScoreGenerator generator = AbstractFixedOptionScoreGenerator.Create(FixedOptionBonusType.FORTUNE_FRENZY);
 			int score;
@@ -221,8 +221,15 @@ namespace MelriRia.Tests
 				generator.Reset();
 				score = generator.GenerateBonusScore();
 				data = (FortuneFrenzyBonusResultData)generator.getBonusResultData();
-			} while (data.WheelResultsList.Last().BigWheelPrize.Type != FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType.REGULAR);
-			Assert.Equal(((int?)score, Tools.getNumericFormatString(score)), Play("fortunefrenzy", score, data));
+			} while (data.WheelResultsList.Last().BigWheelPrize.Type != FortuneFrenzyBonusScoreGenerator.eFortuneFrenzyRewardType.REGULAR || data.WheelResultsList.Count < 2);
+			float stoppedAt = -1;
+			System.Action readWheel = () =>
+			{
+				FortuneFrenzyWheelDisplayer wheel = Object.FindObjectOfType<FortuneFrenzyWheelDisplayer>();
+				if (wheel != null) stoppedAt = wheel.transform.Find("rewards").localEulerAngles.z;
+			};
+			Assert.Equal(((int?)score, Tools.getNumericFormatString(score)), Play("fortunefrenzy", score, data, readWheel));
+			Assert.Equal((360 - data.WheelResultsList.Last().BigWheelPrize.RewardIndex * 22.5f) % 360, stoppedAt, 0.01f);
 		}
 
 		[Fact]

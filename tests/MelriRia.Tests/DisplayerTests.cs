@@ -79,6 +79,29 @@ namespace MelriRia.Tests
 			// These show state only and claim no win.
 			AssertClaimsOwnWinOnly("Race", RaceSideExperienceDisplayer.Create(machine, settings, null, null), null, coin);
 			AssertClaimsOwnWinOnly("MachineFirstTimeExperience", new MachineFirstTimeExperience(null, Tag, machine), null, coin);
+
+			// Dragon chili, as the machine prefab holds it: free spins enter, a spin ends, then free spins end without a chili.
+			var dragons = new GameObject("DragonChiliAnimator");
+			dragons.SetActive(false);
+			DragonChiliAnimator animator = dragons.AddComponent<DragonChiliAnimator>();
+			animator.reelsBackground = new GameObject("reelsBackground");
+			animator.warnningSign = new GameObject("warnningSign");
+			animator.warnningSign.AddComponent<SpriteRenderer>();
+			var bigDragon = new GameObject("bigDragon");
+			bigDragon.transform.parent = dragons.transform;
+			animator.bigDragon = bigDragon.AddComponent<DragonChiliBabyDragon>();
+			animator.bigDragon.flameObject = new GameObject("flame");
+			dragons.SetActive(true);
+			DragonChiliDisplayer chili = machine.AddComponent<DragonChiliDisplayer>();
+			chili.dragonChiliAnimator = animator;
+			var chiliEnds = new List<long>();
+			chili.DisplaySideExperience(new DragonChiliSideExperienceWin(null) { SwitchToScatterAnim = true }, false, chiliEnds.Add);
+			EngineLoop.RunSeconds(4);
+			chili.DisplaySideExperienceOnSpinEnd();
+			chili.DisplaySideExperience(new DragonChiliSideExperienceWin(null) { SwitchToNormalAnim = true }, false, chiliEnds.Add);
+			EngineLoop.RunSeconds(4);
+			Assert.Equal(new long[] { 0, 0 }, chiliEnds);
+			Assert.Equal(0f, bigDragon.transform.position.y, 3); // the big dragon rose and sank back
 		}
 
 		// The wild path's animation, as its prefab carries it: ends at once.

@@ -125,6 +125,22 @@ namespace MelriRia.Tests
 			var run = (FreeSpinSummaryWin)shown[3];
 			Assert.Equal((3, 35L, 0L), (run.freeSpinsPlayed, run.freeSpinsWinAmount, run.getWinAmount()));
 
+			// Dragon chili: a scatter awarding one free spin enters free spins, a chili on that last spin leaves them,
+			// so the next scatter enters again.
+			var dragonChili = new DragonChiliDirector();
+			var chiliShown = new List<IWin>();
+			foreach (bool chili in new[] { false, true, false })
+			{
+				s = Spin();
+				s.hasScatter = !chili;
+				s.freeSpins = chili ? 0 : 1;
+				if (chili) Result(s, new DragonChiliSideExperienceData(new List<List<CascadePatternExtension.CascadePoint>>(), false));
+				chiliShown.Add(dragonChili.getExperienceWinForPosition(s, SideExperienceWinPosition.AFTER_SCATTER_DISPLAY));
+				chiliShown.Add(dragonChili.getExperienceWinForPosition(s, SideExperienceWinPosition.BEFORE_SPIN_END));
+			}
+			Assert.Equal(new[] { true, false, false, true, true, false }, chiliShown.Select(w => w != null));
+			Assert.True(((DragonChiliSideExperienceWin)chiliShown[3]).SwitchToNormalAnim && ((DragonChiliSideExperienceWin)chiliShown[4]).SwitchToScatterAnim);
+
 			// Challenge: the progress after the lines once (not again after a bonus), the milestone's end screen once at spin end.
 			var challenge = new ChallengeDirector();
 			s = Spin();

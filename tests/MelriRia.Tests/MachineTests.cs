@@ -65,6 +65,34 @@ namespace MelriRia.Tests
 		}
 
 		[Fact]
+		public void AFlyingSackPressedAsSoonAsItShowsClosesAndTheSpinEnds()
+		{
+			// The machine's "flyingSackScreen" prefab: a screen with the sack's button, its path, particles and coin.
+			GameObject sackPrefab = Prefab("arabianpandaslots/flyingSackScreen");
+			sackPrefab.AddComponent<Screen>();
+			EmperorFlyingSack prefabSack = Parts(sackPrefab.AddComponent<EmperorFlyingSack>());
+			prefabSack.m_SackObject.AddComponent<tk2dUIItem>();
+			prefabSack.sackPath.nodes.AddRange(new[] { new Vector3(-500, 0), new Vector3(0, 200), new Vector3(500, 0) });
+			OpenMachine("arabianpandaslots", settings =>
+			{
+				settings.data.enableFlyingSack = true;
+				settings.data.flyingSackOdds._DEFAULT_ODDS_FLYING_SACK = 1;
+				settings.data.flyingSackOdds._DEFAULT_SPINS_BETWEEEN_FLYING_SACK = 0;
+			});
+
+			// The spin offers the sack; pressed before it starts flying, it still closes and the spin ends.
+			gui.spinButton.UIButton.SimulateClick();
+			Assert.True(RunUntil(() => Object.FindObjectOfType<EmperorFlyingSack>() != null));
+			EmperorFlyingSack sack = Object.FindObjectOfType<EmperorFlyingSack>();
+			sack.m_SackObject.GetComponent<tk2dUIItem>().SimulateClick();
+			Assert.True(RunUntil(() => gui.betUpButton.enabled || Object.FindObjectOfType<LevelUpScreen>() != null));
+			Object.FindObjectOfType<LevelUpScreen>()?.closeButton.SimulateClick();
+			Assert.True(RunUntil(() => gui.betUpButton.enabled));
+			Assert.True(RunUntil(() => sack == null));
+			Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
+		}
+
+		[Fact]
 		public void AChallengeMachinesWinningSpinPaysItsMilestoneAndSavesIt()
 		{
 			// The trail's challenge screens as their prefabs hold them.

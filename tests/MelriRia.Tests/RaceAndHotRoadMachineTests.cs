@@ -90,9 +90,11 @@ namespace MelriRia.Tests
 			Assert.Equal("Spring race", board.semiDynamicTitle.text);
 			Assert.InRange(TimeSpan.Parse(board.semiTimerObjectText.text).TotalSeconds - race.raceTimeLeft, 0, 1.5);
 
-			// The race's end shows the race-ended button; a refused poll then shows the lost connection.
+			// The race's end shows the race-ended button and collapses the board, removing its rows; a refused poll then
+			// shows the lost connection.
 			EngineLoop.RunSeconds(race.raceTimeLeft + 1);
 			Assert.True(board.minimizedStateRaceEndedButton.gameObject.activeSelf && !board.minimizedStateExpandButton.gameObject.activeSelf);
+			Assert.Empty(board.semiStateScrollableContent.GetComponentsInChildren<LeaderboardPlayerScript>());
 			server.SetReply("raceleaderboard", "{\"success\":false}");
 			Assert.True(RunUntil(() => board.disconnectedButton.gameObject.activeSelf));
 			Settle();

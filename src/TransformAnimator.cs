@@ -16,9 +16,7 @@ public class TransformAnimator : MonoBehaviour
 	{
 		// The authored local position is kept as the initial position, and the curves
 		// offset from there.
-		Vector3 pos = gameObject.transform.localPosition;
-		gameObject.transform.localPosition = pos;
-		m_InitialPosition = pos;
+		m_InitialPosition = gameObject.transform.localPosition;
 	}
 	
 	// Update is called once per frame

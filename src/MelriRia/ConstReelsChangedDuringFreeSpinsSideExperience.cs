@@ -143,8 +143,8 @@ namespace MelriRia
             // Starts at 0, so every column is checked.
             for (int i = 0; i < rsd.Length; i++)
             {
-                var f = getNumOfWildsInColumn(rsd[i]);
-                if (f > 1)
+                var wildsInColumn = getNumOfWildsInColumn(rsd[i]);
+                if (wildsInColumn > 1)
                 {
                     // One symbol is drawn per column, so all converted wilds in a column match.
                     // Random.Range with int bounds excludes the upper bound.

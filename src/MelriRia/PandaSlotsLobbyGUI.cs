@@ -466,11 +466,11 @@ using Vectrosity;
 				// Each small block (size 1) takes half a column, so small blocks pair up: 5 small
 				// and 2 large give 5/2 + 5%2 + 2 = 5 columns. Three columns are subtracted because
 				// the base length of 1000 already covers them.
-				int temp = smallBlockCount / 2 + smallBlockCount % 2 + largeBlockCount - 3;
+				int extraColumns = smallBlockCount / 2 + smallBlockCount % 2 + largeBlockCount - 3;
                 // Each column past the first three adds 250 units, the same as the horizontal step
                 // used when laying out machines. With 5 columns this gives 1000 + 2*250 = 1500,
                 // before the extra 150 of padding below.
-                scrollArea.ContentLength = 1000 + (temp * 250);
+                scrollArea.ContentLength = 1000 + (extraColumns * 250);
 
 				scrollArea.ContentLength += 150;
 				// Restores the scroll offset saved for this tab. The dictionary lookup throws if

@@ -36,10 +36,10 @@ namespace MelriRia
             {
                 for (int i = 0; i < symbolDimensions.Count; i++)
                 {
-                    bool h = symbolDimensions[i].height >= 2 && symbolDimensions[i].height <= 7;
-                    bool s = (int)symbolDimensions[i].symbolIdentifier == symbolIdentifier;
+                    bool isStackHeight = symbolDimensions[i].height >= 2 && symbolDimensions[i].height <= 7;
+                    bool isSymbol = (int)symbolDimensions[i].symbolIdentifier == symbolIdentifier;
                     
-                    if (s && symbolDimensions[i].isStack && h)
+                    if (isSymbol && symbolDimensions[i].isStack && isStackHeight)
                     {
                         // Integer division: an increase of 25 gives odds 2.
                         symbolDimensions[i].odds = oddsIncreaseForSymbol / 10;

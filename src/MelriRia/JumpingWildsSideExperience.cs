@@ -49,7 +49,7 @@ namespace MelriRia
 		{
 			List<ResultSymbolData> listOfSymbol = resultSet.actualSymbolsArray.getResultSymbolsList();
 			// These identifiers are never turned into wilds.
-			listOfSymbol.RemoveAll(match => { return match.symbolIdentifier == 10 || match.symbolIdentifier == 8 || match.symbolIdentifier == 11 || match.symbolIdentifier == 9; });
+			listOfSymbol.RemoveAll(match => { return match.symbolIdentifier == (int)OddsData.SYMBOLS.WILD || match.symbolIdentifier == (int)OddsData.SYMBOLS.SCATTER || match.symbolIdentifier == (int)OddsData.SYMBOLS.JACKPOT || match.symbolIdentifier == (int)OddsData.SYMBOLS.BONUS; });
 
 			int numOfWilds = getNumOfWilds(inFreeSpins);
 			for (int i = 0; i < numOfWilds; i++)

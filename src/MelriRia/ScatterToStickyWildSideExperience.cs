@@ -136,7 +136,7 @@ namespace MelriRia
                         currentSymbol.itemIdentifier = OddsData.SYMBOLS.WILD.ToString();
                         // Secondary symbols are cleared so nothing from the replaced symbol is
                         // left attached to the wild.
-                        currentSymbol.symbolIdentifier = 10;
+                        currentSymbol.symbolIdentifier = (int)OddsData.SYMBOLS.WILD;
                         currentSymbol._secondarySymbols.Clear();
                         scatterToWildSymbolData.isWildButShouldLookNormal = true;
                         

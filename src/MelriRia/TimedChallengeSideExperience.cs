@@ -374,15 +374,13 @@ namespace MelriRia
                 for (int j = 0; j < symbols[0].Length; j++)
                 {
                     ResultSymbolData symbol = symbols[i][j];
-                    // 10 is treated as the wild identifier here, the same value the tornado code
-                    // gives its wild centre.
-                    if (symbol.symbolIdentifier == 10)
+                    if (symbol.symbolIdentifier == (int)OddsData.SYMBOLS.WILD)
                     {
                         // wild, skip symbol
                         continue;
                     }
 
-                    if (firstNonWildSymbolIdentifier == 10)
+                    if (firstNonWildSymbolIdentifier == (int)OddsData.SYMBOLS.WILD)
                     {
                         firstNonWildSymbolIdentifier = symbol.symbolIdentifier;
                     }

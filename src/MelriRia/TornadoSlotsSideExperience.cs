@@ -206,7 +206,7 @@ namespace MelriRia
             int originalMiddleSymbolIdentifier = resultSet.actualSymbols[2][2].symbolIdentifier;
             resultSet.actualSymbols[2][2].itemIdentifier = "WILD";
             // 10 is the identifier the blackout check skips as wild.
-            resultSet.actualSymbols[2][2].symbolIdentifier = 10;
+            resultSet.actualSymbols[2][2].symbolIdentifier = (int)OddsData.SYMBOLS.WILD;
             this.lastOriginalMiddleSymbol = originalMiddleSymbol;
             this.lastOriginalMiddleSymbolIdentifier = originalMiddleSymbolIdentifier;
             resultSet.actualSymbols[2][2].AddSideExperienceData(new TornadoSlotsMiddleSymbolData(originalMiddleSymbolIdentifier, originalMiddleSymbol));
@@ -220,7 +220,7 @@ namespace MelriRia
             string originalMiddleSymbol = this.lastOriginalMiddleSymbol;
             int originalMiddleSymbolIdentifier = this.lastOriginalMiddleSymbolIdentifier;
             resultSet.actualSymbols[2][2].itemIdentifier = "WILD_SCATTER";
-            resultSet.actualSymbols[2][2].symbolIdentifier = 10;
+            resultSet.actualSymbols[2][2].symbolIdentifier = (int)OddsData.SYMBOLS.WILD;
             resultSet.actualSymbols[2][2]._secondarySymbols.Add(OddsData.SYMBOLS.SCATTER);
             resultSet.actualSymbols[2][2].AddSideExperienceData(new TornadoSlotsMiddleSymbolData(originalMiddleSymbolIdentifier, originalMiddleSymbol, true));
         }

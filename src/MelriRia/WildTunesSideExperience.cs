@@ -30,7 +30,7 @@ namespace MelriRia
                 actualData[1][2].itemIdentifier = OddsData.SYMBOLS.WILD.ToString();
                 // Both the item name and the numeric ID are changed so the cell counts as a wild
                 // wherever either one is checked.
-                actualData[1][2].symbolIdentifier = 10;
+                actualData[1][2].symbolIdentifier = (int)OddsData.SYMBOLS.WILD;
                 actualData[1][2].AddSideExperienceData(data);
             }
         }

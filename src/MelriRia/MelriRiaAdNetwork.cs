@@ -52,9 +52,7 @@ namespace MelriRia {
 
 				},
 				(InterstitialData failureData) => {
-					var status = interstitialsStatusDictionary[placement];
-					status.interstitialLoadFailed = true;					
-					onInterstitialLoadFailed (adNetworkId, lastInterstitialPlacement);
+					reportInterstitialLoadFailed (placement);
 				});
 				
 			InterstitialManager.sharedManager().reportInterstitialCalled(player , placement , InterstitialManager.InterstitialSource.MELRIRIA);
@@ -147,17 +145,21 @@ namespace MelriRia {
 						status.interstitialDisplayed = true;
 						onInterstitialShow (adNetworkId, lastInterstitialPlacement);
 					} else {
-						var status = interstitialsStatusDictionary[ad.placement];
-						status.interstitialLoadFailed = true;
-						onInterstitialLoadFailed (adNetworkId, lastInterstitialPlacement);
+						reportInterstitialLoadFailed (ad.placement);
 					}
 				},
 				(sender) => {
 					Debug.LogError ("Could not load Interstitial Image, Not Displaying");
-					var status = interstitialsStatusDictionary[ad.placement];
-					status.interstitialLoadFailed = true;
-					onInterstitialLoadFailed (adNetworkId, lastInterstitialPlacement);
+					reportInterstitialLoadFailed (ad.placement);
 				});
+		}
+
+		// Marks the placement's interstitial as failed to load and tells the listeners.
+		private void reportInterstitialLoadFailed (string placement)
+		{
+			var status = interstitialsStatusDictionary[placement];
+			status.interstitialLoadFailed = true;
+			onInterstitialLoadFailed (adNetworkId, lastInterstitialPlacement);
 		}
 
 		public event Action<Texture2D,InterstitialData> onShowNetworkInterstitial;		

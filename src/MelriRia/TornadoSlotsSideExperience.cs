@@ -20,8 +20,6 @@ namespace MelriRia
         private int numberOfWhirlwindsRemaining;
         private bool hasTornadoFollowUpSpin;
         private ResultSet resultSetForReuse;
-        private string lastOriginalMiddleSymbol;
-        private int lastOriginalMiddleSymbolIdentifier;
         private TornadoSlotsSideExperienceOdds oddsParser = new TornadoSlotsSideExperienceOdds();
         #region ISideExperience implementation
 
@@ -205,20 +203,19 @@ namespace MelriRia
             string originalMiddleSymbol = resultSet.actualSymbols[2][2].itemIdentifier;
             int originalMiddleSymbolIdentifier = resultSet.actualSymbols[2][2].symbolIdentifier;
             resultSet.actualSymbols[2][2].itemIdentifier = "WILD";
-            // 10 is the identifier the blackout check skips as wild.
+            // The blackout check skips this identifier as wild.
             resultSet.actualSymbols[2][2].symbolIdentifier = (int)OddsData.SYMBOLS.WILD;
-            this.lastOriginalMiddleSymbol = originalMiddleSymbol;
-            this.lastOriginalMiddleSymbolIdentifier = originalMiddleSymbolIdentifier;
             resultSet.actualSymbols[2][2].AddSideExperienceData(new TornadoSlotsMiddleSymbolData(originalMiddleSymbolIdentifier, originalMiddleSymbol));
         }
 
         private void modifyMiddleSymbolToBeWildAndScatter(ResultSet resultSet)
         {
-            // Clears the data from the earlier wild step, so only the sticky-transition data is
-            // left.
+            // The earlier wild step recorded the original centre; its data is then cleared, so only
+            // the sticky-transition data is left.
+            TornadoSlotsMiddleSymbolData wildStep = (TornadoSlotsMiddleSymbolData)resultSet.actualSymbols[2][2].sideExperiences.Find(data => data is TornadoSlotsMiddleSymbolData);
             resultSet.actualSymbols[2][2].ClearSideExperienceData();
-            string originalMiddleSymbol = this.lastOriginalMiddleSymbol;
-            int originalMiddleSymbolIdentifier = this.lastOriginalMiddleSymbolIdentifier;
+            string originalMiddleSymbol = wildStep.originalItemIdentifier;
+            int originalMiddleSymbolIdentifier = wildStep.originalSymbolIdentifier;
             resultSet.actualSymbols[2][2].itemIdentifier = "WILD_SCATTER";
             resultSet.actualSymbols[2][2].symbolIdentifier = (int)OddsData.SYMBOLS.WILD;
             resultSet.actualSymbols[2][2]._secondarySymbols.Add(OddsData.SYMBOLS.SCATTER);

@@ -107,10 +107,8 @@ namespace MelriRia
 					highRollerIndic.gameObject.SetActive(!isLocked);
 
 				// get the background image
-				PandaLobbyButtonMeshAdjuster adjuster = machineLockLayer.GetComponentsInChildren<PandaLobbyButtonMeshAdjuster>(true)[0];
+				PandaLobbyButtonMeshAdjuster adjuster = machineLockLayer.GetComponentInChildren<PandaLobbyButtonMeshAdjuster>(true);
 
-				// Indexing [0] throws when no adjuster exists under the lock layer, so this null
-				// check never catches an empty result.
 				if (adjuster != null)
 				{
 					// lock

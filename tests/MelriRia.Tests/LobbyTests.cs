@@ -558,6 +558,40 @@ namespace MelriRia.Tests
 			Assert.Equal(new[] { "m5" }, player.lobbyPlayerPrefrenceData.getFavoriteMachines());
 		}
 
+		// The Hollywood lobby's stage prefab: the Lobby and the Hollywood GUI with its parts, whose buttons' host holds
+		// m5rich's button with a balance lock layer (no mesh adjuster under it).
+		[Fact]
+		public void AHollywoodMachinesBalanceLockShowsUntilThePlayerMeetsItsNeeds()
+		{
+			GameObject stage = Prefab("lobby/stage");
+			LobbySettings(stage);
+			stage.AddComponent<Lobby>();
+			HollywoodSlotsLobbyGUI gui = Part<HollywoodSlotsLobbyGUI>(stage, "gui");
+			gui.HollywoodSlotsMachineButtonsHost = Part(gui.gameObject, "machines");
+			HollywoodSlotsMachineButton button = Part<HollywoodSlotsMachineButton>(gui.HollywoodSlotsMachineButtonsHost, "m5rich");
+			button.machineName = "m5rich";
+			button.machineLockLayer = MachineStageTest.Parts(Part<HollywoodSlotsLobbyMachineLockLayer>(button.gameObject, "lock"));
+			button.machineLockLayer.lockType = ePandaLockType.BALANCE;
+			MachineStageTest.Parts(button);
+			MachineStageTest.Parts(gui);
+			Serialized(gui.collectButton, "progressFills", new GameObject[0]);
+			gui.collectButton.collectParticleSystems = new ParticleSystem[0];
+			StartLobby();
+
+			button = UnityEngine.Object.FindObjectOfType<HollywoodSlotsMachineButton>();
+			Assert.False(Field<SpriteRenderer>(button, "m_themeSprite").gameObject.activeSelf);
+
+			// With the level and balance the lobby opened again shows the machine open.
+			player.addLevel(4);
+			player.addBalance(1000000000L);
+			app.ReplaceStage("lobby", StageOpenTriggerType.OpenedFromAnotherStage);
+			EngineLoop.RunFrame();
+			Settle();
+			button = UnityEngine.Object.FindObjectOfType<HollywoodSlotsMachineButton>();
+			Assert.False(button.machineLockLayer.gameObject.activeSelf);
+			Assert.True(Field<SpriteRenderer>(button, "m_themeSprite").gameObject.activeSelf);
+		}
+
 		// ---- Bundle downloads ----
 
 		// A pressed machine's bundle is asked of the server: its refusal fails the download, an answer brings the bundle.

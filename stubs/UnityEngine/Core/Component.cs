@@ -40,9 +40,9 @@ namespace UnityEngine
 			return m_GameObject.GetComponentInChildren(type);
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			return m_GameObject.GetComponentInChildren<T>();
+			return m_GameObject.GetComponentInChildren<T>(includeInactive);
 		}
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)

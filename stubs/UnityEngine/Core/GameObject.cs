@@ -137,10 +137,10 @@ namespace UnityEngine
 			return list.Count > 0 ? list[0] : null;
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			var list = new List<Component>();
-			Collect(this, typeof(T), false, list, true);
+			Collect(this, typeof(T), includeInactive, list, true);
 			return list.Count > 0 ? (T)(object)list[0] : default;
 		}
 

@@ -111,9 +111,6 @@ namespace MelriRia
 
         void rotateCarousel(float rotation, bool relative = true)
         {
-            // Saves the value from before this change, so the stored angle trails the actual one
-            // by one call.
-            m_PersistentData.rotation = m_Rotation;
             m_LastRotation = m_Rotation;
             if (relative)
             {
@@ -127,6 +124,7 @@ namespace MelriRia
             // The clamp also applies to restored and fling values, so coasting stops dead at
             // either end.
             m_Rotation = Mathf.Clamp(m_Rotation, 0f, MAX_ROTATION);
+            m_PersistentData.rotation = m_Rotation;
             m_CarouselObject.transform.localRotation = Quaternion.AngleAxis(m_Rotation, Vector3.up);
         }
     }

@@ -337,9 +337,6 @@ namespace MelriRia
                     {
                         if (info.result == AssetBundleManager.DownloadCompletionResult.DownloadSucceeded)
                         {
-                            // Pending data is taken out before the download result is acted on, so
-                            // it is consumed even if the scene path later ignores it.
-                            IStageData pendingData = getPendingStageData(stageName);
                             if(stageConfig.loadFromScene)
                             {
                                 ReplaceCurrentStageWithStageScene(stageName, false, () =>
@@ -358,6 +355,7 @@ namespace MelriRia
                             {
                                 ResourceManager.sharedManager.LoadPrefabAsync("stage", stageName, (GameObject stagePrefab) =>
                                 {
+                                    IStageData pendingData = getPendingStageData(stageName);
                                     ReplaceStage(stagePrefab, stageName, openTriggerType, OnReplaceStageComplete, pendingData);
                                 });
                             }

@@ -62,15 +62,14 @@ namespace MelriRia
         public void ModifyResultSetAfterCalculation(ResultSet resultSet, long spentTotalBet, 
             bool stickyWilds, long winAmount, long totalBet, long totalBetWithFeatureTax) 
         {
-            // m_freeSpins counts remaining free spins; the last one (value 1) falls to the else
-            // branch, so the final free spin gets no wild conversion and restores the original
-            // reels instead.
-            if (m_freeSpins > 1)
+            // m_freeSpins counts remaining free spins; once the last one is converted, the
+            // original reels are restored for the spins after it.
+            if (m_freeSpins > 0)
             {
                 changeWildsToNormals(resultSet);
                 m_freeSpins--;
             }
-            else
+            if (m_freeSpins == 0)
             {
                 // Outside free spins m_freeSpins is 0, so this runs on every normal spin as well.
                 m_symbolsGenerator.resetReelToOriginalReel();

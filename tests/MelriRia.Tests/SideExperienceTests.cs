@@ -818,6 +818,9 @@ namespace MelriRia.Tests
 			SpinResult r = Spin(service, wilds);
 			Assert.Equal(("NORMAL_3", "NORMAL_3"), (r.resultSet.actualSymbols[0][0].itemIdentifier, r.resultSet.actualSymbols[1][0].itemIdentifier));
 			Assert.Equal(4, Cells<ConstReelsChangedDuringFreeSpinsSymbolData>(r).Count);
+			for (int spin = 2; spin < 5; spin++)
+				Spin(service, wilds);
+			Assert.Equal(4, Cells<ConstReelsChangedDuringFreeSpinsSymbolData>(Spin(service, wilds)).Count); // the last free spin too
 		}
 
 		[Fact]

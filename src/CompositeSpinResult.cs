@@ -80,6 +80,9 @@ public class CompositeSpinResult : ISpinResult{
 			if (result.hasScatter) {
 				hasScatter = true;
 			}
+			if (result.bonusResult != null && result.bonusResult.bonusWin > 0) {
+				bonusResult = result.bonusResult;
+			}
 			lines += result.lines;
 			// Last machine wins, not a sum: the level-up amount is the same per player, not per
 			// machine.

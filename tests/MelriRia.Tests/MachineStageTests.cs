@@ -335,11 +335,15 @@ namespace MelriRia.Tests
 			Assert.Equal(BIG_WIN_TYPE.MEGA_WIN, Rate(CurrencyType.PREMIUM_COINS, plain, Child(10, 20, 800), Child(10, 20, 0)));
 
 			// With thresholds: lines rate 10x/15x/25x of the bet, side-experience wins against their average.
-			var thresholds = new WinThresholdConfiguration { shouldUseThresholdConfiguration = true, averageSideExperienceWin = 5 };
+			var thresholds = new WinThresholdConfiguration { shouldUseThresholdConfiguration = true, averageSideExperienceWin = 5, averageBonusWin = 5 };
 			Assert.Equal(BIG_WIN_TYPE.BIG_WIN, Rate(CurrencyType.COINS, thresholds, Child(10, 20, 4000, 4000), Child(10, 20, 0)));
 			Assert.Equal(BIG_WIN_TYPE.ULTRA_WIN, Rate(CurrencyType.COINS, thresholds, Child(10, 20, 5000, 0, 5000), Child(10, 20, 0)));
 			Assert.Equal(BIG_WIN_TYPE.BIG_WIN, Rate(CurrencyType.COINS, thresholds, Child(10, 20, 2400, 0, 2400), Child(10, 20, 0)));
 			Assert.Equal(BIG_WIN_TYPE.NONE, Rate(CurrencyType.COINS, thresholds, Child(10, 20, 1000, 0, 1000), Child(10, 20, 0)));
+			// A machine's bonus win against the bonus average.
+			SpinResult bonus = Child(10, 20, 2400);
+			bonus.bonusResult = new BonusResult { bonusWin = 2400 };
+			Assert.Equal(BIG_WIN_TYPE.BIG_WIN, Rate(CurrencyType.COINS, thresholds, Child(10, 20, 0), bonus));
 		}
 	}
 }

@@ -88,8 +88,7 @@ namespace MelriRia {
 			return spriteNames;
 		}
 		/// <summary>
-		/// Despite the name this returns spriteNames, not tallSpriteNames, using the same
-		/// identifier-then-symbol lookup as GetSymbolSpriteNames.
+		/// Uses the same identifier-then-symbol lookup as GetSymbolSpriteNames.
 		/// </summary>
 		public List<string> GetTallSymbolSpriteNames(OddsData.SYMBOLS symbol, string itemIdentifier) {
 			SymbolSpriteNames itemList = symbolsList.Find(x => x.itemIdentifier == itemIdentifier);
@@ -100,7 +99,7 @@ namespace MelriRia {
 					LogManager.sharedManager.LogError("Could not find sprite name for:" + symbol);
 				}
 			}
-			return itemList.spriteNames;
+			return itemList.tallSpriteNames;
 		}//GetSymbolSpriteNames
 
 		public bool SymbolHasSpriteAnimation(OddsData.SYMBOLS symbol) {

@@ -378,6 +378,7 @@ namespace MelriRia
     {
         audioSource.Stop();
         audioSource.loop = false;
+        Destroy(audioSource);
     }
 
     public void changeBackgroundMusic(AudioClip newClip)

@@ -17,7 +17,8 @@ namespace MelriRia.Tests
 		[Fact]
 		public void ASpinPressedOnTheGuiChargesTheTaxedBetShowsItsResultToTheEndAndPaysTheWin()
 		{
-			OpenMachine("arabianpandaslots", settings => settings.data.featureTaxPercentage = 0.5);
+			OpenMachine("arabianpandaslots", settings => { settings.data.featureTaxPercentage = 0.5; settings.data.hasReelSpinSound = true; });
+			int audioSources = Object.FindObjectsOfType<AudioSource>().Length;
 
 			// The bet steps through level 1's bets, stops at both ends, and max bet goes to the top; the total is the
 			// bet on 20 lines with the tax.
@@ -61,6 +62,8 @@ namespace MelriRia.Tests
 			Assert.Equal(2, player.getLevel());
 			Assert.True(levelBonus > 0);
 			Settle();
+			// Each spin's looped reel sound is gone once it stops.
+			Assert.Equal(audioSources, Object.FindObjectsOfType<AudioSource>().Length);
 			Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
 		}
 

@@ -73,7 +73,6 @@ namespace MelriRia
             {
                 // Outside free spins m_freeSpins is 0, so this runs on every normal spin as well.
                 m_symbolsGenerator.resetReelToOriginalReel();
-                m_freeSpins = 0;
              
             }
 
